@@ -1,0 +1,14 @@
+using System;
+using System.Timers;
+using PEW.FSTE.IMsgDev;
+using PEW.FSTE.Deviation;
+
+namespace CALRIVEX.control.GUI.FRPanel
+{
+    public class FaultControlEventArgs : EventArgs
+    {
+        public int unitId;
+        public eFaultControls control;
+        public PEW.FSTE.IMsgDev.IDeviation iDev;
+    }
+}

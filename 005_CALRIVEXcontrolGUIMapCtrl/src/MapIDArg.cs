@@ -1,0 +1,9 @@
+using System;
+
+namespace CALRIVEX.control.GUI.MapCtrl
+{
+    public class MapIDArg : EventArgs
+    {
+			public int mapid { get; set; }
+		}
+}
