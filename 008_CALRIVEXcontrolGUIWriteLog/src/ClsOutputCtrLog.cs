@@ -19,6 +19,10 @@ namespace CALRIVEX.control.GUI.WriteLog
             objLog.Dispose();
         }
 
+        public void OutputLog(String strLog) {
+            OutputLog(strLog, LogLevel.NOMAL);
+        }
+
         public String getToolLogDir() {
             return tool_LogDir;
         }

@@ -59,11 +59,12 @@ namespace CALRIVEX.Lib.WriteLog
 			string filePath;
 
 			//フォルダ取得
-			if (ApplicationDeployment.IsNetworkDeployed)
+			string deploymentDataDirectory = GetDeploymentDataDirectory();
+			if (deploymentDataDirectory != null)
 			{
-				filePath = ApplicationDeployment.CurrentDeployment.DataDirectory;
+				filePath = deploymentDataDirectory;
 				filePath += @"\";
-				logDirectory = ApplicationDeployment.CurrentDeployment.DataDirectory;
+				logDirectory = deploymentDataDirectory;
 				logDirectory += @"\";
 			}
 			else
@@ -125,6 +126,27 @@ namespace CALRIVEX.Lib.WriteLog
 				logDate = DateTime.Now.Day.ToString("00");//ログのファイル名用。01-31までを作成。日にち単位でファイルを分ける。
 				logFileFullName = logDirectory + _logFileName + logDate + ".log";
 			}
+		}
+
+		/// <summary>
+		/// ClickOnce配置時のデータフォルダ。配置されていない場合、ApplicationDeploymentの無い実行環境(Mono)ではnull
+		/// </summary>
+		private static string GetDeploymentDataDirectory()
+		{
+			try
+			{
+				return GetNetworkDeployedDataDirectory();
+			}
+			catch (TypeLoadException)
+			{
+				return null;
+			}
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private static string GetNetworkDeployedDataDirectory()
+		{
+			return ApplicationDeployment.IsNetworkDeployed ? ApplicationDeployment.CurrentDeployment.DataDirectory : null;
 		}
 
 		/// <summary>
@@ -292,6 +314,22 @@ namespace CALRIVEX.Lib.WriteLog
 		NONE	= 0,				// ログ非出力
 		NOMAL	= 1,				// 通常ログ
 		DETAIL	= 2,				// 詳細ログ
-		DEVELOPER = 3				// 開発用ログ
+		DEVELOPER = 3,				// 開発用ログ
+
+		// 呼び出し側で使われている別名（ファイル出力レベルへの対応付け）
+		ERROR	= NOMAL,			// エラー
+		Error	= NOMAL,
+		Assert	= NOMAL,
+		NOTICE	= NOMAL,			// 通知
+		INFO	= NOMAL,			// 情報
+		Info	= NOMAL,
+		Normal	= NOMAL,
+		DEBUG	= DETAIL,			// デバッグ
+		Debug	= DETAIL,
+		Detail	= DETAIL,
+		LogLevel_Middle = DETAIL,
+		TRACE	= DEVELOPER,		// トレース
+		Trace	= DEVELOPER,
+		LOG_ALL	= DEVELOPER
 	}
 }

@@ -12,7 +12,7 @@ namespace CALRIVEX.Lib.ZipExpander
             try
             {
                 //ZipFile型のオブジェクトを作成
-                using (ZipFile zip = new ZipFile(zipfileName)) {
+                using (ZipFile zip = ZipFile.Read(zipfileName)) {
                     string commentString = zip.Comment;
                     //すでにファイルが存在するときの動作を指定
                     zip.ExtractExistingFile = Ionic.Zip.ExtractExistingFileAction.OverwriteSilently;

@@ -243,7 +243,7 @@ namespace CALRIVEX.Lib.ClsPostgreSQL
         /// </summary>
         public ClsPostgreSQLAcc()
         {
-            m_EncodeMode = "UNICODE";
+            m_EncodeMode = "UTF8";
             m_Protocol = "2";
             m_UserName = "";
             m_Password= "";
@@ -283,7 +283,7 @@ namespace CALRIVEX.Lib.ClsPostgreSQL
             }
 
             string connectionString = "Server=" + m_ipa      + ";Database=" + m_DBName +
-                                      ";Encoding=" + m_EncodeMode + ";Protocol=" + m_Protocol +
+                                      ";Encoding=" + m_EncodeMode +
                                       ";User Id=" + m_UserName + ";Password=" + m_Password +
             "" +                          ";CommandTimeout=" + 5 + ";Timeout=" + 5;
 
@@ -324,7 +324,7 @@ namespace CALRIVEX.Lib.ClsPostgreSQL
             string l_Protocol ,string l_UserName , string l_Password)
         {
             string connectionString = "Server=" + l_ipa + ";Database=" + l_DBName +
-                          ";Encoding=" + l_EncodeMode + ";Protocol=" + l_Protocol +
+                          ";Encoding=" + l_EncodeMode +
                           ";User Id=" + l_UserName + ";Password=" + l_Password +
                          "" + ";CommandTimeout=" + 5 + ";Timeout=" + 5;
 
@@ -368,7 +368,7 @@ namespace CALRIVEX.Lib.ClsPostgreSQL
             NpgsqlConnection l_psql;
 
            //Connect PostgreSQL
-            if (PostgreSQLConnect(out l_psql, IPA, postgreDBName , "UNICODE" , "2" , postgreaccID , postgreaccPass) != E_SUCCESS)
+            if (PostgreSQLConnect(out l_psql, IPA, postgreDBName , "UTF8" , "2" , postgreaccID , postgreaccPass) != E_SUCCESS)
             {
                 if(l_psql != null){
                     l_psql.Dispose();
@@ -524,7 +524,7 @@ namespace CALRIVEX.Lib.ClsPostgreSQL
             NpgsqlConnection l_psql;
 
            //Connect PostgreSQL
-            if (PostgreSQLConnect(out l_psql, IPA, postgreDBName , "UNICODE" , "2" , postgreaccID , postgreaccPass) != E_SUCCESS)
+            if (PostgreSQLConnect(out l_psql, IPA, postgreDBName , "UTF8" , "2" , postgreaccID , postgreaccPass) != E_SUCCESS)
             {
                 if(l_psql != null){
                     l_psql.Dispose();
@@ -580,7 +580,7 @@ namespace CALRIVEX.Lib.ClsPostgreSQL
             bool bRet = false;
 
             //Connect PostgreSQL
-            if (PostgreSQLConnect(out l_psql, IPA, postgreDBName, "UNICODE", "2", postgreaccID, postgreaccPass) != E_SUCCESS)
+            if (PostgreSQLConnect(out l_psql, IPA, postgreDBName, "UTF8", "2", postgreaccID, postgreaccPass) != E_SUCCESS)
             {
                 return false;
             }

@@ -39,6 +39,15 @@ namespace CALRIVEX.monitor.WriteLog
         }
 
         /// <summary>
+        /// ログファイルに通常ログとして出力
+        /// </summary>
+        /// <param name="strLog">ログ</param>
+        public void OutputLog(string strLog)
+        {
+            OutputLog(strLog, LogLevel.NOMAL);
+        }
+
+        /// <summary>
         /// Log出力先を返す
         /// </summary>
         /// <returns>ログ出力先</returns>
