@@ -199,3 +199,50 @@ namespace CALRIVEX.Lib.ipropsapi
 
 }
 }
+
+namespace CALRIVEX.Lib.ipropsapi
+{
+  public class OnConvertFileEventArgs : EventArgs
+  {
+      private int _fileNo;
+      private int _progress;
+
+      public OnConvertFileEventArgs(int fileNo, int progress)
+      {
+          _fileNo = fileNo;
+          _progress = progress;
+      }
+
+      public int fileNo
+      {
+          get { return _fileNo; }
+      }
+
+      public int progress
+      {
+          get { return _progress; }
+      }
+  }
+
+  public class OnSaveFileEventArgs : EventArgs
+  {
+      private string _fileName;
+      private int _status;
+
+      public OnSaveFileEventArgs(string fileName, int status)
+      {
+          _fileName = fileName;
+          _status = status;
+      }
+
+      public string fileName
+      {
+          get { return _fileName; }
+      }
+
+      public int status
+      {
+          get { return _status; }
+      }
+  }
+}

@@ -218,7 +218,5 @@ namespace CALRIVEX.Lib.ipropsapi
 
   public delegate void onError_DLG(onErrorArg arg);
   public delegate void onSearchEnd_DLG(SearchEndArg arg);
-  public delegate void onSearchErrorEnd_DLG(object arg);
-  public delegate void onSearchTHEnd_DLG(object arg);
 
 }
