@@ -68,7 +68,7 @@ namespace CALRIVEX.Lib.psapiwrapper
                 int ch = int.Parse(f[2]), bit = Array.IndexOf(TYPES, f[5]);
                 if ((mask & (1 << (ch - 1))) == 0 || bit <= 0 || (type & (1 << bit)) == 0
                     || DateTime.Parse(f[4]) < start || DateTime.Parse(f[3]) > end) continue;
-                result += string.Join(",", f[2], f[3], f[4], f[5], f[6], _recorder[6], f[7]) + "\r\n";
+                result += string.Join(",", f[2], f[3], f[4], f[5], f[6], _recorder[6], f[7]) + Environment.NewLine;
             }
             return 0;
         }
