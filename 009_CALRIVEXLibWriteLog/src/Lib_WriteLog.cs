@@ -131,7 +131,7 @@ namespace CALRIVEX.Lib.WriteLog
 		/// <summary>
 		/// ClickOnce配置時のデータフォルダ。配置されていない場合、ApplicationDeploymentの無い実行環境(Mono)ではnull
 		/// </summary>
-		private static string GetDeploymentDataDirectory()
+		public static string GetDeploymentDataDirectory()
 		{
 			try
 			{

@@ -1,4 +1,5 @@
 using System;
+using CALRIVEX.Lib.OperationLog;
 
 namespace PersonRegist
 {

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using System.Collections.Generic;
 
-namespace PersonRegist
+namespace CALRIVEX.Lib.OperationLog
 {
 	/// <summary>
 	/// OperationLogWriter
@@ -21,6 +21,9 @@ namespace PersonRegist
 		const string OPELOG_PATH = @"opelog\CL{0}\";
 
 		public const string OPRLOG_FILENAME_PERSONREG = @"ope_psnreg_";	//Face registration
+		public const string OPRLOG_FILENAME_CONTROL = @"ope_ctrl_";		//Controller
+		public const string OPRLOG_FILENAME_MONITOR = @"ope_mon_";		//Monitor
+		public const string OPRLOG_FILENAME_NDCONV = @"ope_ndconv_";		//Converter
 
 		#region Message ID
 		const string MSG_ID_4010101 = "msg4010101";     //顔登録
@@ -185,8 +188,9 @@ namespace PersonRegist
 		/// <remarks>オペレーションログのPathをプログラムのインストール先に固定。</remarks>
 		private clsOperateLogWriter()
 		{
-			if (System.Deployment.Application.ApplicationDeployment.IsNetworkDeployed) {
-				m_strOpeLogDir = System.Deployment.Application.ApplicationDeployment.CurrentDeployment.DataDirectory;
+			string deploymentDataDirectory = CALRIVEX.Lib.WriteLog.LogWriteClass.GetDeploymentDataDirectory();
+			if (deploymentDataDirectory != null) {
+				m_strOpeLogDir = deploymentDataDirectory;
                 m_strOpeLogDir += @"\";
 			} else {
 				m_strOpeLogDir = System.Windows.Forms.Application.UserAppDataPath;
@@ -242,6 +246,27 @@ namespace PersonRegist
 							);
 			System.Threading.Thread aThread = new System.Threading.Thread(new ParameterizedThreadStart(Work_AddQue));
 			aThread.Start(strSql);
+		}
+
+		/// <summary>
+		/// Login時に渡されるパラメータ(オペレータID,オペレータ名,クライアントID,クライアント名,ASC970Unit)と操作ログファイル名を設定する
+		/// </summary>
+		public void Init(string ope, string opeName, string client, string clientName, string unit, string fileName)
+		{
+			this.Operator = ope;
+			this.OperatorName = opeName;
+			this.Client = client;
+			this.ClientName = clientName;
+			this.ASC970Unit = unit;
+			this.OpeLogFileName = fileName;
+		}
+
+		/// <summary>
+		/// 操作ログを出力する。msgIDは操作対象・コントロール・GUI機能の識別子と操作種別の番号から作る
+		/// </summary>
+		public void Write(string procId, string controlId, string guiId, int ope, string operationType, string prm, int cam, int rec, int mon, bool byProgram)
+		{
+			Write("msg" + procId + controlId + guiId + ope.ToString().PadLeft(2, '0'), prm, cam, rec, mon, operationType, byProgram);
 		}
 
 		/// <summary>
