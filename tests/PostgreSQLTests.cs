@@ -181,10 +181,11 @@ namespace CALRIVEX.Tests
         {
             UnitActive();
             string msg = Id();
+            int operatorId = new Random().Next(1000, 1000000);
             Exec("INSERT INTO topelog (dttm, tzn, dst, asc970_unit, opetype, operator_id, operator_name, controller_id, controller_name, monitor, camera, recorder, param, msg_id, msg_desc) " +
-                 "VALUES (@p0, '+9', '0', 1, 6, 31, 'carol', 41, 'ctl41', 1, 2, 3, 'p', 'msg2', @p1)", Local(EventUtc), msg);
+                 "VALUES (@p0, '+9', '0', 1, 6, @p2, 'carol', 41, 'ctl41', 1, 2, 3, 'p', 'msg2', @p1)", Local(EventUtc), msg, operatorId);
             var search = new ClsOpeLogSearch();
-            search.SetSearchParam(new[] { Host, Host }, 1, new ArrayList { "6" }, new ArrayList { "31" }, new ArrayList { "41" });
+            search.SetSearchParam(new[] { Host, Host }, 1, new ArrayList { "6" }, new ArrayList { operatorId.ToString() }, new ArrayList { "41" });
             var done = new ManualResetEvent(false);
             ClsOpeLogSearch.SearchEndArg end = null;
             search.onOpelogSearchEnd += arg => { end = arg; done.Set(); };
