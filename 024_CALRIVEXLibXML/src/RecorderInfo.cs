@@ -1,6 +1,6 @@
 namespace CALRIVEX.Lib.XML
 {
-    public class clsRecorder
+    public class RecorderInfo
     {
         public string IPAddr { get; set; }
         public int DeviceType { get; set; }
