@@ -41,7 +41,7 @@ namespace CALRIVEX.monitor.RemoteTransObject
 
                 // Client
                 ClientChannel_Monitor = new IpcClientChannel();
-                ChannelServices.RegisterChannel(ClientChannel_Monitor, true);
+                ChannelServices.RegisterChannel(ClientChannel_Monitor, false);
                 MonitorClient = (CommonRemote)Activator.GetObject(typeof(CommonRemote), "ipc://controller_channel/message1");
             }
             catch (Exception ex)
