@@ -7,6 +7,7 @@ using System.Net.Sockets;
 using System.Xml.Linq;
 using CALRIVEX.control.Lib.ASC970ServerInfo;
 using CALRIVEX.Lib.Alarm;
+using CALRIVEX.Lib.RemoteTransObject;
 using CALRIVEX.Lib.XML;
 using CALRIVEX.Stubs.InfoServer;
 using Xunit;

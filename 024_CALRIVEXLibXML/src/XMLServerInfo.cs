@@ -8,6 +8,7 @@ using System.Text;
 using System.Windows.Media.Imaging;
 using System.Xml.Linq;
 using CALRIVEX.control.Lib.ASC970ServerInfo;
+using CALRIVEX.Lib.RemoteTransObject;
 using CALRIVEX.Lib.WriteLog;
 
 namespace CALRIVEX.Lib.XML
@@ -226,11 +227,11 @@ namespace CALRIVEX.Lib.XML
                     {
                         IPAddress = (string)pm.Attribute("IPA"),
                         Channel = (int)pm.Attribute("Chnl"),
-                        AspectRate = new MaskPosition { PosX = (int)pm.Attribute("AspectX"), PosY = (int)pm.Attribute("AspectY") },
+                        AspectRate = new Position { PosX = (int)pm.Attribute("AspectX"), PosY = (int)pm.Attribute("AspectY") },
                         MaskingDataList = pm.Elements("Mask").Select(m => new MaskingData
                         {
-                            MaskTop = new MaskPosition { PosX = (int)m.Attribute("TopX"), PosY = (int)m.Attribute("TopY") },
-                            MaskBottom = new MaskPosition { PosX = (int)m.Attribute("BottomX"), PosY = (int)m.Attribute("BottomY") },
+                            MaskTop = new Position { PosX = (int)m.Attribute("TopX"), PosY = (int)m.Attribute("TopY") },
+                            MaskBottom = new Position { PosX = (int)m.Attribute("BottomX"), PosY = (int)m.Attribute("BottomY") },
                             Color = (int)m.Attribute("Color"),
                         }).ToList(),
                     });
