@@ -1609,7 +1609,7 @@ public class VISvr
                                                         }
                                                         else
                                                         {
-                                                            if (receivedFrame.WriteSide.Count > 0 && rfi.dfh.KeyFlag != 0)
+                                                            if (receivedFrame.WriteSide.Count > 0 && rfi.vh.IsKey)
                                                             {
                                                                 receivedFrame.SwitchBuffer();
                                                                 receivedFrame.WriteSide.Add(rfi);
@@ -2431,6 +2431,8 @@ public class VISvr
     {
         if (m_cancellationTokenSource != null)
             m_cancellationTokenSource.Cancel();
+        m_cancellationTokenSource = new CancellationTokenSource();
+        m_cancellationToken = m_cancellationTokenSource.Token;
     }
 
     public ServerInformation GetServerInformation()
@@ -3004,7 +3006,7 @@ public class VISvr
 
         public static VideoPerMinute GetBlankVideoPerMinute()
         {
-            return new VideoPerMinute(new bool[1439]);
+            return new VideoPerMinute(new bool[1440]);
         }
     }
 

@@ -215,7 +215,7 @@ namespace CALRIVEX.Lib.VIApi
 
 
             //DirectXGraphics描画  
-            if (_DispMode == (int)DispModeType.DirectXGraphics)
+            if (_DispMode == (int)DispModeType.Direct3D9)
             {
                 try
                 {
@@ -230,7 +230,7 @@ namespace CALRIVEX.Lib.VIApi
                 }
             }
             //GDI+描画
-            else if (_DispMode == (int)DispModeType.GDIPlus)
+            else if (_DispMode == (int)DispModeType.GDIplus)
             {
                 UA.EnterCriticalSection(ref CritDispImage);
                 try
