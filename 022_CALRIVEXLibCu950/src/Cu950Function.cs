@@ -446,7 +446,22 @@ namespace CALRIVEX.Lib.Cu950
         /// <summary>
         /// エリア選択
         /// </summary>
-        AreaSelect
+        AreaSelect,
+        #endregion
+
+        #region MPUエラーコード (Cu950MpuError.ErrorCode)
+        /// <summary>
+        /// エラーなし
+        /// </summary>
+        NoError,
+        /// <summary>
+        /// 現在の画面・状態では使用できないキー
+        /// </summary>
+        StatusNotFree,
+        /// <summary>
+        /// カメラメニューを表示できない
+        /// </summary>
+        StatusNotMenu
         #endregion
 
     }

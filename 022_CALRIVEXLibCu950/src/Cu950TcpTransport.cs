@@ -54,6 +54,16 @@ namespace CALRIVEX.Lib.Cu950
         /// TCPClientのオブジェクト
         /// </summary>
         private TcpClient _tcp = null;
+
+        /// <summary>
+        /// 受信途中の電文（次のReadで続きを受信する）
+        /// </summary>
+        private List<byte> _data = new List<byte>();
+
+        /// <summary>
+        /// STX受信済みフラグ
+        /// </summary>
+        private bool _receiveStarFlag = false;
         #endregion
 
         #region -- クラスで定義した関数 --
@@ -202,13 +212,13 @@ namespace CALRIVEX.Lib.Cu950
             {
                 NetworkStream stream = _tcp.GetStream();
                 int correctCharCode;
-                List<byte> data = new List<byte>();
+                List<byte> data = _data;
                 // 受信データがあるまでループ
-                bool receiveStarFlag = false;
                 // Because of DataAvailable, the loop stops as soon as the bytes already received
                 // are used up, so Read never waits on the network. It returns at the first
                 // complete frame, and any bytes after that ETX stay in the stream for the next
-                // call. Example: the bytes 'x', STX, 'A', '1', '+', ETX give "A1+", and the 'x' is
+                // call. A frame whose ETX has not arrived yet stays in _data for the next call.
+                // Example: the bytes 'x', STX, 'A', '1', '+', ETX give "A1+", and the 'x' is
                 // dropped.
                 while (stream.DataAvailable)
                 {
@@ -219,15 +229,16 @@ namespace CALRIVEX.Lib.Cu950
                         // A new STX restarts the frame and discards any bytes gathered after an
                         // earlier STX that had no ETX.
                         case STX:
-                            receiveStarFlag = true;
+                            _receiveStarFlag = true;
                             data.Clear();
                             break;
 
                         case ETX:
                             // 受信開始していなかったらETXがきても無視
-                            if (receiveStarFlag == true)
+                            if (_receiveStarFlag == true)
                             {
                                 // ここまでで電文受信完了
+                                _receiveStarFlag = false;
                                 byte[] charArray = new byte[data.Count];
                                 for (int index = 0; index < data.Count; index++)
                                 {
@@ -242,7 +253,7 @@ namespace CALRIVEX.Lib.Cu950
 
                         default:
                             // 受信開始していないブロックは無視
-                            if (receiveStarFlag == true)
+                            if (_receiveStarFlag == true)
                             {
                                 data.Add((byte)correctCharCode);
                             }

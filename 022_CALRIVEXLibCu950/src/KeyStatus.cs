@@ -18,7 +18,12 @@ namespace CALRIVEX.Lib.Cu950
         /// <summary>
         /// 押している状態
         /// </summary>
-        Down
+        Down,
+
+        /// <summary>
+        /// 離している状態（Upの別名）
+        /// </summary>
+        KeyOff = Up
     }
     #endregion
 }
