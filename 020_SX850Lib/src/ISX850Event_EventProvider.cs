@@ -11,17 +11,17 @@ using System;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Collections;
-using System.Runtime.InteropServices.ComTypes;
+using ComTypes = System.Runtime.InteropServices.ComTypes;
 
 namespace SX850Lib
 {
-    internal sealed class ISX850Event_EventProvider : ISX850Event_Event, IDisposable
+    internal sealed partial class ISX850Event_EventProvider : ISX850Event_Event, IDisposable
     {
         /// <summary>
         /// Supplied by the constructor and kept for the provider's lifetime. Init asks it for the
         /// connection point each time the provider goes from no subscriptions to one.
         /// </summary>
-        private IConnectionPointContainer m_ConnectionPointContainer;
+        private ComTypes.IConnectionPointContainer m_ConnectionPointContainer;
 
         /// <summary>
         /// Holds every live sink in the order it was added, whatever event it forwards. It is null
@@ -34,7 +34,7 @@ namespace SX850Lib
         /// Null here doubles as the "not set up" flag. Add methods call Init when it is null, and
         /// remove methods set it back to null after releasing it when the last sink goes away.
         /// </summary>
-        private IConnectionPoint m_ConnectionPoint;
+        private ComTypes.IConnectionPoint m_ConnectionPoint;
 
         /// <summary>
         /// Must run under the lock and only while m_ConnectionPoint is null, because it replaces
@@ -46,10 +46,10 @@ namespace SX850Lib
         /// </summary>
         private void Init()
         {
-            IConnectionPoint connectionPoint = null;
+            ComTypes.IConnectionPoint connectionPoint = null;
             Guid iID_ISX850Event = new Guid("{A2C12840-DB0A-11D3-BD73-0008C70A81C1}");
             m_ConnectionPointContainer.FindConnectionPoint(ref iID_ISX850Event, out connectionPoint);
-            m_ConnectionPoint = (IConnectionPoint)connectionPoint;
+            m_ConnectionPoint = (ComTypes.IConnectionPoint)connectionPoint;
             m_aEventSinkHelpers = new ArrayList();
         }
 
@@ -679,7 +679,7 @@ namespace SX850Lib
         /// </summary>
         public ISX850Event_EventProvider(object container)
         {
-            m_ConnectionPointContainer = (IConnectionPointContainer)container;
+            m_ConnectionPointContainer = (ComTypes.IConnectionPointContainer)container;
         }
 
         /// <summary>

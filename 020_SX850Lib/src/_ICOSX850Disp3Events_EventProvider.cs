@@ -14,7 +14,7 @@ namespace SX850Lib
     using System.Collections;
     using System.Runtime.InteropServices;
 
-    using System.Runtime.InteropServices.ComTypes;
+    using ComTypes = System.Runtime.InteropServices.ComTypes;
 
     internal sealed partial class _ICOSX850Disp3Events_EventProvider : _ICOSX850Disp3Events_Event, IDisposable
     {
@@ -22,7 +22,7 @@ namespace SX850Lib
         /// Set once by the constructor and read only by Init. It is kept after the connection point
         /// is released, so a later add can look the connection point up again.
         /// </summary>
-        private IConnectionPointContainer m_ConnectionPointContainer;
+        private ComTypes.IConnectionPointContainer m_ConnectionPointContainer;
 
         /// <summary>
         /// One entry per advised sink, for all nine events together, in the order handlers were
@@ -35,7 +35,7 @@ namespace SX850Lib
         /// Null means no subscription is live. Add methods test it to decide whether Init must run,
         /// and remove methods release it and null it when the list empties.
         /// </summary>
-        private IConnectionPoint m_ConnectionPoint;
+        private ComTypes.IConnectionPoint m_ConnectionPoint;
 
         /// <summary>
         /// Called only from add methods, inside the lock, and only when no connection point is
@@ -44,7 +44,7 @@ namespace SX850Lib
         /// </summary>
         private void Init()
         {
-            IConnectionPoint tmp;
+            ComTypes.IConnectionPoint tmp;
             // The 16 bytes form the interface ID passed to FindConnectionPoint to pick the
             // connection point for this event interface.
             Guid tmp2 = new Guid(new byte[]{0x48, 0x91, 0xa4,
@@ -617,7 +617,7 @@ namespace SX850Lib
         /// </summary>
         public _ICOSX850Disp3Events_EventProvider(Object container)
         {
-            m_ConnectionPointContainer = (IConnectionPointContainer)container;
+            m_ConnectionPointContainer = (ComTypes.IConnectionPointContainer)container;
         }
 
         /// <summary>

@@ -9,7 +9,7 @@
  */
 using System;
 using System.Runtime.InteropServices;
-using System.Runtime.InteropServices.ComTypes;
+using ComTypes = System.Runtime.InteropServices.ComTypes;
 using System.Collections;
 namespace SX850Lib
 {
@@ -19,7 +19,7 @@ namespace SX850Lib
         /// Set once by the constructor, and Init queries it for the connection point, so it must be
         /// non-null before any add runs.
         /// </summary>
-        private IConnectionPointContainer m_ConnectionPointContainer;
+        private ComTypes.IConnectionPointContainer m_ConnectionPointContainer;
         /// <summary>
         /// Holds one sink helper per subscription across all eight events, in add order. It is null
         /// before the first add and again after the last remove, which is why each remove checks it
@@ -30,7 +30,7 @@ namespace SX850Lib
         /// Null until the first add and again after the last remove; add uses a null value here as
         /// the signal to run Init.
         /// </summary>
-        private IConnectionPoint m_ConnectionPoint;
+        private ComTypes.IConnectionPoint m_ConnectionPoint;
 
         /// <summary>
         /// Looks up the connection point for the outgoing event interface identified by the GUID
@@ -40,7 +40,7 @@ namespace SX850Lib
         /// </summary>
         private void Init()
         {
-            IConnectionPoint pICP = null;
+            ComTypes.IConnectionPoint pICP = null;
             Guid connectionPointGuid = new Guid("71E2042F-17A4-11D4-BD73-0008C70A81C1");
             this.m_ConnectionPointContainer.FindConnectionPoint(ref connectionPointGuid, out pICP);
             this.m_ConnectionPoint = pICP;
@@ -541,7 +541,7 @@ namespace SX850Lib
         /// </summary>
         public _ICOSX850DispEvents_EventProvider(Object container)
         {
-            m_ConnectionPointContainer = (IConnectionPointContainer)container;
+            m_ConnectionPointContainer = (ComTypes.IConnectionPointContainer)container;
         }
 
         // IDisposable.Dispose
