@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using CALRIVEX.Lib.Cu950;
+using CALRIVEX.Lib.pcComm64;
 using Xunit;
 
 namespace CALRIVEX.Tests
@@ -146,7 +147,11 @@ namespace CALRIVEX.Tests
         {
             using (var kb = new Keyboard(true))
             {
-                kb.Driver.RecvMpuStatus(new Cu950MpuStatus { MonitorID = 3, MonitorState = 1, CameraID = 45, DVRID = -1 });
+                kb.Driver.RecvMpuStatus(new Cu950MpuStatus
+                {
+                    MonitorID = 3, MonitorState = (short)ASMonitorState.READY,
+                    CameraID = 45, DVRID = -1, CamConnectState = (short)ASCameraState.READY + 1
+                });
                 string first = kb.ReadLine('a');
                 string second = kb.ReadLine('b');
                 Assert.StartsWith("0003", second);

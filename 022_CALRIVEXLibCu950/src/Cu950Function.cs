@@ -1,8 +1,9 @@
 /*
  * Lists the control functions the surveillance application can be asked to perform. They run from
  * lens, pan/tilt, AUX, wiper and preset controls through playback, recording, sequence, alarm,
- * screen-layout, dome-menu and OSD commands. No member has an explicit value, so each takes the
- * int of its position: FocusAuto is 0, FocusNear 1, and so on down to AreaSelect. Inserting,
+ * screen-layout, dome-menu and OSD commands, then the MPU error codes (NoError, StatusNotFree,
+ * StatusNotMenu) that the driver queues as Cu950MpuError.ErrorCode. No member has an explicit
+ * value, so each takes the int of its position: FocusAuto is 0, FocusNear 1, and so on. Inserting,
  * removing or reordering a member therefore renumbers every later one, which matters wherever a
  * value is stored, compared or sent as a number. The #region blocks only group members in the
  * source and do not affect values. An uninitialised field of this type reads as FocusAuto, and
