@@ -85,7 +85,7 @@ namespace CALRIVEX.Lib.EvApi
                                     {
                                         BitmapBuffer = Marshal.ReAllocHGlobal(BitmapBuffer, (IntPtr)bufferSize);
                                     }
-                                    if (Library.EVAPI_GetDibEx(evHandle, MonitorInfo.BaseInfo.CameraID, BitmapBuffer, (uint)bufferSize, ref dib_header) == 0)
+                                    if ((ret = Library.EVAPI_GetDibEx(evHandle, MonitorInfo.BaseInfo.CameraID, BitmapBuffer, (uint)bufferSize, ref dib_header)) == 0)
                                     {
                                         bitmap = new Bitmap(dib_header.width, (-1) * dib_header.height, dib_header.width * 3, System.Drawing.Imaging.PixelFormat.Format24bppRgb, BitmapBuffer);
                                     }
@@ -158,7 +158,7 @@ namespace CALRIVEX.Lib.EvApi
                         {
                             bitmap = new Bitmap(dib_header.width, (-1) * dib_header.height, dib_header.width * 3, System.Drawing.Imaging.PixelFormat.Format24bppRgb, BitmapBuffer);
                         }
-                        else if (ret < 0)
+                        else if (ret2 < 0)
                         {
                             return setEventError(ErrorType.APIError, "[EVAPI_GetDib]", null, null);
                         }
@@ -293,7 +293,7 @@ namespace CALRIVEX.Lib.EvApi
                 if (ret > 0)
                 {
                     realImageWidth = dib_header.width;
-                    realImageHeight = dib_header.height;
+                    realImageHeight = Math.Abs(dib_header.height);
                 }
                 double imageAspect = (double)realImageWidth / (double)realImageHeight;
                 int tmpRectWidth = rc.right - rc.left;
@@ -484,12 +484,12 @@ namespace CALRIVEX.Lib.EvApi
             try
             {
                 bool UReplaced = false;
-                if (MultiSyncTimeString.IndexOf("U") >= 0)
+                if (datetimestring.IndexOf("U") >= 0)
                 {
                     UReplaced = true;
-                    MultiSyncTimeString = MultiSyncTimeString.Replace("U", " ");
+                    datetimestring = datetimestring.Replace("U", " ");
                 }
-                DateTime targetDT = DateTime.Parse(MultiSyncTimeString);
+                DateTime targetDT = DateTime.Parse(datetimestring);
                 if (UReplaced == false)
                 {
                     return targetDT.ToUniversalTime();
