@@ -63,25 +63,9 @@ namespace CALRIVEX.Lib.EvApi
         public enum btnTypeValue : short { btnLeft = 1, btnRight = 2, btnCenter = 4 }
     }
 
+    // Raised by nothing yet: playback is not started by any caller.
     public class PlayStatusArgs : EventArgs
     {
-        private int _Status;
-
-        public PlayStatusArgs(int status)
-        {
-            _Status = status;
-        }
-        public int Status { get { return _Status; } }
-
-        public enum statusValue
-        {
-            Stop = 0,
-            Play,
-            PlayRev,
-            HiSpeedPlay,
-            HiSpeedPlayRev,
-            Pause
-        }
     }
 
     public class PSAPIPlayStatusArgs : EventArgs
@@ -159,20 +143,9 @@ namespace CALRIVEX.Lib.EvApi
     {
     }
 
+    // Raised by nothing yet: the callers read the search's result, not its progress.
     public class SearchStatus : EventArgs
     {
-        private int _Status = -1;
-        public SearchStatus(int st)
-        {
-            _Status = st;
-        }
-        public int Status { get { return _Status; } }
-        public enum SearchStatusType
-        {
-            NotSearching = -1,
-            Searching = 0,
-            SearchComplete = 1
-        }
     }
 
     // Raised by nothing yet: the frame limits are reached only in playback.
