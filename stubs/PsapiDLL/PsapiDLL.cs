@@ -10,8 +10,11 @@ namespace CALRIVEX.Lib.psapiwrapper
 {
     public class PsapiDLL : IDisposable
     {
-        // search types, in the bit order of the search type mask (bit 1 = MAN ... bit 6 = COM)
-        private static readonly string[] TYPES = { "", "MAN", "SCH", "", "TRM", "VMD", "COM" };
+        // the bits of the search type mask that the other recorders' searches use
+        private static int TypeBit(string type)
+        {
+            return type == "SCH" ? 0x4 : type == "VMD" ? 0x100 : 0;
+        }
 
         private string _ipAddr;
         private int _httpPort;
@@ -65,8 +68,8 @@ namespace CALRIVEX.Lib.psapiwrapper
             foreach (string[] f in Lines().Where(f => f[0] != "R" && Mine(f, 0)))
             {
                 if (_cancel) return 1;
-                int ch = int.Parse(f[2]), bit = Array.IndexOf(TYPES, f[5]);
-                if ((mask & (1 << (ch - 1))) == 0 || bit <= 0 || (type & (1 << bit)) == 0
+                int ch = int.Parse(f[2]);
+                if ((mask & (1 << (ch - 1))) == 0 || (type & TypeBit(f[5])) == 0
                     || DateTime.Parse(f[4]) < start || DateTime.Parse(f[3]) > end) continue;
                 result += string.Join(",", f[2], f[3], f[4], f[5], f[6], _recorder[6], f[7]) + Environment.NewLine;
             }

@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Threading;
+using CALRIVEX.Lib.ipropsapi;
+using Xunit;
+
+namespace CALRIVEX.Tests
+{
+    // PSAPI_Service searches several recorders at once, each through its own library and stand-in:
+    // a PSAPI recorder through PsapiDLL (stubs/PsapiDLL), an RT416 through RT416Control (stubs/DLSDK),
+    // an ASR500 through UserEvAPI (stubs/EvApi) and a VIS-VR through LibVIAPILight (stubs/VIServer).
+    public class PsapiTests : IClassFixture<VIServerFixture>
+    {
+        private const int SCH_AND_VMD = 0x104;
+
+        private static SearchDevice Device(string port, string user, string password, int deviceType, DateTime day,
+                                           DataTable camIDs, params int[] cameras)
+        {
+            var channels = new List<int>();
+            var ids = new Dictionary<string, int>();
+            for (int i = 0; i < cameras.Length; i++)
+            {
+                channels.Add(i + 1);
+                ids.Add(cameras[i].ToString(), i + 1);
+            }
+            return new SearchDevice("127.0.0.1", port, user, password, channels, ids, deviceType, SCH_AND_VMD,
+                                    day, day.AddDays(1).AddSeconds(-1), 1, null, "", "127.0.0.1", camIDs, camIDs);
+        }
+
+        // the recorder's camera IDs: channel 1 is its camera recorderCamera, the logical camera lid
+        private static DataTable CamIDs(int recorderCamera, int lid)
+        {
+            var table = new DataTable();
+            table.Columns.Add("IPA");
+            table.Columns.Add("Chnl");
+            table.Columns.Add("CameraID");
+            table.Columns.Add("CameraLID");
+            table.Rows.Add("127.0.0.1", "1", recorderCamera.ToString(), lid.ToString());
+            return table;
+        }
+
+        // the VIS-VR's main recorder from 2000 to 2099
+        private static DataTable History()
+        {
+            var table = new DataTable();
+            foreach (string name in new[] { "MainIPA", "BackupIPA", "MainUsername", "MainPassword", "BackupUsername", "BackupPassword" })
+                table.Columns.Add(name);
+            table.Columns.Add("MainPort", typeof(short));
+            table.Columns.Add("BackupPort", typeof(short));
+            table.Columns.Add("StartTime", typeof(long));
+            table.Columns.Add("EndTime", typeof(long));
+            table.Columns.Add("RecType", typeof(short));
+            table.Rows.Add("127.0.0.1", "127.0.0.2", "viuser", "vipass", "viuser", "vipass",
+                           (short)VIServerFixture.Port, (short)VIServerFixture.Port, 20000101000000L, 20991231235959L, (short)0);
+            return table;
+        }
+
+        private static DateTime LocalDay(int year, int month, int day)
+        {
+            return new DateTime(year, month, day, 0, 0, 0, DateTimeKind.Utc).ToLocalTime();
+        }
+
+        // a UTC time (hours shifted by offset, the recorder's time zone) as the search reports it
+        private static string Local(int year, int month, int day, int hour, int minute, int offset = 0)
+        {
+            return new DateTime(year, month, day, 0, minute, 0, DateTimeKind.Utc).AddHours(hour - offset).ToLocalTime().ToString("yyyy/MM/dd HH:mm:ss");
+        }
+
+        [Fact]
+        public void SearchOfSeveralDevicesEndsWithTheMergedResultAndAnErrorPerCameraOfAFailedDevice()
+        {
+            var service = new PSAPI_Service { GlobalCamNumbering = "0" };
+            service.SetRecorderHistory(History());
+            string result = null;
+            var errors = new List<string>();
+            var ended = new ManualResetEvent(false);
+            service.onErrorEvent += e => { lock (errors) errors.Add(e.Result); };
+            service.onSearchEnd += e => { if (Interlocked.CompareExchange(ref result, e.Result, null) == null) ended.Set(); };
+
+            DateTime day = LocalDay(2026, 12, 1);
+            Assert.Equal(0, service.AddSearchInfo(Device("8081", "admin", "psapi", 1, day, null, 101, 102)));
+            Assert.Equal(0, service.AddSearchInfo(Device("2000", "", "rt416", 0, new DateTime(2026, 12, 1), null, 201)));
+            Assert.Equal(0, service.AddSearchInfo(Device("8081", "admin", "wrong", 1, day, null, 301, 302)));
+            Assert.Equal(0, service.AddSearchInfo(Device("80", "admin", "admin", 4, LocalDay(2024, 5, 1), CamIDs(101, 401), 401)));
+            Assert.Equal(0, service.AddSearchInfo(Device(VIServerFixture.Port.ToString(), "", "", 5, LocalDay(2024, 3, 1), CamIDs(11, 501), 501)));
+            Assert.Equal(0, service.StartSearch());
+            Assert.True(ended.WaitOne(60000));
+
+            // lines end in the platform's new line; under Mono the recorders' own "\r\n" leaves a '\r' inside
+            string[] lines = result.Replace("\r", "").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            var expected = new[]
+            {
+                "0000101," + Local(2026, 12, 1, 18, 0, 9) + "," + Local(2026, 12, 1, 18, 20, 9) + ",SCH,0,540,0,127.0.0.1,4,8081,admin,psapi,1",
+                "0000102," + Local(2026, 12, 1, 19, 0, 9) + "," + Local(2026, 12, 1, 19, 5, 9) + ",VMD,1,540,0,127.0.0.1,4,8081,admin,psapi,2",
+                "0000201,2026/12/01 09:00:00,2026/12/01 09:30:00,SCH,0",
+                "0000401," + Local(2024, 5, 1, 10, 0) + "," + Local(2024, 5, 1, 10, 45) + ",SCH,0,00:00,0,127.0.0.1,500,80,admin,admin,1",
+                "0000401," + Local(2024, 5, 1, 11, 0) + "," + Local(2024, 5, 1, 11, 5) + ",VMD,0,00:00,0,127.0.0.1,500,80,admin,admin,1",
+                // the last end is cut by the registry's VISearchResultFilterEndTime, 60 s
+                "0000501," + Local(2024, 3, 1, 0, 0) + "," + Local(2024, 3, 1, 0, 29) + ",SCH,0,09:00,0,127.0.0.1,600," + VIServerFixture.Port + ",,,1",
+            };
+            Assert.Equal(expected.OrderBy(l => l), lines.Distinct().OrderBy(l => l));
+            lock (errors) Assert.Equal(new[] { "0000301", "0000302" }, errors.ToArray());
+        }
+    }
+}
