@@ -41,7 +41,7 @@ namespace CALRIVEX.Tests
             return table;
         }
 
-        // the VIS-VR's main recorder from 2000 to 2099
+        // the VIS-VR's main recorder from 2000 to 2099, with its login
         private static DataTable History()
         {
             var table = new DataTable();
@@ -57,39 +57,48 @@ namespace CALRIVEX.Tests
             return table;
         }
 
+        // the local time of a day's start in UTC
         private static DateTime LocalDay(int year, int month, int day)
         {
             return new DateTime(year, month, day, 0, 0, 0, DateTimeKind.Utc).ToLocalTime();
         }
 
-        // a UTC time (hours shifted by offset, the recorder's time zone) as the search reports it
+        // a recorder's time (offset hours ahead of UTC) in local time, as the search reports it
         private static string Local(int year, int month, int day, int hour, int minute, int offset = 0)
         {
             return new DateTime(year, month, day, 0, minute, 0, DateTimeKind.Utc).AddHours(hour - offset).ToLocalTime().ToString("yyyy/MM/dd HH:mm:ss");
         }
 
-        [Fact]
-        public void SearchOfSeveralDevicesEndsWithTheMergedResultAndAnErrorPerCameraOfAFailedDevice()
+        // Searches the devices and waits for the end; the lines of the merged result and the cameras in error
+        private static string[] Search(out List<string> errors, params SearchDevice[] devices)
         {
             var service = new PSAPI_Service { GlobalCamNumbering = "0" };
             service.SetRecorderHistory(History());
             string result = null;
-            var errors = new List<string>();
+            var errorList = errors = new List<string>();
             var ended = new ManualResetEvent(false);
-            service.onErrorEvent += e => { lock (errors) errors.Add(e.Result); };
+            service.onErrorEvent += e => { lock (errorList) errorList.Add(e.Result); };
             service.onSearchEnd += e => { if (Interlocked.CompareExchange(ref result, e.Result, null) == null) ended.Set(); };
-
-            DateTime day = LocalDay(2026, 12, 1);
-            Assert.Equal(0, service.AddSearchInfo(Device("8081", "admin", "psapi", 1, day, null, 101, 102)));
-            Assert.Equal(0, service.AddSearchInfo(Device("2000", "", "rt416", 0, new DateTime(2026, 12, 1), null, 201)));
-            Assert.Equal(0, service.AddSearchInfo(Device("8081", "admin", "wrong", 1, day, null, 301, 302)));
-            Assert.Equal(0, service.AddSearchInfo(Device("80", "admin", "admin", 4, LocalDay(2024, 5, 1), CamIDs(101, 401), 401)));
-            Assert.Equal(0, service.AddSearchInfo(Device(VIServerFixture.Port.ToString(), "", "", 5, LocalDay(2024, 3, 1), CamIDs(11, 501), 501)));
+            foreach (SearchDevice device in devices)
+                Assert.Equal(0, service.AddSearchInfo(device));
             Assert.Equal(0, service.StartSearch());
             Assert.True(ended.WaitOne(60000));
-
             // lines end in the platform's new line; under Mono the recorders' own "\r\n" leaves a '\r' inside
-            string[] lines = result.Replace("\r", "").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            return result.Replace("\r", "").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Distinct().OrderBy(l => l).ToArray();
+        }
+
+        [Fact]
+        public void SearchOfSeveralDevicesEndsWithTheMergedResultAndAnErrorPerCameraOfAFailedDevice()
+        {
+            List<string> errors;
+            DateTime day = LocalDay(2026, 12, 1);
+            string[] lines = Search(out errors,
+                Device("8081", "admin", "psapi", 1, day, null, 101, 102),
+                Device("2000", "", "rt416", 0, new DateTime(2026, 12, 1), null, 201),
+                Device("8081", "admin", "wrong", 1, day, null, 301, 302),
+                Device("80", "admin", "admin", 4, LocalDay(2024, 5, 1), CamIDs(101, 401), 401),
+                Device(VIServerFixture.Port.ToString(), "", "", 5, LocalDay(2024, 3, 1), CamIDs(11, 501), 501));
+
             var expected = new[]
             {
                 "0000101," + Local(2026, 12, 1, 18, 0, 9) + "," + Local(2026, 12, 1, 18, 20, 9) + ",SCH,0,540,0,127.0.0.1,4,8081,admin,psapi,1",
@@ -100,8 +109,25 @@ namespace CALRIVEX.Tests
                 // the last end is cut by the registry's VISearchResultFilterEndTime, 60 s
                 "0000501," + Local(2024, 3, 1, 0, 0) + "," + Local(2024, 3, 1, 0, 29) + ",SCH,0,09:00,0,127.0.0.1,600," + VIServerFixture.Port + ",,,1",
             };
-            Assert.Equal(expected.OrderBy(l => l), lines.Distinct().OrderBy(l => l));
-            lock (errors) Assert.Equal(new[] { "0000301", "0000302" }, errors.ToArray());
+            Assert.Equal(expected.OrderBy(l => l), lines);
+            Assert.Equal(new[] { "0000301", "0000302" }, errors.ToArray());
+        }
+
+        [Fact]
+        public void RecorderTimesInSummerTimeAndTheND400sOwnOffsetComeBackAsLocalTime()
+        {
+            List<string> errors;
+            DateTime day = LocalDay(2026, 7, 10);
+            string[] lines = Search(out errors,
+                Device("8082", "admin", "psapi", 1, day, null, 601),
+                Device("8083", "admin", "psapi", 3, day, null, 701));
+            // 8082 is in summer time (UTC+10) on that day, and its recording says so
+            Assert.Equal(new[]
+            {
+                "0000601," + Local(2026, 7, 10, 19, 0, 10) + "," + Local(2026, 7, 10, 19, 10, 10) + ",SCH,0,540,1,127.0.0.1,4,8082,admin,psapi,1",
+                "0000701," + Local(2026, 7, 10, 18, 0, 9) + "," + Local(2026, 7, 10, 18, 10, 9) + ",SCH,0,540,0,127.0.0.1,0,8083,admin,psapi,1",
+            }, lines);
+            Assert.Empty(errors);
         }
     }
 }
