@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using CALRIVEX.Lib.ipropsapi;
 using Xunit;
 
@@ -128,6 +131,111 @@ namespace CALRIVEX.Tests
                 "0000701," + Local(2026, 7, 10, 18, 0, 9) + "," + Local(2026, 7, 10, 18, 10, 9) + ",SCH,0,540,0,127.0.0.1,0,8083,admin,psapi,1",
             }, lines);
             Assert.Empty(errors);
+        }
+    }
+
+    // UserPsapi as the screens use it, on the stand-in of the camera SDK's ActiveX control (stubs/DrareRix);
+    // its events come through the control's thread, so the test pumps that thread's messages (Xvfb).
+    public class UserPsapiTests : IDisposable
+    {
+        private readonly string work = Path.Combine(Path.GetTempPath(), "userpsapi_" + Guid.NewGuid().ToString("N"));
+
+        public UserPsapiTests()
+        {
+            Directory.CreateDirectory(work);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(work, true);
+        }
+
+        private static void Pump(Func<bool> done)
+        {
+            DateTime deadline = DateTime.Now.AddSeconds(20);
+            while (!done() && DateTime.Now < deadline)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        [Fact]
+        public void ConversionOfTwoFilesGivesTwoOutputsWithProgressUpTo100ThenTheSaveOfEach()
+        {
+            string first = Path.Combine(work, "cam1.norlalio"), second = Path.Combine(work, "cam2.norlalio");
+            File.WriteAllText(first, "first recording");
+            File.WriteAllText(second, "second recording");
+            string output = Path.Combine(work, "out");
+            Directory.CreateDirectory(output);
+            var events = new List<string>();
+            var saved = new List<string>();
+            using (var psapi = new UserPsapi())
+            {
+                psapi.OnConvertFile += (s, e) => events.Add(Thread.CurrentThread.ManagedThreadId + " convert " + e.fileNo + " " + e.progress);
+                psapi.OnSaveFile += (s, e) => { events.Add(Thread.CurrentThread.ManagedThreadId + " save " + Path.GetFileName(e.fileName) + " " + e.status); saved.Add(e.fileName); };
+                psapi.OnErrorEnable = 1;
+                psapi.ProgressInterval = 50;
+                psapi.OnConvertFileEnable = 1;
+                psapi.OnSaveFileEnable = 1;
+
+                Assert.Equal(0, psapi.ConvertFile(1, output + @"\", first + "|" + second, 1, 640, 480, 0));
+                Assert.Empty(events);
+                Pump(() => saved.Count == 2);
+            }
+            int thread = Thread.CurrentThread.ManagedThreadId;
+            Assert.Equal(new[] { "convert 1 50", "convert 1 100", "save cam1.mp4 0", "convert 2 50", "convert 2 100", "save cam2.mp4 0" }
+                             .Select(e => thread + " " + e), events);
+            Assert.Equal("first recording", File.ReadAllText(saved[0]));
+            Assert.Equal("second recording", File.ReadAllText(saved[1]));
+        }
+
+        [Fact]
+        public void DownloadWritesTheRecordingAskedForAndReportsDownloadingThenTheEnd()
+        {
+            string file = Path.Combine(work, "0000045_20240501100000_1000");
+            var statuses = new List<int>();
+            using (var psapi = new UserPsapi())
+            {
+                psapi.OnErrorEnable = 1;
+                psapi.OnFtpStatusCB += (s, e) => statuses.Add(e.status);
+                psapi.OnFtpStatusCBEnable = 1;
+                psapi.HttpPort = 80;
+                psapi.IPAddr = "127.0.0.1";
+                Assert.True(psapi.Open() >= 0);
+
+                Assert.Equal(0, psapi.FtpGet(1, "2024/05/01 10:00:00", "2024/05/01 10:10:00", 1, 0, file, 0));
+                Pump(() => statuses.Contains(0));
+            }
+            Assert.Equal(new[] { 1, 0 }, statuses);
+            // the panels keep a file of more than 2048 bytes as a recording; data type 1 brings its audio
+            Assert.True(new FileInfo(file + ".norlalio").Length > 2048);
+            Assert.True(File.Exists(file + ".n3a"));
+        }
+
+        [Fact]
+        public void PropertiesSetBeforeTheControlIsSitedReachItAndTheSnapshotHasTheSizeAsked()
+        {
+            using (var psapi = new UserPsapi())
+            {
+                psapi.StreamFormat = 0;
+                psapi.JPEGResolution = 1280;
+                Image snapshot = null;
+                psapi.OnImageRefresh += (s, e) => snapshot = psapi.getBitmapImage();
+                psapi.OnImageRefreshEnable = 1;
+                Assert.True(psapi.Open() >= 0);
+                psapi.PlayLive(1, 1);
+                Pump(() => snapshot != null);
+                Assert.Equal(new Size(1280, 960), snapshot.Size);
+
+                using (var form = new Form())
+                {
+                    form.Controls.Add(psapi);
+                    form.Show();
+                    Assert.True(psapi.IsHandleCreated);
+                    Assert.Equal(1280, psapi.JPEGResolution);
+                }
+            }
         }
     }
 }

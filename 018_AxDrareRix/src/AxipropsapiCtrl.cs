@@ -20,6 +20,24 @@ namespace AxDrareRix
         public AxipropsapiCtrl() :
                 base("6e5b1a5c-3f0e-4b8a-9d62-0c1a7e9f2d41")
         {
+            // where no COM class of the control is registered, the stand-in control of stubs/DrareRix takes its place
+            using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(@"CLSID\{6e5b1a5c-3f0e-4b8a-9d62-0c1a7e9f2d41}"))
+            {
+                if (key == null)
+                {
+                    this.ocx = new DrareRix.ipropsapiCtrl();
+                    this.CreateSink();
+                }
+            }
+        }
+
+        // the stand-in has no window of its own
+        protected override void CreateHandle()
+        {
+            if (!(this.ocx is DrareRix.ipropsapiCtrl))
+            {
+                base.CreateHandle();
+            }
         }
 
         [DispId(1)]
@@ -2107,7 +2125,8 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("getBitmapImage", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            System.Drawing.Image returnValue = GetPictureFromIPicture(this.ocx.getBitmapImage());
+            object picture = this.ocx.getBitmapImage();
+            System.Drawing.Image returnValue = picture as System.Drawing.Image ?? GetPictureFromIPicture(picture);
             return returnValue;
         }
 
@@ -3151,6 +3170,11 @@ namespace AxDrareRix
             try
             {
                 this.eventMulticaster = new AxipropsapiCtrlEventMulticaster(this);
+                if (this.ocx is DrareRix.ipropsapiCtrl)
+                {
+                    ((DrareRix.ipropsapiCtrl)this.ocx).Advise(this.eventMulticaster);
+                    return;
+                }
                 this.cookie = new AxHost.ConnectionPointCookie(this.ocx, this.eventMulticaster, typeof(DrareRix._DipropsapiCtrlEvents));
             }
             catch (System.Exception)

@@ -1,6 +1,7 @@
 // Stand-in for the interop types of the camera SDK's ActiveX control "DrareRix.ipropsapiCtrl"
 // (a COM/ActiveX SDK that is not here). It declares the control's dispatch interface and its event
-// interface with the members that 018 AxDrareRix.AxipropsapiCtrl calls; no COM class stands behind them.
+// interface with the members that 018 AxDrareRix.AxipropsapiCtrl calls; the stand-in class of the control
+// is ipropsapiCtrl.cs.
 namespace DrareRix
 {
     public interface _DipropsapiCtrl
