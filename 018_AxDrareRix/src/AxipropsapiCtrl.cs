@@ -2149,6 +2149,144 @@ namespace AxDrareRix
             int returnValue = ((int)(this.ocx.BitmapOperationEx(id, command, fileName, xPosition, yPosition, maskColor, transparency)));
             return returnValue;
         }
+
+        public virtual int Play(int channel, string timedate, int mode)
+        {
+            if ((this.ocx == null))
+            {
+                throw new AxHost.InvalidActiveXStateException("Play", AxHost.ActiveXInvokeKind.MethodInvoke);
+            }
+            int returnValue = ((int)(this.ocx.Play(channel, timedate, mode)));
+            return returnValue;
+        }
+
+        public virtual int PlayControlByTime(string TimeDate, int isDst, int mode)
+        {
+            if ((this.ocx == null))
+            {
+                throw new AxHost.InvalidActiveXStateException("PlayControlByTime", AxHost.ActiveXInvokeKind.MethodInvoke);
+            }
+            int returnValue = ((int)(this.ocx.PlayControlByTime(TimeDate, isDst, mode)));
+            return returnValue;
+        }
+
+        public virtual int AudioSend(int command)
+        {
+            if ((this.ocx == null))
+            {
+                throw new AxHost.InvalidActiveXStateException("AudioSend", AxHost.ActiveXInvokeKind.MethodInvoke);
+            }
+            int returnValue = ((int)(this.ocx.AudioSend(command)));
+            return returnValue;
+        }
+
+        public virtual int DigitalZoomMove(int x, int y)
+        {
+            if ((this.ocx == null))
+            {
+                throw new AxHost.InvalidActiveXStateException("DigitalZoomMove", AxHost.ActiveXInvokeKind.MethodInvoke);
+            }
+            int returnValue = ((int)(this.ocx.DigitalZoomMove(x, y)));
+            return returnValue;
+        }
+
+        public virtual int MultiSyncTime(string syncTime, int isDst)
+        {
+            if ((this.ocx == null))
+            {
+                throw new AxHost.InvalidActiveXStateException("MultiSyncTime", AxHost.ActiveXInvokeKind.MethodInvoke);
+            }
+            int returnValue = ((int)(this.ocx.MultiSyncTime(syncTime, isDst)));
+            return returnValue;
+        }
+
+        public virtual int MultiSyncPause()
+        {
+            if ((this.ocx == null))
+            {
+                throw new AxHost.InvalidActiveXStateException("MultiSyncPause", AxHost.ActiveXInvokeKind.MethodInvoke);
+            }
+            int returnValue = ((int)(this.ocx.MultiSyncPause()));
+            return returnValue;
+        }
+
+        public virtual int SetIntelligentView(int type, int command)
+        {
+            if ((this.ocx == null))
+            {
+                throw new AxHost.InvalidActiveXStateException("SetIntelligentView", AxHost.ActiveXInvokeKind.MethodInvoke);
+            }
+            int returnValue = ((int)(this.ocx.SetIntelligentView(type, command)));
+            return returnValue;
+        }
+
+        public virtual int SetMultiAutoStMode(int channel, int command, int streamType, int streamNo)
+        {
+            if ((this.ocx == null))
+            {
+                throw new AxHost.InvalidActiveXStateException("SetMultiAutoStMode", AxHost.ActiveXInvokeKind.MethodInvoke);
+            }
+            int returnValue = ((int)(this.ocx.SetMultiAutoStMode(channel, command, streamType, streamNo)));
+            return returnValue;
+        }
+
+        public virtual int TitleOperation(int id, int command, string text, int xPosition, int yPosition, int align, string font, int fontSize, int foreColor, int borderColor, int style)
+        {
+            if ((this.ocx == null))
+            {
+                throw new AxHost.InvalidActiveXStateException("TitleOperation", AxHost.ActiveXInvokeKind.MethodInvoke);
+            }
+            int returnValue = ((int)(this.ocx.TitleOperation(id, command, text, xPosition, yPosition, align, font, fontSize, foreColor, borderColor, style)));
+            return returnValue;
+        }
+
+        public virtual string GetTitle(int id)
+        {
+            if ((this.ocx == null))
+            {
+                throw new AxHost.InvalidActiveXStateException("GetTitle", AxHost.ActiveXInvokeKind.MethodInvoke);
+            }
+            string returnValue = ((string)(this.ocx.GetTitle(id)));
+            return returnValue;
+        }
+
+        public virtual int GetPicturePosition()
+        {
+            if ((this.ocx == null))
+            {
+                throw new AxHost.InvalidActiveXStateException("GetPicturePosition", AxHost.ActiveXInvokeKind.MethodInvoke);
+            }
+            int returnValue = ((int)(this.ocx.GetPicturePosition()));
+            return returnValue;
+        }
+
+        [DispId(265)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public virtual int GetPlaySpeed
+        {
+            get
+            {
+                if ((this.ocx == null))
+                {
+                    throw new AxHost.InvalidActiveXStateException("GetPlaySpeed", AxHost.ActiveXInvokeKind.PropertyGet);
+                }
+                return this.ocx.GetPlaySpeed;
+            }
+        }
+
+        [DispId(266)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public virtual int GetPlayStatus
+        {
+            get
+            {
+                if ((this.ocx == null))
+                {
+                    throw new AxHost.InvalidActiveXStateException("GetPlayStatus", AxHost.ActiveXInvokeKind.PropertyGet);
+                }
+                return this.ocx.GetPlayStatus;
+            }
+        }
         /// <summary>
         /// RTPポート番号の範囲
         /// </summary>

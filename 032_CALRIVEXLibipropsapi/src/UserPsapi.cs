@@ -662,6 +662,16 @@ namespace CALRIVEX.Lib.ipropsapi
             get { return InvokeRequired ? (int)Invoke(new Func<int>(() => OnSaveFileEnable)) : axipropsapiCtrl1.OnSaveFileEnable; }
             set { if (InvokeRequired) Invoke((MethodInvoker)(() => OnSaveFileEnable = value)); else axipropsapiCtrl1.OnSaveFileEnable = value; }
         }
+
+        public int GetPlaySpeed
+        {
+            get { return InvokeRequired ? (int)Invoke(new GetPlaySpDelegate(() => GetPlaySpeed)) : axipropsapiCtrl1.GetPlaySpeed; }
+        }
+
+        public int GetPlayStatus
+        {
+            get { return InvokeRequired ? (int)Invoke(new GetPlayStDelegate(() => GetPlayStatus)) : axipropsapiCtrl1.GetPlayStatus; }
+        }
         #endregion
 
         #region メソッド
@@ -922,6 +932,72 @@ namespace CALRIVEX.Lib.ipropsapi
         {
             if (InvokeRequired) return (int)Invoke(new Func<int, int, string, int, int, int, int, int>(BitmapOperationEx), id, command, fileName, xPosition, yPosition, maskColor, transparency);
             return axipropsapiCtrl1.BitmapOperationEx(id, command, fileName, xPosition, yPosition, maskColor, transparency);
+        }
+
+        public int Play(int channel, string timedate, int mode)
+        {
+            if (InvokeRequired) return (int)Invoke(new PlayDelegate(Play), channel, timedate, mode);
+            return axipropsapiCtrl1.Play(channel, timedate, mode);
+        }
+
+        public int PlayControlByTime(string TimeDate, int isDst, int mode)
+        {
+            if (InvokeRequired) return (int)Invoke(new PlayControlByTimeDelegate(PlayControlByTime), TimeDate, isDst, mode);
+            return axipropsapiCtrl1.PlayControlByTime(TimeDate, isDst, mode);
+        }
+
+        public int AudioSend(int command)
+        {
+            if (InvokeRequired) return (int)Invoke(new AudioSendDelegate(AudioSend), command);
+            return axipropsapiCtrl1.AudioSend(command);
+        }
+
+        public int DigitalZoomMove(int x, int y)
+        {
+            if (InvokeRequired) return (int)Invoke(new DigitalZoomMoveDelegate(DigitalZoomMove), x, y);
+            return axipropsapiCtrl1.DigitalZoomMove(x, y);
+        }
+
+        public int MultiSyncTime(string syncTime, int isDst)
+        {
+            if (InvokeRequired) return (int)Invoke(new MultiSyncTimeDelegate(MultiSyncTime), syncTime, isDst);
+            return axipropsapiCtrl1.MultiSyncTime(syncTime, isDst);
+        }
+
+        public int MultiSyncPause()
+        {
+            if (InvokeRequired) return (int)Invoke(new MultiSyncPauseDelegate(MultiSyncPause));
+            return axipropsapiCtrl1.MultiSyncPause();
+        }
+
+        public int SetIntelligentView(int type, int command)
+        {
+            if (InvokeRequired) return (int)Invoke(new SetIntelligentViewDelegate(SetIntelligentView), type, command);
+            return axipropsapiCtrl1.SetIntelligentView(type, command);
+        }
+
+        public int SetMultiAutoStMode(int channel, int command, int streamType, int streamNo)
+        {
+            if (InvokeRequired) return (int)Invoke(new SetMultiAutoStModeDelegate(SetMultiAutoStMode), channel, command, streamType, streamNo);
+            return axipropsapiCtrl1.SetMultiAutoStMode(channel, command, streamType, streamNo);
+        }
+
+        public int TitleOperation(int id, int command, string text, int xPosition, int yPosition, int align, string font, int fontSize, int foreColor, int borderColor, int style)
+        {
+            if (InvokeRequired) return (int)Invoke(new TitleOperationDelegate(TitleOperation), id, command, text, xPosition, yPosition, align, font, fontSize, foreColor, borderColor, style);
+            return axipropsapiCtrl1.TitleOperation(id, command, text, xPosition, yPosition, align, font, fontSize, foreColor, borderColor, style);
+        }
+
+        public string GetTitle(int id)
+        {
+            if (InvokeRequired) return (string)Invoke(new GetTitleDelegate(GetTitle), id);
+            return axipropsapiCtrl1.GetTitle(id);
+        }
+
+        public int GetPicturePosition()
+        {
+            if (InvokeRequired) return (int)Invoke(new GetPicturePosition(GetPicturePosition));
+            return axipropsapiCtrl1.GetPicturePosition();
         }
         #endregion
     }

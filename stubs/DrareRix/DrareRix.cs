@@ -188,6 +188,19 @@ namespace DrareRix
         object getBitmapImage();
         int ConvertFile(int command, string fileName, string fileList, int format, int width, int height, int audio);
         int BitmapOperationEx(int id, int command, string fileName, int xPosition, int yPosition, int maskColor, int transparency);
+        int Play(int channel, string timedate, int mode);
+        int PlayControlByTime(string TimeDate, int isDst, int mode);
+        int AudioSend(int command);
+        int DigitalZoomMove(int x, int y);
+        int MultiSyncTime(string syncTime, int isDst);
+        int MultiSyncPause();
+        int SetIntelligentView(int type, int command);
+        int SetMultiAutoStMode(int channel, int command, int streamType, int streamNo);
+        int TitleOperation(int id, int command, string text, int xPosition, int yPosition, int align, string font, int fontSize, int foreColor, int borderColor, int style);
+        string GetTitle(int id);
+        int GetPicturePosition();
+        int GetPlaySpeed { get; }
+        int GetPlayStatus { get; }
     }
 
     public interface _DipropsapiCtrlEvents

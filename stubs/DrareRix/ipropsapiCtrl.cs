@@ -5,8 +5,10 @@
  *  - property values are kept and read back; a Set... call keeps its values and the matching Get...
  *    call puts them into the read-only properties; calls answer 0 (success);
  *  - the image is a blank bitmap as wide as the resolution of the stream format asked (JPEG, MPEG-4,
- *    else H.264; 0 = auto is 640) at 4:3; PlayLive and Play raise OnPlayStatus(channel, 1) and one
- *    OnImageRefresh;
+ *    else H.264; 0 = auto is 640) at 4:3, and fills the picture; PlayLive and Play set the play status
+ *    1 and raise OnPlayStatus(channel, 1) and one OnImageRefresh; the frame time is now when live,
+ *    else the position given to Play or PlayControlByTime; PlayControl keeps its speed; TitleOperation
+ *    keeps the titles (command 1 sets, 0 takes away) that GetTitle reads;
  *  - FtpGet writes FileName + ".norlalio" (with dataType 1 also ".n3a"), a line per second of the
  *    span, and reports OnFtpStatusCB 1 (downloading) then 0 (finished); after FtpCancel it writes
  *    nothing but still reports the end;
@@ -42,6 +44,8 @@ namespace DrareRix
         private object download;
         private bool downloadCancelled;
         private int veStatus;
+        private DateTime? position;
+        private readonly Dictionary<int, string> titles = new Dictionary<int, string>();
 
         public ipropsapiCtrl()
         {
@@ -221,6 +225,8 @@ namespace DrareRix
         public int PCLineColor { get; private set; }
         public int PCFontColor { get; private set; }
         public string MicDeviceModel { get; private set; } = "";
+        public int GetPlayStatus { get; private set; }
+        public int GetPlaySpeed { get; private set; } = 1;
 
         public int GetDevCurrentInfo
         {
@@ -233,13 +239,13 @@ namespace DrareRix
             get { return ((int)TimeZoneInfo.Local.GetUtcOffset(DateTime.Now).TotalMinutes).ToString(CultureInfo.InvariantCulture); }
         }
 
-        /// <summary>The time of the current frame, "yyyy/MM/dd HH:mm:ss:fff +HH:mm".</summary>
+        /// <summary>The time of the current frame, "yyyy/MM/dd HH:mm:ss:fff +HH:mm": now when live, else the playback's position.</summary>
         public string GetFrameTime
         {
             get
             {
                 TimeSpan offset = TimeZoneInfo.Local.GetUtcOffset(DateTime.Now);
-                return DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss:fff", CultureInfo.InvariantCulture)
+                return (this.position ?? DateTime.Now).ToString("yyyy/MM/dd HH:mm:ss:fff", CultureInfo.InvariantCulture)
                     + (offset < TimeSpan.Zero ? " -" : " +") + offset.ToString(@"hh\:mm");
             }
         }
@@ -278,6 +284,7 @@ namespace DrareRix
 
         public void Close()
         {
+            this.GetPlayStatus = 0;
         }
 
         public int Connect(int uid)
@@ -314,16 +321,91 @@ namespace DrareRix
 
         public int PlayControl(int CommandB, int speed, int mode)
         {
+            this.GetPlaySpeed = speed;
             return 0;
         }
 
         public int PlayLive(int channel, int mode)
         {
+            this.position = null;
+            return Start(channel);
+        }
+
+        public int Play(int channel, string timedate, int mode)
+        {
+            PlayControlByTime(timedate, 0, mode);
+            return Start(channel);
+        }
+
+        public int PlayControlByTime(string TimeDate, int isDst, int mode)
+        {
+            DateTime time;
+            this.position = DateTime.TryParse(TimeDate, out time) ? time : DateTime.Now;
+            return 0;
+        }
+
+        // the stream starts: its status, then its first image
+        private int Start(int channel)
+        {
+            this.GetPlayStatus = 1;
             Post(() =>
             {
                 if (Enabled(this.OnPlayStatusEnable)) this.sink.OnPlayStatus(channel, 1);
                 if (Enabled(this.OnImageRefreshEnable)) this.sink.OnImageRefresh();
             });
+            return 0;
+        }
+
+        public int MultiSyncTime(string syncTime, int isDst)
+        {
+            return 0;
+        }
+
+        public int MultiSyncPause()
+        {
+            return 0;
+        }
+
+        public int AudioSend(int command)
+        {
+            return 0;
+        }
+
+        public int DigitalZoomMove(int x, int y)
+        {
+            return 0;
+        }
+
+        public int SetIntelligentView(int type, int command)
+        {
+            return 0;
+        }
+
+        public int SetMultiAutoStMode(int channel, int command, int streamType, int streamNo)
+        {
+            return 0;
+        }
+
+        /// <summary>Command 1 shows the title text id, 0 takes it away.</summary>
+        public int TitleOperation(int id, int command, string text, int xPosition, int yPosition, int align, string font, int fontSize, int foreColor, int borderColor, int style)
+        {
+            if (command == 1) this.titles[id] = text; else this.titles.Remove(id);
+            return 0;
+        }
+
+        public string GetTitle(int id)
+        {
+            string text;
+            return this.titles.TryGetValue(id, out text) ? text : "";
+        }
+
+        /// <summary>The picture fills the image: its corners go into PicturePos...</summary>
+        public int GetPicturePosition()
+        {
+            this.PicturePosTopX = 0;
+            this.PicturePosTopY = 0;
+            this.PicturePosBottomX = this.ImageResolutionWidth;
+            this.PicturePosBottomY = this.ImageResolutionHeight;
             return 0;
         }
 
