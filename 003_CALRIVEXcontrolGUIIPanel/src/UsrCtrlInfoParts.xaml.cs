@@ -834,11 +834,11 @@ namespace CALRIVEX.control.GUI.IPanel
         {
             InvalidTimer.Stop();
 
-            Brush br = (Brush)this.FindResource("DarkGrayBrush");
+            Brush br = null;
             if (this.Dispatcher.CheckAccess() == true)
             {
                 //이 쓰레드가 UI를 최기화할 권한을 가지고 있는지 확인한다.
-                T_Status.Foreground = br;
+                T_Status.Foreground = (Brush)this.FindResource("DarkGrayBrush");
             }
             else
             {
@@ -846,7 +846,7 @@ namespace CALRIVEX.control.GUI.IPanel
                 Action asmhwupdate = () =>
                 {
                     System.Diagnostics.Trace.WriteLine(DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss.fffff") + " ForegroundAction");
-                    T_Status.Foreground = br;
+                    T_Status.Foreground = (Brush)this.FindResource("DarkGrayBrush");
                 };
                 //UI 스레드에게 처리를 요청한다.
                 Dispatcher.Invoke(DispatcherPriority.Normal, asmhwupdate);
