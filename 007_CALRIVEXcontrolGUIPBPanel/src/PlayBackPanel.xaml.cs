@@ -881,14 +881,14 @@ namespace CALRIVEX.control.GUI.PBPanel
         public void setDateTime(DateTime setDate)
         {
             // Writes the same value to all four pickers, then reapplies the current date format to
-            // the Instant picker and label.
+            // both tabs' pickers and labels.
             assingnmentDate.Value = setDate;
             assingnmentTime.Value = setDate;
 
             assingnmentDateSync.Value = setDate;
             assingnmentTimeSync.Value = setDate;
             SetTimeFormat(TimeFormat, LangType);
-            SetTimeFormat(TimeFormat, LangType);
+            SetTimeFormat(TimeFormat, LangType, 1);
 
         }
         

@@ -68,4 +68,62 @@ namespace CALRIVEX.control.GUI.PBPanel {
 	/// <param name="mode">int</param>
 	public delegate void onTLGetTimeDLG(int mode);
 
+	/// <summary>
+	/// Control codes of the playback buttons, sent in PlayCtlElemEventArg.controlCode.
+	/// Play = 2 (027's alarm item), FF = 3 and Rew = 4 (stepSetPanel) are the codes the other
+	/// senders use; the host's table is not here, so the others take the free values in the order
+	/// the panel's handlers use them.
+	/// </summary>
+	public enum ElemNameToCodeMap : short {
+		GoToDate = 0,
+		PrevImage = 1,
+		Play = 2,
+		FF = 3,
+		Rew = 4,
+		NextImage,
+		Reverse,
+		Stop,
+		Pause,
+		ManualRecStart,
+		ManualRecStop
+	};
+
+	/// <summary>
+	/// DVR setup menu codes (onDVRMenuElemEvent), numbered in declared order: the recorder's own
+	/// codes are not known here.
+	/// </summary>
+	public enum DVRMenuCode : short {
+		OFF, ON, UP, DOWN, LEFT, RIGHT, SET, ESC, INC, DEC, DEL
+	};
+
+	/// <summary>
+	/// DVR search pad codes (onDVRSearchElemEvent), numbered in declared order.
+	/// </summary>
+	public enum DVRSearchCode : short {
+		OFF, TIME, RECORDLIST, RECORDTHUMB, VMDLIST, VMDTHUMB, MARKLIST, MARKTHUMB,
+		CUR_UP, CUR_DOWN, CUR_LEFT, CUR_RIGHT, SET, ESC, NEXT_SCREEN, PREV_SCREEN, INC_VAL, DEC_VAL
+	};
+
+	/// <summary>
+	/// DVR multi-screen selection (onDVRMultiScreenElemEvent), numbered in declared order.
+	/// </summary>
+	public enum DVRMultiScreenCode : short {
+		NEXT, PREV
+	};
+
+	/// <summary>
+	/// DVR channel selection (onDVRChannelElemEvent), numbered in declared order.
+	/// </summary>
+	public enum DVRChannelCode : short {
+		NEXT, PREV
+	};
+
+	/// <summary>
+	/// Field index in the third dimension of the host's monitor/camera cache handed to
+	/// setPlayTimeUpdate: [window, slot, field].
+	/// </summary>
+	public enum CamCacheStateIndex {
+		MonitorId, DvrNo, CamId
+	};
+
 }
