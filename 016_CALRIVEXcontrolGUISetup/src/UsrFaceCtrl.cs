@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using CALRIVEX.Lib.RegistryAccess;
-using CALRIVEX.Lib.OpeLog;
 using System.IO;
 using System.Security.Cryptography;
 using System.Net.NetworkInformation;

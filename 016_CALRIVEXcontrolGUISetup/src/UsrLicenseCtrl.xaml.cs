@@ -9,12 +9,10 @@ using System.Data;
 using System.IO;
 using System.Security.Cryptography;
 
-using CALRIVEX.control.common;
 using CALRIVEX.control;
 using CALRIVEX.control.GUI.Setup.Properties;
 
 using CALRIVEX.Lib.OperationLog;
-using CALRIVEX.Lib.IPropsApi;
 
 namespace CALRIVEX.control.GUI.Setup
 {
@@ -210,6 +208,9 @@ namespace CALRIVEX.control.GUI.Setup
             _asc970ver = 1289;
 
             bool useValidLicense = false;
+
+            // 登録キーの整合性チェックはMPR IDを要する：本PCのMACで先に作る
+            LicenceKeyManage.Instance.CreateMPRIDInfo(LicenceKeyManage.Instance.GetMyPCMACAddress(""), REGKEY_REGION);
 
             // 01044以降はALL Check!
             if (_asc970ver > ALLCHECK_VERSION)

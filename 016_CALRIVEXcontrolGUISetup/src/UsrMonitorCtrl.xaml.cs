@@ -1191,7 +1191,7 @@ namespace CALRIVEX.control.GUI.Setup
                 }
                 //レジストリから取得した値がコンボボックスの項目と合致しない場合
                 lRegAccess.setRegData(
-                    "\\Monitor",
+                    "SOFTWARE\\Lorvolin\\ASM970\\Monitor",
                     "SmoothFastPlayback",
                     0);
                 return 0;
@@ -1225,7 +1225,7 @@ namespace CALRIVEX.control.GUI.Setup
                 }
                 //レジストリから取得した値がコンボボックスの項目と合致しない場合
                 lRegAccess.setRegData(
-                    "\\Monitor",
+                    "SOFTWARE\\Lorvolin\\ASM970\\Monitor",
                     "ASR500SmoothLive",
                     9);
                 return 9;
@@ -1259,7 +1259,7 @@ namespace CALRIVEX.control.GUI.Setup
                 }
                 //レジストリから取得した値がコンボボックスの項目と合致しない場合
                 lRegAccess.setRegData(
-                    "\\Monitor",
+                    "SOFTWARE\\Lorvolin\\ASM970\\Monitor",
                     "DecBufferNum",
                     1);
                 return 0;

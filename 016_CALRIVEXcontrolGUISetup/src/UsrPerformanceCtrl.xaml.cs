@@ -584,7 +584,7 @@ namespace CALRIVEX.control.GUI.Setup
                     return (nJPEGDeliveryRate);
                 }
             }
-            lRegAccess.setRegData("\\Performance", //PERFORMANCEに30（デフォルト値）を書込み
+            lRegAccess.setRegData("SOFTWARE\\Lorvolin\\ASM970\\Performance", //PERFORMANCEに30（デフォルト値）を書込み
                                     "JPEG Delivery Rate", 30);
             return (30);
         }

@@ -1058,7 +1058,7 @@ namespace CALRIVEX.control.GUI.Setup
                     return nDownload;
                 }
             }
-            lRegAccess.setRegData(@"\System", "Download", 30);
+            lRegAccess.setRegData("SOFTWARE\\Lorvolin\\ASM970\\System", "Download", 30);
             return 30;
         }
 
@@ -1074,7 +1074,7 @@ namespace CALRIVEX.control.GUI.Setup
                     return ftpInterval;
                 }
             }
-            lRegAccess.setRegData(@"\System", "FtpInterval", 60);
+            lRegAccess.setRegData("SOFTWARE\\Lorvolin\\ASM970\\System", "FtpInterval", 60);
             return 60;
         }
 
@@ -1090,7 +1090,7 @@ namespace CALRIVEX.control.GUI.Setup
                     return nMonitor;
                 }
             }
-            lRegAccess.setRegData(@"\System", "Monitor Enabled", 1);
+            lRegAccess.setRegData("SOFTWARE\\Lorvolin\\ASM970\\System", "Monitor Enabled", 1);
             return 1;
         }
         #endregion
