@@ -10,7 +10,7 @@ using System.Security.Principal;
 using System.Windows;
 using System.Windows.Controls;
 using System.Reflection;
-using quadaFen.Common;
+using CALRIVEX.Lib.Common;
 
 namespace quadaFen
 {
@@ -45,6 +45,7 @@ namespace quadaFen
                 // this instance never owned.
                 mutex = null;
                 Shutdown();
+                return;
             }
 
             // ログファイル出力先のセット

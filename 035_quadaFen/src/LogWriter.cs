@@ -7,6 +7,8 @@ using System;
 using log4net;
 using System.Reflection;
 
+[assembly: log4net.Config.XmlConfigurator]
+
 namespace quadaFen
 {
     class LogWriter

@@ -6,7 +6,7 @@ using System.Windows.Threading;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Collections.Generic;
-using quadaFen.Common;
+using CALRIVEX.Lib.Common;
 
 namespace quadaFen
 {

@@ -7,8 +7,8 @@ using System.Windows.Controls;
 using System.Windows.Forms.Integration;
 using System.Windows.Input;
 using Microsoft.Win32;
-using quadaFen.ipropsapi;
-using quadaFen.Common;
+using CALRIVEX.Lib.ipropsapi;
+using CALRIVEX.Lib.Common;
 using System.Diagnostics;
 
 namespace quadaFen
@@ -1799,10 +1799,10 @@ namespace quadaFen
                                     }
                                 }
                             }
-                        }
-                        else  //既存処理
-                        {
-                            this.lblFileComp.Content = e.fileNo.ToString() + "/" + this.listOp.NorlalioFileOnDataGrid.Rows.Count.ToString();
+                            else  //既存処理
+                            {
+                                this.lblFileComp.Content = e.fileNo.ToString() + "/" + this.listOp.NorlalioFileOnDataGrid.Rows.Count.ToString();
+                            }
                         }
                     }
                     ));
@@ -1904,7 +1904,7 @@ namespace quadaFen
                             }
 
                             // 現ファイル名情報
-                            fileName = this.listOp.NorlalioFileOnDataGrid.Rows[intCnt]["FileName"] as string;
+                            fileName = this.listOp.NorlalioFileOnDataGrid.DefaultView[intCnt]["FileName"] as string;
                             // 現フォルダのファイルNo情報
                             intCnt = intCnt + 1;
                             this.lblFileComp.Content = intCnt.ToString() + @"/" + cnt[1];
@@ -2208,7 +2208,7 @@ namespace quadaFen
                         strFileReName = Path.GetFileNameWithoutExtension(strFileReName);
                     }
                     string strRename = Path.GetFileNameWithoutExtension(fileName);
-                    string toPath = fileName.Replace(strRename, strFileReName);
+                    string toPath = Path.Combine(Path.GetDirectoryName(fileName), strFileReName + Path.GetExtension(fileName));
                     if (toPath.Length <= 255)
                     {
                         if (File.Exists(toPath))
