@@ -5,9 +5,8 @@
  * added at its place by name, as the window sorts the grid after an add, so that an index of the
  * grid stays one of the table; Up and Down move one file of the grid's order and leave the table
  * in that order. getFileList gives the list that UserPsapi.ConvertFile converts, in the grid's
- * order. For a conversion without audio the
- * network microphone's sound files (.n3a beside each recording) are renamed out of the SDK's
- * way until the list is restored or disposed.
+ * order. For a conversion without audio the network microphone's sound files (.n3a beside
+ * each recording) are renamed out of the SDK's way until the next change, a restore or Dispose.
  */
 using System;
 using System.Collections;
