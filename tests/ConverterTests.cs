@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using CALRIVEX.Lib.ipropsapi;
 using Microsoft.Win32;
 using quadaFen;
 using Xunit;
@@ -9,8 +11,9 @@ using Xunit;
 namespace CALRIVEX.Tests
 {
     /// <summary>
-    /// The converter (035) through its plain classes: the file list behind the grid, the ASM970
-    /// install check and the overlay bitmap's checks.
+    /// The converter (035) through its plain classes: the file list behind the grid and its
+    /// conversion through UserPsapi on the camera SDK's stand-in, the ASM970 install check and the
+    /// overlay bitmap's checks.
     /// </summary>
     public class ConverterTests : IDisposable
     {
@@ -55,6 +58,39 @@ namespace CALRIVEX.Tests
                 Assert.Equal(Path.Combine(dir, "a.norlalio"), list.getFileList(2));
                 Assert.Null(list.getFileList(3));
             }
+        }
+
+        [Fact]
+        public void ListConvertsThroughUserPsapiWithoutTheNetworkMicrophone()
+        {
+            string output = Directory.CreateDirectory(Path.Combine(dir, "out")).FullName;
+            string mic = Path.Combine(dir, "b.n3a");
+            var saved = new List<string>();
+            using (var list = new NorlalioListOperator())
+            {
+                list.DragDrop(Recording("b.norlalio"));
+                list.DragDrop(Recording("a.norlalio"));
+                File.WriteAllText(mic, "microphone");
+                using (var psapi = new UserPsapi())
+                {
+                    // as the window sets the control up and starts a conversion with audio off
+                    psapi.OnSaveFile += (s, e) => saved.Add(e.fileName);
+                    psapi.OnErrorEnable = 1;
+                    psapi.ProgressInterval = 10;
+                    psapi.OnConvertFileEnable = 1;
+                    psapi.OnSaveFileEnable = 1;
+                    Assert.Equal(0, list.changeNetworkMicSoundFilesExt(0));
+                    Assert.Equal(new[] { mic }, list.changeExtFiles.Cast<string>());
+                    Assert.False(File.Exists(mic));
+                    Assert.Equal(0, psapi.ConvertFile(1, output + @"", list.getFileList(), 1, 640, 480, 0));
+                    for (DateTime end = DateTime.Now.AddSeconds(20); saved.Count < 2 && DateTime.Now < end; Thread.Sleep(10))
+                        System.Windows.Forms.Application.DoEvents();
+                }
+            }
+            Assert.Equal(new[] { "a.mp4", "b.mp4" }, saved.Select(Path.GetFileName));
+            Assert.Equal("a.norlalio", File.ReadAllText(saved[0]));
+            // the list gives the microphone's file back when it is disposed
+            Assert.Equal("microphone", File.ReadAllText(mic));
         }
 
         [Fact]
