@@ -157,6 +157,16 @@ namespace SX850Lib
     [ComSourceInterfaces("SX850Lib._ICOSX850Disp3Events\0\0")]
     public class COSX850Disp3Class : ICOSX850Disp3, COSX850Disp3, _ICOSX850Disp3Events_Event
     {
+        public virtual extern event _ICOSX850Disp3Events_AlarmStatusEventHandler AlarmStatus;
+        public virtual extern event _ICOSX850Disp3Events_DBChangedEventHandler DBChanged;
+        public virtual extern event _ICOSX850Disp3Events_DInputStatusEventHandler DInputStatus;
+        public virtual extern event _ICOSX850Disp3Events_ErrorStateEventHandler ErrorState;
+        public virtual extern event _ICOSX850Disp3Events_NumberOfPFWEventHandler NumberOfPFW;
+        public virtual extern event _ICOSX850Disp3Events_SequenceStatusEventHandler SequenceStatus;
+        public virtual extern event _ICOSX850Disp3Events_SystemStatusEventHandler SystemStatus;
+        public virtual extern event _ICOSX850Disp3Events_TerminationEventHandler Termination;
+        public virtual extern event _ICOSX850Disp3Events_VLossStatusEventHandler VLossStatus;
+
 
         [DispId(15)]
         [MethodImpl(MethodImplOptions.InternalCall)]

@@ -468,6 +468,101 @@ namespace SX850Lib
     [ComImport()]
     public interface ISYS_STATUS3
     {
+        // The status record's values (the fields of tagSYS3; Request, Camera, TourSequence and DVR
+        // in their parts), read by the SystemStatus event's receivers. The type library's dispatch
+        // IDs of these getters are not in the listing: they are numbered in declared order.
+        [DispId(1)]
+        int RequestID { get; }
+        [DispId(2)]
+        int RequestType { get; }
+        [DispId(3)]
+        short AreaNumber { get; }
+        [DispId(4)]
+        short UnitID { get; }
+        [DispId(5)]
+        int AlarmID { get; }
+        [DispId(6)]
+        short AlarmConnectState { get; }
+        [DispId(7)]
+        short AlarmTriggerState { get; }
+        [DispId(8)]
+        short AlarmControlState { get; }
+        [DispId(9)]
+        short AlarmActionID { get; }
+        [DispId(10)]
+        bool ActiveAlarmState { get; }
+        [DispId(11)]
+        short CameraType { get; }
+        [DispId(12)]
+        int CameraID { get; }
+        [DispId(13)]
+        short CameraUnitID { get; }
+        [DispId(14)]
+        short CameraConnectState { get; }
+        [DispId(15)]
+        bool CameraMenuState { get; }
+        [DispId(16)]
+        short GroupSequenceID { get; }
+        [DispId(17)]
+        short GroupSequenceState { get; }
+        [DispId(18)]
+        short OperatorID { get; }
+        [DispId(19)]
+        short OperatorState { get; }
+        [DispId(20)]
+        short ServiceType { get; }
+        [DispId(21)]
+        short OperatorLevel { get; }
+        [DispId(22)]
+        short MonitorID { get; }
+        [DispId(23)]
+        short MonitorState { get; }
+        [DispId(24)]
+        bool MonitorLockState { get; }
+        [DispId(25)]
+        short TourSequenceID { get; }
+        [DispId(26)]
+        short TourSequenceArea { get; }
+        [DispId(27)]
+        short TourSequenceUnitID { get; }
+        [DispId(28)]
+        short TourSequenceState { get; }
+        [DispId(29)]
+        bool OSDCamera { get; }
+        [DispId(30)]
+        bool OSDGeneral { get; }
+        [DispId(31)]
+        bool OSDMonitor { get; }
+        [DispId(32)]
+        bool OSDDateTime { get; }
+        [DispId(33)]
+        int DVRID { get; }
+        [DispId(34)]
+        short DVRUnitID { get; }
+        [DispId(35)]
+        short DVRConnectState { get; }
+        [DispId(36)]
+        short DVRAlarmStatus { get; }
+        [DispId(37)]
+        bool DVRListedState { get; }
+        [DispId(38)]
+        short DVRPlayStatus { get; }
+        [DispId(39)]
+        bool DVRRecordState { get; }
+        [DispId(40)]
+        short DVRSearchStatus { get; }
+        [DispId(41)]
+        bool DVRSetupState { get; }
+        [DispId(42)]
+        bool WiperState { get; }
+        [DispId(43)]
+        bool DefrosterState { get; }
+        [DispId(44)]
+        bool Aux1State { get; }
+        [DispId(45)]
+        bool Aux2State { get; }
+        [DispId(46)]
+        bool NDRFlag { get; }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
         [DispId(76)]
         void Reset();

@@ -2,9 +2,10 @@
  * The event interfaces and coclass interfaces that the classes of this listing implement but that
  * the listing does not hold. The coclass interfaces join each class's default interface and its
  * event interface, in the form of an imported type library. The event interfaces link their source
- * interface to its event provider and declare no events: the ComImport classes of the listing
- * declare none, and four providers are written as add_/remove_ methods, which cannot implement a
- * C# event. Nothing outside this part uses them.
+ * interface to its event provider. _ICOSX850Disp3Events_Event declares the events of the controller's
+ * server (COSX850Disp3Class, its provider, and the stand-in of stubs/SX850); the others declare
+ * none: the other ComImport classes of the listing declare none, and their providers are partly
+ * written as add_/remove_ methods, which cannot implement a C# event by themselves.
  */
 using System.Runtime.InteropServices;
 
@@ -43,6 +44,15 @@ namespace SX850Lib
     [ComEventInterface(typeof(_ICOSX850Disp3Events), typeof(_ICOSX850Disp3Events_EventProvider)), ComVisible(false), TypeLibType((short)16)]
     public interface _ICOSX850Disp3Events_Event
     {
+        event _ICOSX850Disp3Events_AlarmStatusEventHandler AlarmStatus;
+        event _ICOSX850Disp3Events_DBChangedEventHandler DBChanged;
+        event _ICOSX850Disp3Events_DInputStatusEventHandler DInputStatus;
+        event _ICOSX850Disp3Events_ErrorStateEventHandler ErrorState;
+        event _ICOSX850Disp3Events_NumberOfPFWEventHandler NumberOfPFW;
+        event _ICOSX850Disp3Events_SequenceStatusEventHandler SequenceStatus;
+        event _ICOSX850Disp3Events_SystemStatusEventHandler SystemStatus;
+        event _ICOSX850Disp3Events_TerminationEventHandler Termination;
+        event _ICOSX850Disp3Events_VLossStatusEventHandler VLossStatus;
     }
 
     [ComImport, Guid("EB1AAF62-19FA-11D4-BD73-0008C70A81C1"), CoClass(typeof(COSX850Class))]

@@ -87,6 +87,99 @@ namespace SX850Lib
     [ComImport, Guid("2EABDC2E-C792-43F7-94EC-94D52A81C7F8"), ClassInterface((short)0), TypeLibType((short)2)]
     public class COSYS_STATUS3Class : ISYS_STATUS3, COSYS_STATUS3
     {
+        // The status record's getters of ISYS_STATUS3
+        [DispId(1)]
+        public virtual extern int RequestID { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(2)]
+        public virtual extern int RequestType { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(3)]
+        public virtual extern short AreaNumber { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(4)]
+        public virtual extern short UnitID { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(5)]
+        public virtual extern int AlarmID { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(6)]
+        public virtual extern short AlarmConnectState { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(7)]
+        public virtual extern short AlarmTriggerState { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(8)]
+        public virtual extern short AlarmControlState { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(9)]
+        public virtual extern short AlarmActionID { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(10)]
+        public virtual extern bool ActiveAlarmState { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(11)]
+        public virtual extern short CameraType { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(12)]
+        public virtual extern int CameraID { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(13)]
+        public virtual extern short CameraUnitID { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(14)]
+        public virtual extern short CameraConnectState { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(15)]
+        public virtual extern bool CameraMenuState { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(16)]
+        public virtual extern short GroupSequenceID { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(17)]
+        public virtual extern short GroupSequenceState { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(18)]
+        public virtual extern short OperatorID { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(19)]
+        public virtual extern short OperatorState { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(20)]
+        public virtual extern short ServiceType { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(21)]
+        public virtual extern short OperatorLevel { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(22)]
+        public virtual extern short MonitorID { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(23)]
+        public virtual extern short MonitorState { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(24)]
+        public virtual extern bool MonitorLockState { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(25)]
+        public virtual extern short TourSequenceID { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(26)]
+        public virtual extern short TourSequenceArea { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(27)]
+        public virtual extern short TourSequenceUnitID { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(28)]
+        public virtual extern short TourSequenceState { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(29)]
+        public virtual extern bool OSDCamera { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(30)]
+        public virtual extern bool OSDGeneral { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(31)]
+        public virtual extern bool OSDMonitor { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(32)]
+        public virtual extern bool OSDDateTime { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(33)]
+        public virtual extern int DVRID { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(34)]
+        public virtual extern short DVRUnitID { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(35)]
+        public virtual extern short DVRConnectState { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(36)]
+        public virtual extern short DVRAlarmStatus { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(37)]
+        public virtual extern bool DVRListedState { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(38)]
+        public virtual extern short DVRPlayStatus { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(39)]
+        public virtual extern bool DVRRecordState { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(40)]
+        public virtual extern short DVRSearchStatus { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(41)]
+        public virtual extern bool DVRSetupState { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(42)]
+        public virtual extern bool WiperState { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(43)]
+        public virtual extern bool DefrosterState { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(44)]
+        public virtual extern bool Aux1State { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(45)]
+        public virtual extern bool Aux2State { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+        [DispId(46)]
+        public virtual extern bool NDRFlag { [MethodImpl(MethodImplOptions.InternalCall)] get; }
         // Methods
         [MethodImpl(MethodImplOptions.InternalCall), DispId(0x4c)]
         public virtual extern void Reset();

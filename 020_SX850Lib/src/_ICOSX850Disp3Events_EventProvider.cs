@@ -611,6 +611,53 @@ namespace SX850Lib
             }
         }
 
+        // The events of _ICOSX850Disp3Events_Event, through the add_ and remove_ methods above
+        event _ICOSX850Disp3Events_AlarmStatusEventHandler _ICOSX850Disp3Events_Event.AlarmStatus
+        {
+            add { add_AlarmStatus(value); }
+            remove { remove_AlarmStatus(value); }
+        }
+        event _ICOSX850Disp3Events_DBChangedEventHandler _ICOSX850Disp3Events_Event.DBChanged
+        {
+            add { add_DBChanged(value); }
+            remove { remove_DBChanged(value); }
+        }
+        event _ICOSX850Disp3Events_DInputStatusEventHandler _ICOSX850Disp3Events_Event.DInputStatus
+        {
+            add { add_DInputStatus(value); }
+            remove { remove_DInputStatus(value); }
+        }
+        event _ICOSX850Disp3Events_ErrorStateEventHandler _ICOSX850Disp3Events_Event.ErrorState
+        {
+            add { add_ErrorState(value); }
+            remove { remove_ErrorState(value); }
+        }
+        event _ICOSX850Disp3Events_NumberOfPFWEventHandler _ICOSX850Disp3Events_Event.NumberOfPFW
+        {
+            add { add_NumberOfPFW(value); }
+            remove { remove_NumberOfPFW(value); }
+        }
+        event _ICOSX850Disp3Events_SequenceStatusEventHandler _ICOSX850Disp3Events_Event.SequenceStatus
+        {
+            add { add_SequenceStatus(value); }
+            remove { remove_SequenceStatus(value); }
+        }
+        event _ICOSX850Disp3Events_SystemStatusEventHandler _ICOSX850Disp3Events_Event.SystemStatus
+        {
+            add { add_SystemStatus(value); }
+            remove { remove_SystemStatus(value); }
+        }
+        event _ICOSX850Disp3Events_TerminationEventHandler _ICOSX850Disp3Events_Event.Termination
+        {
+            add { add_Termination(value); }
+            remove { remove_Termination(value); }
+        }
+        event _ICOSX850Disp3Events_VLossStatusEventHandler _ICOSX850Disp3Events_Event.VLossStatus
+        {
+            add { add_VLossStatus(value); }
+            remove { remove_VLossStatus(value); }
+        }
+
         /// <summary>
         /// The cast throws InvalidCastException when container does not implement
         /// IConnectionPointContainer. No connection point is requested until the first add.
