@@ -559,9 +559,10 @@ namespace CALRIVEX.control.GUI.RPanel
 			DLSuccessNum = DLNGNum = 0;
 
 			// A nonzero result means the operator rejected the missing-audio warning, so nothing
-			// starts.
+			// starts and the queue is emptied for the next click.
 			if (DownloadVideoAudioCheck() != 0)
 			{
+				dl_ArgList.Clear();
 				return;
 			}
 			// A false result means the first camera could not start; the timer counts it as failed
@@ -975,7 +976,7 @@ namespace CALRIVEX.control.GUI.RPanel
 				iBuffer2 = PS_API.GetDevTimeZone;
 				recorderTime = iBuffer2;
 
-				string str_S_TIME = PS_API.GetDevCurrentInfo;
+				string str_S_TIME = PS_API.GetDevCurrentInfo.ToString();
 				summerinfo = PS_API.GetInfoString("S_TIME");
 			}
 			else
@@ -1038,7 +1039,7 @@ namespace CALRIVEX.control.GUI.RPanel
 			evApi.Password = rec_info.Password;						// パスワード
 
 			// 接続タイムアウト設定（config.xmlより取得）sec
-			PS_API.HttpTimeout = 3;
+			evApi.HttpTimeout = 3;
 
 			// デバイスへ接続
 			if (evApi.IsOpened())

@@ -161,6 +161,7 @@ namespace CALRIVEX.control.GUI.RPanel
                     wk.AreaID                   = wk_Preinfo.SP_AreaID;
                     wk.SeqID                    = wk_Preinfo.SP_SeqNum;
                     wk.SeqType                  = 2;                    //2:プリセット
+                    wk.UnitID                   = XML_INFO.UnitID;
                     wk.Button_Name              = wk_Preinfo.SP_BtnName;
                     wk.strToolTip               = wk_Preinfo.SP_ToolTip;
                     GroupPresetList.Children.Add(wk);

@@ -203,6 +203,14 @@ namespace CALRIVEX.control.GUI.RPanel
         // この容量しかないよ!と警告をだす。つまり上の設定より大きい値。
         public const long Warning_Drive_Size = 524288000;
 
+        /// <summary>CheckDriveSpace の戻り値: 空き容量の状態</summary>
+        public enum DRIVE_STATUS
+        {
+            OK = DOWNLOAD_RESULT_ALL_OK,
+            OVER_CAUTION = DOWNLOAD_RESULT_SOME_NG,   // Warning_Drive_Size 未満
+            OVER_ERROR = DOWNLOAD_RESULT_ALL_NG       // Minimize_Drive_Size 未満
+        }
+
         private DownloadDefine()
         {
         }
@@ -235,5 +243,48 @@ namespace CALRIVEX.control.GUI.RPanel
                 return DOWNLOAD_RESULT_ALL_OK;
             }
         }
+    }
+
+    /// <summary>右パネルで開いているパーツ</summary>
+    public enum R_openmode
+    {
+        AlarmMenu,
+        MonCtrlMenu,
+        TourSeqMenu,
+        GroupSeqMenu,
+        GroupPreMenu,
+        DownloadMenu
+    }
+
+    /// <summary>
+    /// ツアーシーケンスのコントロールコード (ControlCode.code: 1 PAUSE, 2 再生 再開, 4 次カメラ,
+    /// 5 前カメラ, 6 STOP)
+    /// </summary>
+    public enum ControlCodeKind
+    {
+        Pause = 1,
+        Run = 2,
+        NextStep = 4,
+        PreviousStep = 5,
+        Stop = 6
+    }
+
+    /// <summary>グループシーケンスのコントロールコード (ControlCodeKind と同じ値)</summary>
+    public enum CONTROL_CODE
+    {
+        CONTROL_PAUSE = ControlCodeKind.Pause,
+        CONTROL_START = ControlCodeKind.Run,
+        CONTROL_NEXT = ControlCodeKind.NextStep,
+        CONTROL_PREV = ControlCodeKind.PreviousStep,
+        CONTROL_STOP = ControlCodeKind.Stop
+    }
+
+    /// <summary>
+    /// サーバーのアラームソース種別 (SrcType)。VideoLoss の値はどこにも示されていないため、
+    /// 動体検知 0・接点 1 (情報サーバーの例) とライブ表示の種別に重ならない 2 とした。
+    /// </summary>
+    public enum IOFunctionType
+    {
+        VideoLoss = 2
     }
 }
