@@ -2346,7 +2346,7 @@ namespace CALRIVEX.control.GUI.SRPanel
                 // The time-zone and DST strings read here are what chgRecorderTime uses to convert
                 // every later segment time.
                 this.recorderTime = PS_API.GetDevTimeZone;
-                string currentinfo = PS_API.GetDevCurrentInfo;
+                string currentinfo = PS_API.GetDevCurrentInfo.ToString();
                 this.summerinfo = PS_API.GetInfoString("S_TIME");
             }
             else
@@ -4143,7 +4143,7 @@ namespace CALRIVEX.control.GUI.SRPanel
                         {
                             da.IPA = (string)wrkrows[rows]["MainIPA"];
                             da.HttpPort = (short)wrkrows[rows]["MainPort"];
-                            da.Username = (string)wrkrows[rows]["MainUsername"];
+                            da.UserName = (string)wrkrows[rows]["MainUsername"];
                             da.Password = (string)wrkrows[rows]["MainPassword"];
                             break;                            
                         }
@@ -4151,7 +4151,7 @@ namespace CALRIVEX.control.GUI.SRPanel
                         {
                             da.IPA = (string)wrkrows[rows]["BackupIPA"];
                             da.HttpPort = (short)wrkrows[rows]["BackupPort"];
-                            da.Username = (string)wrkrows[rows]["BackupUsername"];
+                            da.UserName = (string)wrkrows[rows]["BackupUsername"];
                             da.Password = (string)wrkrows[rows]["BackupPassword"];
                             break;
                         }
