@@ -1,6 +1,7 @@
 // Stand-in for the interop types of the camera SDK's ActiveX control "DrareRix.ipropsapiCtrl"
 // (a COM/ActiveX SDK that is not here). It declares the control's dispatch interface and its event
-// interface with the members that 018 AxDrareRix.AxipropsapiCtrl calls; no COM class stands behind them.
+// interface with the members that 018 AxDrareRix.AxipropsapiCtrl calls; the stand-in class of the control
+// is ipropsapiCtrl.cs.
 namespace DrareRix
 {
     public interface _DipropsapiCtrl
@@ -187,6 +188,19 @@ namespace DrareRix
         object getBitmapImage();
         int ConvertFile(int command, string fileName, string fileList, int format, int width, int height, int audio);
         int BitmapOperationEx(int id, int command, string fileName, int xPosition, int yPosition, int maskColor, int transparency);
+        int Play(int channel, string timedate, int mode);
+        int PlayControlByTime(string TimeDate, int isDst, int mode);
+        int AudioSend(int command);
+        int DigitalZoomMove(int x, int y);
+        int MultiSyncTime(string syncTime, int isDst);
+        int MultiSyncPause();
+        int SetIntelligentView(int type, int command);
+        int SetMultiAutoStMode(int channel, int command, int streamType, int streamNo);
+        int TitleOperation(int id, int command, string text, int xPosition, int yPosition, int align, string font, int fontSize, int foreColor, int borderColor, int style);
+        string GetTitle(int id);
+        int GetPicturePosition();
+        int GetPlaySpeed { get; }
+        int GetPlayStatus { get; }
     }
 
     public interface _DipropsapiCtrlEvents
