@@ -36,7 +36,6 @@ namespace CALRIVEX.control.GUI.LPanel
 {
     using System.Xml.XPath;
     using System.Xml.Schema;
-    using CALRIVEX.control.function;
     using CALRIVEX.Lib.Common;
     using CALRIVEX.Lib.XML;
     using CALRIVEX.Lib.WriteLog;

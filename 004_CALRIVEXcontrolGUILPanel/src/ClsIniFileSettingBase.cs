@@ -14,11 +14,8 @@ namespace CALRIVEX.control.GUI.LPanel
                 string dirPath;
                 if (this._SpecifiedDirPath == null)
                 {
-                    if (System.Deployment.Application.ApplicationDeployment.IsNetworkDeployed)
-                    {
-                        dirPath = System.Deployment.Application.ApplicationDeployment.CurrentDeployment.DataDirectory;
-                    }
-                    else
+                    dirPath = CALRIVEX.Lib.WriteLog.LogWriteClass.GetDeploymentDataDirectory();
+                    if (dirPath == null)
                     {
                         // ClickOnce 以外なら
                         dirPath = Application.UserAppDataPath;

@@ -893,12 +893,8 @@ namespace CALRIVEX.control.GUI.LPanel
             int retCamID = 0;
             string strMainIPA = strIPA;
 
-            if (backupHistory == null)
-            {
-                return retCamID;
-            }
-
-            DataTable copyDt = backupHistory.Copy();
+            // Without a recorder history the recorder's own address is looked up
+            DataTable copyDt = backupHistory != null ? backupHistory.Copy() : new DataTable();
 
             try
             {

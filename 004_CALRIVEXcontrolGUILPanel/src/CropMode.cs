@@ -15,7 +15,8 @@ namespace CALRIVEX.control.GUI.LPanel
     public enum MonDevice : int //for Left4,5 devide original and multi-crop type
     {
         ASM = 0,
-        GXD = 1
+        GXD = 1,
+        OTHER = 2
     }
 
 }

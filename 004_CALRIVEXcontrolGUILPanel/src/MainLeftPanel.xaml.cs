@@ -14,11 +14,9 @@ using System.Data;
 using CALRIVEX.Lib.RemoteTransObject;
 using CALRIVEX.control.GUI.WriteLog;
 using CALRIVEX.Lib.WriteLog;
+using CALRIVEX.Lib.Common;
 namespace CALRIVEX.control.GUI.LPanel
 {
-    public delegate void SimpleOperationMointorSelectEventHandler(object sender, int arg);
-    public delegate void SimpleOperationCameraSelectEventHandler(object sender, int arg);
-
     /// <summary>
     /// MainLeftPanel.xaml の相互作用ロジック
     /// </summary>

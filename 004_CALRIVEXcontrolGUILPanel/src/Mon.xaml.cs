@@ -313,7 +313,7 @@ namespace CALRIVEX.control.GUI.LPanel
 
         }
 
-        private void ClearSelectedObjectAdorner()
+        public void ClearSelectedObjectAdorner()
         {
             if (null != selectedElement)
             {

@@ -1,12 +1,9 @@
-using CALRIVEX.Lib.XML.DB.DataModel.CommonType;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 
 
 using CALRIVEX.Lib.XML;
-using CALRIVEX.Lib.XML.DB;
-using CALRIVEX.Lib.XML.DB.DataModel;
 
 namespace CALRIVEX.control.GUI.LPanel
 {

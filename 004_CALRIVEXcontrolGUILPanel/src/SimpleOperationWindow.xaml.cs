@@ -776,7 +776,7 @@ namespace CALRIVEX.control.GUI.LPanel
         private void StopLayoutUpdateTimer()
         {
             this._tmrLayoutUpdate.Stop();
-            this._tmrLayoutUpdate.Tick -= new EventHandler(ImageUpdateTimer_Tick);
+            this._tmrLayoutUpdate.Tick -= new EventHandler(LayoutUpdateTimer_Tick);
             this._tmrLayoutUpdate = null;
         }
 

@@ -12,12 +12,6 @@ using System.Xml.Linq;
 using System.ComponentModel;
 using System.Windows.Threading;
 
-#if(!DEVKILLED)
-using ErrorLog = ASM970ControllerWriteLog.ASM970WriteLog;
-#else
-using ErrorLog = global::Lib_WriteLog.WriteErrorLog;
-#endif
-
 
 namespace CALRIVEX.control.GUI.LPanel
 {

@@ -222,7 +222,7 @@ namespace CALRIVEX.control.GUI.LPanel
                         double width = 160;
                         if (this.MonitorControlCustomizeSetting != null)
                         {
-                            double opacityValue = this.MonitorControlCustomizeSetting.DragWndOpacity / 100;
+                            double opacityValue = this.MonitorControlCustomizeSetting.DragWndOpacity / 100.0;
                             _DragStart.draggingWindow.Opacity = opacityValue;
                             width = this.MonitorControlCustomizeSetting.DragWndWid_MonGrp;
                         }

@@ -9,7 +9,7 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Markup;
 using CALRIVEX.control.GUI.LPanel.Properties;
-using SimpleOperationWindow;
+using static CALRIVEX.control.GUI.LPanel.SimpleOperationWindow;
 
 namespace CALRIVEX.control.GUI.LPanel {
     /// <summary>
@@ -99,7 +99,7 @@ namespace CALRIVEX.control.GUI.LPanel {
         /// <summary>
         /// BaseControllXMLプロパティ
         /// </summary>
-        public Lib.XML.XMLServerInfo XML_INFO { get; set; }
+        public CALRIVEX.Lib.XML.XMLServerInfo XML_INFO { get; set; }
 
         /// <summary>
         /// カスタマイズ設定

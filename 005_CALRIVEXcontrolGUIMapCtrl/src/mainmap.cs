@@ -344,9 +344,9 @@ namespace CALRIVEX.control.GUI.MapCtrl
             NewCtrl.VerticalAlignment = VerticalAlignment.Top;
 
             // Stored coordinates are scaled to the displayed image and then shifted by half the
-            // control's Height and Width, so the icon is centred on the point. For example, with x
+            // control's Width and Height, so the icon is centred on the point. For example, with x
             // = 200, wRatio = 0.5 and a 32×32 icon, the left margin is 100 - 16 = 84.
-            NewCtrl.Margin = new Thickness(x * wRatio - NewCtrl.Height / 2, y * hRatio - NewCtrl.Width / 2, 0, 0);
+            NewCtrl.Margin = new Thickness(x * wRatio - NewCtrl.Width / 2, y * hRatio - NewCtrl.Height / 2, 0, 0);
             NewCtrl.IconType = strIconType;
 
             //カメラ表示のカスタマイズ設定
@@ -1624,7 +1624,7 @@ namespace CALRIVEX.control.GUI.MapCtrl
                     strOffline = "_hlsng" + strOffline;
                     for (; nCount >= 0; nCount--)
                     {
-                        strOffline = strPaths[nCount] + strOffline;
+                        strOffline = strPaths[nCount] + (nCount < strPaths.Length - 2 ? "." : "") + strOffline;
                     }
                     strPath = strOffline;
                 }
@@ -2202,18 +2202,8 @@ namespace CALRIVEX.control.GUI.MapCtrl
         /// </summary>
         private void setFireAlarmXML()
         {
-            // Replaces the stored list with m_info's list object, clearing the previously held
-            // list first.
-            if (_FireAlarmZAInfoList != null)
-            {
-                if (_FireAlarmZAInfoList.Count > 0)
-                {
-                    _FireAlarmZAInfoList.Clear();
-                }
-
-                _FireAlarmZAInfoList = null;
-            }
-
+            // Takes m_info's list object; XMLServerInfo and the fire panel share it, so it is not
+            // cleared here.
             _FireAlarmZAInfoList = m_info.zoneAddrInfoList;
         }
 

@@ -38,7 +38,11 @@ namespace CALRIVEX.Lib.XML
     /// サーバ情報(種別0)は &lt;ServerInfo UnitID GlobalCamNumbering iPROSetup/&gt;、
     /// 火災受信機一覧は &lt;FireAlarmUnit FireAlarmUnitID IPA Port OriginID LicenseKey Version&gt;&lt;ZoneAddress Zone Addr Name&gt;&lt;Camera LID/&gt;、
     /// 機器ヘルス状態は &lt;Camera|Recorder LogicalID HlsStatus/&gt;、
-    /// iPRO対応機能は &lt;PrivacyMask IPA Chnl AspectX AspectY&gt;&lt;Mask TopX TopY BottomX BottomY Color/&gt; の形で受け取る。
+    /// iPRO対応機能は &lt;PrivacyMask IPA Chnl AspectX AspectY&gt;&lt;Mask TopX TopY BottomX BottomY Color/&gt;、
+    /// モニタ一覧(種別3)は &lt;MonitorDev DevId AreaID Title Model DevType CCNumber&gt;&lt;Monitor LogicalID Chnl Title/&gt;
+    /// (CCNumberはそのモニタを表示するコントローラの番号)、
+    /// モニタ機器情報は &lt;MonDevInfo Model DivScreen DivPattern&gt;&lt;MonCamInfo SWType DevId LogicalID AreaID CamLogicalID VideoState MonDev MonState AlmState/&gt;
+    /// (SWTypeは4、AlmStateはALMかNone) の形で受け取る。
     /// </remarks>
     public class XMLServerInfo
     {
