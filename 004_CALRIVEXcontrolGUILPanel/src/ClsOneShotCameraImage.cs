@@ -121,6 +121,7 @@ namespace CALRIVEX.control.GUI.LPanel
             {
                 _MyDispatcher.Invoke
                 (
+                    DispatcherPriority.Normal,
                     new Action(
                             () =>
                             {
