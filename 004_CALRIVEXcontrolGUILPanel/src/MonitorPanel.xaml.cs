@@ -116,24 +116,13 @@ namespace CALRIVEX.control.GUI.LPanel
         {
             int areaId;
             int.TryParse(area, out areaId);
-            foreach (GroupEntry entry in _Groups.Where(g => g.AreaID == areaId))
-            {
-                if (Items(entry).Any(item => SameID(item.LogicalID, lid)))
-                {
-                    items = Items(entry).ToList();
-                    devId = entry.DevId;
-                    title = entry.Group.TitleString;
-                    devType = entry.Group.strDevType;
-                    homemonitorgroupidx = entry.HomeIdx;
-                    return true;
-                }
-            }
-            items = null;
-            devId = string.Empty;
-            title = string.Empty;
-            devType = string.Empty;
-            homemonitorgroupidx = -1;
-            return false;
+            GroupEntry entry = _Groups.FirstOrDefault(g => g.AreaID == areaId && Items(g).Any(item => SameID(item.LogicalID, lid)));
+            items = entry == null ? null : Items(entry).ToList();
+            devId = entry == null ? string.Empty : entry.DevId;
+            title = entry == null ? string.Empty : entry.Group.TitleString;
+            devType = entry == null ? string.Empty : entry.Group.strDevType;
+            homemonitorgroupidx = entry == null ? -1 : entry.HomeIdx;
+            return entry != null;
         }
 
         /// <summary>Frames monitor lid and takes the frame off the others.</summary>
