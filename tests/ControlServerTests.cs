@@ -131,6 +131,22 @@ namespace CALRIVEX.Tests
         }
 
         [Fact]
+        public void TheAlarmListsActionsActOnTheirAlarm()
+        {
+            var received = new BlockingCollection<int[]>();
+            Assert.Equal(0, control.LogOn("1", "1234"));
+            control.AlarmReceived += (request, list) => received.Add(list.AlmDataList.Select(a => a.nAlarmState * 100 + a.nAlarmID).ToArray());
+
+            control.AlarmAction("Ack", 1);
+            Assert.True(received.TryTake(out int[] alarms, 3000));
+            Assert.Equal(new[] { (short)AlarmStatus.AlarmAcknowledge * 100 + 1 }, alarms);
+            control.AlarmAction("Suspend", 2);
+            Assert.True(received.TryTake(out alarms, 3000));
+            Assert.Equal(new[] { (short)AlarmStatus.AlarmDisarmed * 100 + 2 }, alarms);
+            Assert.Equal(new[] { "AlarmSelect(0, 1)", "AlarmControl(1)", "AlarmSelect(0, 2)", "AlarmControl(3)" }, Commands().Skip(1));
+        }
+
+        [Fact]
         public void PlayingARecordingSelectsTheCameraSetsTheTimeAndPlays()
         {
             Assert.Equal(0, control.LogOn("operator", "1234"));

@@ -30,10 +30,11 @@ namespace CALRIVEX.control
         // the codes that the panels send for the same commands: 031's lens values (1000: no action,
         // 999: auto), receiver types, camera operations (its CameraControlType) and menu codes;
         // 027's sequence types (its SeqType) and audio codes
-        private const short LENS_NONE = 1000, FOCUS_AUTO = 999;
+        public const short LENS_NONE = 1000;
+        private const short FOCUS_AUTO = 999;
         private const short RCVR_WIPER = 1, RCVR_AUX1 = 2, RCVR_AUX2 = 3, RCVR_DEFROSTER = 5;
         private const short OPE_NONE = 0, OPE_AUTOPAN = 1, OPE_AUTOSORT = 2, OPE_AUTOSEQUENCE = 3, OPE_PATROL = 4, OPE_PATROLLEARN = 5;
-        private const short SEQ_TOUR = 0, SEQ_GROUP = 1;
+        private const short SEQ_TOUR = 0, SEQ_GROUP = 1, SEQ_GROUPPRESET = 2;
         private const short AUDIO_OFF = 0, AUDIO_ON = 1;
 
         public COSX850Disp3 Server { get; private set; }
@@ -111,17 +112,48 @@ namespace CALRIVEX.control
             return Server.DVRPlayTime((short)time.Year, (short)time.Month, (short)time.Day, (short)time.Hour, (short)time.Minute, (short)time.Second);
         }
 
+        /// <summary>An alarm selected, then controlled (026's AlarmControlCode or AlarmAckControl).</summary>
+        public int ControlAlarm(int alarmID, short controlCode)
+        {
+            Server.AlarmSelect(ClsAlarm.ALARM_SELECT_MODE, alarmID);
+            return Server.AlarmControl(controlCode);
+        }
+
+        /// <summary>
+        /// An action of 027's alarm list on one of its alarms: select, release, acknowledge, reset,
+        /// suspend (disarm) or arm; AllReset resets every alarm.
+        /// </summary>
+        public int AlarmAction(string action, int alarmID)
+        {
+            switch (action)
+            {
+                case AlarmListPanel.STR_SELECT: return Server.AlarmSelect(ClsAlarm.ALARM_SELECT_MODE, alarmID);
+                case AlarmListPanel.STR_RELEACE: return Server.AlarmControl((short)AlarmControlCode.AlarmDeselect);
+                case AlarmListPanel.STR_ACK: return ControlAlarm(alarmID, (short)AlarmControlCode.AlarmAck);
+                case AlarmListPanel.STR_RESET: return ControlAlarm(alarmID, (short)AlarmControlCode.AlarmReset);
+                case AlarmListPanel.STR_SUSPEND: return ControlAlarm(alarmID, (short)AlarmControlCode.AlarmDisarm);
+                case AlarmListPanel.STR_ARMED: return ControlAlarm(alarmID, (short)AlarmControlCode.AlarmArm);
+                case AlarmListPanel.STR_ALL_RESET: return Server.SystemRequest((short)SystemRequestType.ResetAllAlarm);
+            }
+            return 0;
+        }
+
+        /// <summary>A sequence of 027's lists (its SeqType: 0 tour, 1 group sequence, 2 group preset).</summary>
+        public int SelectSequence(int type, int area, int unit, int id)
+        {
+            if (type == SEQ_GROUPPRESET)
+            {
+                return Server.GroupPreset((short)id);
+            }
+            return Server.SequenceSelect((short)type, ConstantManager.MoniSelectType.Number, 0, (short)area, (short)unit, (short)id);
+        }
+
         /// <summary>The on-screen displays as the last status has them, with one changed.</summary>
         private int Osd(bool? camera = null, bool? general = null, bool? monitor = null, bool? dateTime = null)
         {
             COSYS_STATUS3 s = Status;
             return Server.MonitorControl(camera ?? (s != null && s.OSDCamera), general ?? (s != null && s.OSDGeneral),
                 monitor ?? (s != null && s.OSDMonitor), dateTime ?? (s != null && s.OSDDateTime));
-        }
-
-        private int StartSequence(short type, long number)
-        {
-            return Server.SequenceSelect(type, ConstantManager.MoniSelectType.Number, 0, Status != null ? Status.AreaNumber : (short)0, (short)Keyboard.localUnitID, (short)number);
         }
 
         /// <summary>
@@ -174,8 +206,8 @@ namespace CALRIVEX.control
                 case Cu950Function.StopRecording: Server.DVRControl((short)ElemNameToCodeMap.ManualRecStop, 0); break;
                 case Cu950Function.DateTimeSearch: PlayTime(e.SearchDttm); break;
 
-                case Cu950Function.StartSequence: StartSequence(SEQ_TOUR, e.Number); break;
-                case Cu950Function.StartGroupSequence: StartSequence(SEQ_GROUP, e.Number); break;
+                case Cu950Function.StartSequence: SelectSequence(SEQ_TOUR, Status != null ? Status.AreaNumber : 0, Keyboard.localUnitID, n); break;
+                case Cu950Function.StartGroupSequence: SelectSequence(SEQ_GROUP, Status != null ? Status.AreaNumber : 0, Keyboard.localUnitID, n); break;
                 case Cu950Function.ReStartSequence: Server.SequenceControl(SEQ_TOUR, (short)ControlCodeKind.Run); break;
                 case Cu950Function.StopSequence: Server.SequenceControl(SEQ_TOUR, (short)ControlCodeKind.Pause); break;
                 case Cu950Function.EndSequence: Server.SequenceControl(SEQ_TOUR, (short)ControlCodeKind.Stop); break;
