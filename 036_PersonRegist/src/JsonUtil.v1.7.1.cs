@@ -15,7 +15,6 @@ namespace PersonRegist
 	using System.Windows.Threading;
 	using System.Net.Cache;
 	using System.Reflection;
-    using FaceMatching;
     using System.Collections;
 	using System.Windows.Media.Animation;
 	using System.Net.NetworkInformation;
@@ -567,7 +566,7 @@ namespace PersonRegist
                                                 + "," + regist_Face_info.eye.facePosW.ToString()
                                                 + "," + regist_Face_info.eye.facePosH.ToString()
 												+ ")"; 
-							FaceMatching.CommonUtil.Log("PersonRegist.JsonUtil.CreateJsonForRegistImg4", FaceMatching.CommonUtil.Level.DEBUG_, logStr);
+							CommonUtil.Log("PersonRegist.JsonUtil.CreateJsonForRegistImg4", CommonUtil.Level.Debug, logStr);
 						}
                     }
                     // 1件分登録（対象者分）

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
-using ABC;
 using PersonRegist.Properties;
 
 namespace PersonRegist

@@ -270,7 +270,7 @@ namespace PersonRegist
 
                         dynamic result = jsonCreation.JsonToDynamicData(strbuondanResult);
 
-                        if (FaceMatchingConst.RES_NG == headerChange.XStatus[0])
+                        if (FaceMatchingConst.RES_NG == geisteredHeader.XStatus[0])
                         {
                             err = true;
                         }
@@ -405,7 +405,7 @@ namespace PersonRegist
             base.SetDayFormat(dayType, timeType);
             uCListReGisteredFace1.SetDayFormat(dayType, timeType);
             uc_ListNarrowingDown.SetDayFormat(dayType, timeType);
-            uc_ListNarrowingDown.SetListDateTimeFormat_RTPerson();
+            uc_ListNarrowingDown.SetListDateTimeFormat_RegPerson();
         }
 
         private void PersonDownLoaded(object sender, EventArgs e)
@@ -431,7 +431,7 @@ namespace PersonRegist
             timer1 = null;
 
             uc_ListNarrowingDown.OrgListRegPersonItems = uCListReGisteredFace1.ListItems;
-            uc_ListNarrowingDown.SetListDateTimeFormat_RTPerson();
+            uc_ListNarrowingDown.SetListDateTimeFormat_RegPerson();
         }
 
         private void uCRegistFaceSelectList1_Loaded(object sender, RoutedEventArgs e)
@@ -445,7 +445,7 @@ namespace PersonRegist
                 }
 
                 uc_ListNarrowingDown.OrgListRegPersonItems = uCListReGisteredFace1.ListItems;
-                uc_ListNarrowingDown.SetListDateTimeFormat_RTPerson();
+                uc_ListNarrowingDown.SetListDateTimeFormat_RegPerson();
 
                 UpdateFaceCount();
             }

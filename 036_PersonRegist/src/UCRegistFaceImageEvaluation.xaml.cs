@@ -238,7 +238,7 @@ namespace PersonRegist
             try
             {
                 CommonUtil.Log("Ctrl_FMPanel", CommonUtil.Level.Debug, "UCRegistFaceImageEvaluation.PointDetect() source width = " + bmp.Width + ", height = " + bmp.Height + "/ GlayImg Width = " + GrayBmp.Width + ", height = " + GrayBmp.Height);
-                iRet = GetEyesPointDetect(unmanagedImg, imgHeight, imgWidth, unmanagedPoint);
+                iRet = GetEyesPointDetect(unmanagedImg, imgWidth, imgHeight, unmanagedPoint);
 
                 bool iRet2 = true;
                 if (iRet == 0)
