@@ -53,6 +53,26 @@ namespace CALRIVEX.Tests
         }
 
         [Fact]
+        public void NegativeUtcOffsetIsWrittenWithOneSign()
+        {
+            string tz = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "America/Bogota");     // UTC-5, no summer time
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                clsCtrlOpeLog.Init("34", "Ruiz", "44", "Desk", "7");
+                clsCtrlOpeLog.SetOpeLogFolderPath(dir + @"\");
+                clsCtrlOpeLog.CamCtl.CamCtlPanel.Write(clsCtrlOpeLog.CamCtl.CamCtlPanel.OpeType.OPE_CAMERACTL_ZOOM, 1, false);
+                Assert.Contains("', '-0500', ' ', 7,", Assert.Single(Lines(clsOperateLogWriter.OPRLOG_FILENAME_CONTROL, 1)));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", tz);
+                TimeZoneInfo.ClearCachedData();
+            }
+        }
+
+        [Fact]
         public void MonitorOperationCarriesItsParameter()
         {
             clsMonOpeLog.Init("32", "Kim", "42", "Wall", "8");

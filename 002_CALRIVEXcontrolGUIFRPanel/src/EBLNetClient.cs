@@ -7,9 +7,7 @@ using System.ComponentModel;
 using PEW.FSTE.IO.EBLClient;
 using PEW.FSTE.IMsgDev;
 using PEW.FSTE.Deviation;
-using PEW.FSTE.G3.Deviation;
 using PEW.FSTE.Types;
-using PEW.FSTE.G3.Types;
 
 namespace CALRIVEX.control.GUI.FRPanel
 {

@@ -1,7 +1,6 @@
 namespace CALRIVEX.control.GUI.FRPanel
 {
     using CALRIVEX.Lib.XML;
-    using Microsoft.Windows.Controls;
     using System;
     using System.Collections.Generic;
     using System.Data;
@@ -345,7 +344,7 @@ namespace CALRIVEX.control.GUI.FRPanel
         {
             try
             {
-                if (this.dtEvLogFireAlarm.Rows.Count > 0)
+                if (this.dtEvLogCamerasDL.Rows.Count > 0)
                 {
                     Array.ForEach(this.dtEvLogCamerasDL.Select(), row => this.dtEvLogCamerasDL.Rows.Remove(row));
                     chkAllSelect.IsChecked = false;
@@ -666,7 +665,7 @@ namespace CALRIVEX.control.GUI.FRPanel
             switch (SortFlagType)
             {
                 case (int)SortFlags.SORTTIME:
-                    dst = "Dttm ";
+                    dst = "DttmDT ";
                     break;
                 case (int)SortFlags.SORTWEBSVR:
                     dst = "WebServerID ";

@@ -7,8 +7,7 @@ using System.Windows.Media.Animation;
 
 using PEW.FSTE.Types;
 using PEW.FSTE.IMsgDev;
-using PEW.FSTE.G3;
-using PEW.FSTE.G3.GlobalContent;
+using Deviation = PEW.FSTE.Deviation;
 
 using CALRIVEX.Lib.XML;
 

@@ -9,7 +9,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Data;
 using System.Windows.Media.Animation;
-using ASM970Ctrl_FRPanel;
 using CALRIVEX.Lib.XML;
 using System.Xml.Linq;
 using System.Windows.Threading;
@@ -354,7 +353,7 @@ namespace CALRIVEX.control.GUI.FRPanel
         {
             try
             {
-                if (dtEvLogGeneral.Rows.Count > 0)
+                if (dtEvLogCamerasDL.Rows.Count > 0)
                 {
                     Array.ForEach(dtEvLogCamerasDL.Select(),
                         row => dtEvLogCamerasDL.Rows.Remove(row));
@@ -701,7 +700,7 @@ namespace CALRIVEX.control.GUI.FRPanel
             switch (SortFlagType)
             {
                 case ((int)SortFlags.SORTTIME):
-                    key = "Dttm ";
+                    key = "DttmDT ";
                     break;
                 case ((int)SortFlags.SORTWEBSVR):
                     key = "WebServerID ";

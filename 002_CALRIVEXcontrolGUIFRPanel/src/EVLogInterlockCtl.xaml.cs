@@ -10,7 +10,6 @@ using System.Windows.Media.Animation;
 
 
 using System.Xml.Linq;
-using Microsoft.Windows.Controls;
 
 
 using System.Data;
@@ -331,7 +330,7 @@ namespace CALRIVEX.control.GUI.FRPanel
             switch (SortFlagType)
             {
                 case (int)SortFlags.SORTTIME:                   //ソートフラグが時間
-                    sortName = "Dttm ";
+                    sortName = "DttmDT ";
                     break;
                 case (int)SortFlags.SORTWEBSVR:
                     sortName = "WebServerID ";
@@ -737,7 +736,7 @@ namespace CALRIVEX.control.GUI.FRPanel
         private void border3_SizeChanged(object sender, SizeChangedEventArgs e)
         {
             this.dataGrid1.Columns[4].Width 
-                = (Microsoft.Windows.Controls.DataGridLength)border3.ActualWidth;
+                = (System.Windows.Controls.DataGridLength)border3.ActualWidth;
         }
     }
 }

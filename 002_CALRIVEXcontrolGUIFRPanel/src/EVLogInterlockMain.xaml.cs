@@ -6,7 +6,6 @@ using System.Windows.Media.Animation;
 
 using PEW.FSTE.Types;
 using PEW.FSTE.IMsgDev;
-using PEW.FSTE.G3.GlobalContent;
 
 using CALRIVEX.Lib.XML;
 

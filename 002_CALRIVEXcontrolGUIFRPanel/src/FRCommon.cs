@@ -21,4 +21,15 @@ namespace CALRIVEX.control.GUI.FRPanel
         public int downloadDurationMin { get; set; }
         public int logkind { get; set; }
     }
+
+    /// <summary>
+    /// 言語タイプ（SetCultureの値）
+    /// </summary>
+    public enum eLangType
+    {
+        ET_ENGLISH = 0,
+        ET_CHINESE = 1,
+        ET_JAPANESE = 2,
+        ET_ENGLISH_UK = 3,
+    }
 }

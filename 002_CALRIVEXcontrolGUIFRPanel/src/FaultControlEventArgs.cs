@@ -11,4 +11,12 @@ namespace CALRIVEX.control.GUI.FRPanel
         public eFaultControls control;
         public PEW.FSTE.IMsgDev.IDeviation iDev;
     }
+
+    /// <summary>
+    /// 障害制御種別
+    /// </summary>
+    public enum eFaultControls
+    {
+        Ack,        // 確認
+    }
 }

@@ -886,7 +886,7 @@ namespace CALRIVEX.control.GUI.FRPanel
             switch (SortFlagType)
             {
                 case (int)SortFlags.SORTTIME:
-                    str = "Dttm ";
+                    str = "DttmDT ";
                     break;
                 case (int)SortFlags.SORTWEBSVR:
                     str = "WebServerID ";

@@ -24,4 +24,13 @@ namespace CALRIVEX.control.GUI.FRPanel
         /// </summary>
         public eFireAlarmControls control;
     }
+
+    /// <summary>
+    /// 火警制御種別
+    /// </summary>
+    public enum eFireAlarmControls
+    {
+        Ack,        // 確認
+        Reset,      // 復旧
+    }
 }

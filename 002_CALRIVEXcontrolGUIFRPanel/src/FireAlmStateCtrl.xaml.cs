@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel;
-using CALRIVEX.control.LIB;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -19,7 +18,6 @@ using PEW.FSTE.Types;
 using PEW.FSTE.IO;
 using PEW.FSTE.Deviation;
 using PEW.FSTE.IMsgDev;
-using PEW.FSTE.IMsgDev.IMsgDevExpansion;
 using CALRIVEX.control.GUI;
 
 namespace CALRIVEX.control.GUI.FRPanel
@@ -1070,7 +1068,7 @@ namespace CALRIVEX.control.GUI.FRPanel
             switch (SortFlagType)
             {
                 case (int)SortFlags.SORTTIME:
-                    sortKey = "Dttm ";
+                    sortKey = "DttmDT ";
                     break;
                 case (int)SortFlags.SORTWEBSVR:
                     sortKey = "WebServerID ";

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using CALRIVEX.Lib.XML;
 using System.Windows.Threading;
-using ASM970.Util;
 
 namespace CALRIVEX.control.GUI.FRPanel
 {

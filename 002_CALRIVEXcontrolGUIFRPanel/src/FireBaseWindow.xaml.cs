@@ -425,6 +425,18 @@ namespace CALRIVEX.control.GUI.FRPanel
         /// </summary>
         private void SetupEventsOfChild()
         {
+            this.FRPanel.onLogOutput += this.FRPanel_onLogOutput;
+            this.FRPanel.AlarmVideoControl += this.FRPanel_VideoControl;
+            this.FRPanel.FaultVideoControl += this.FRPanel_VideoControl;
+            this.FRPanel.EvLogGeneralVideoControl += this.FRPanel_VideoControl;
+            this.FRPanel.EvLogFireAlarmVideoControl += this.FRPanel_VideoControl;
+            this.FRPanel.FireAlarmControl += this.FRPanel_FireAlarmControl;
+            this.FRPanel.FaultControl += this.FRPanel_FaultControl;
+            this.FRPanel.EvLogFRDownloadControl += this.FRPanel_DownloadControl;
+            this.FRPanel.EvLogFRDownloadCancel += this.FRPanel_DownloadCancel;
+            this.FRPanel.FRSErrorEvent += this.FRPanel_FRSErrorEvent;
+            this.FRPanel.FRSAlarmlogQuery += this.FRPanel_FRSAlarmlogQuery;
+            this.FRPanel.onHelpClick += this.FRPanel_onHelpClick;
         }
 
         /// <summary>

@@ -11,7 +11,6 @@ using System.Windows.Media.Imaging;
 using System.Globalization;
 
 using PEW.FSTE.Deviation;
-using Microsoft.Windows.Controls;
 
 namespace CALRIVEX.control.GUI.FRPanel
 {
@@ -535,7 +534,7 @@ namespace CALRIVEX.control.GUI.FRPanel
             switch ( SortFlagType ) {
                 case (int)SortFlags.SORTTIME:
                 {
-                    columnname = "Dttm ";
+                    columnname = "DttmDT ";
                 }
                 break;
                 case (int)SortFlags.SORTWEBSVR:

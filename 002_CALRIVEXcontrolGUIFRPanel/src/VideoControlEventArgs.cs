@@ -20,4 +20,13 @@ namespace CALRIVEX.control.GUI.FRPanel
         /// </summary>
         public DateTime startDate;
     }
+
+    /// <summary>
+    /// 映像制御種別
+    /// </summary>
+    public enum eVideoControls
+    {
+        SelLive,    // ライブ
+        PlayRec,    // 再生
+    }
 }

@@ -220,8 +220,8 @@ namespace CALRIVEX.Lib.OperationLog
 			TimeZoneInfo zoneInf = TimeZoneInfo.Local;
 			this.TZN = string.Format("{0}{1}{2}",
 									 (zoneInf.BaseUtcOffset >= TimeSpan.Zero ? "+" : "-"),
-									 zoneInf.BaseUtcOffset.Hours.ToString().PadLeft(2, '0'),
-									 zoneInf.BaseUtcOffset.Minutes.ToString().PadLeft(2, '0')
+									 zoneInf.BaseUtcOffset.Duration().Hours.ToString().PadLeft(2, '0'),
+									 zoneInf.BaseUtcOffset.Duration().Minutes.ToString().PadLeft(2, '0')
 									);
 			this.Summer = zoneInf.IsDaylightSavingTime(dtNow);
 
