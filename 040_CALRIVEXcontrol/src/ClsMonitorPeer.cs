@@ -100,7 +100,15 @@ namespace CALRIVEX.control
                     ProcessStartInfo info = new ProcessStartInfo(_monitorExe, suffix + " " + (window - 1));
                     info.UseShellExecute = false;
                     info.WorkingDirectory = Path.GetDirectoryName(Path.GetFullPath(_monitorExe));
-                    Process.Start(info);
+                    try
+                    {
+                        Process.Start(info);
+                    }
+                    catch (Exception ex)
+                    {
+                        Trace.WriteLine("ClsMonitorPeer: " + _monitorExe + ": " + ex.Message);
+                        lock (_suffix) _suffix.Remove(window);
+                    }
                 }
                 else if (window > count && running)
                 {

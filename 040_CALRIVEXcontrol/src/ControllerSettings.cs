@@ -30,6 +30,8 @@ namespace CALRIVEX.control
         public bool AlarmPopup;
         public int CgiPort;
         public string ExtAppPath;
+        public string ExtAppTitle;
+        public string ExtAppIcon;
 
         public static ControllerSettings Read()
         {
@@ -67,7 +69,10 @@ namespace CALRIVEX.control
             s.AlarmPopup = reg.getRegData(alarm, ClsRegAccess.STR_REG_POPUP, (int)PopupSetting.OFF, 0, 1) == (int)PopupSetting.ON;
 
             s.CgiPort = reg.getRegData(ClsRegAccess.STR_REG + ClsRegAccess.STR_REG_CONTROLL, CGI_PORT, DEF_CGI_PORT, 1, 65535);
-            s.ExtAppPath = reg.getRegIpData(ClsRegAccess.STR_REG + ClsRegAccess.STR_REG_APPLICATION, ClsRegAccess.STR_REG_EXTAPP_FILEPATH);
+            string app = ClsRegAccess.STR_REG + ClsRegAccess.STR_REG_APPLICATION;
+            s.ExtAppPath = reg.getRegIpData(app, ClsRegAccess.STR_REG_EXTAPP_FILEPATH);
+            s.ExtAppTitle = reg.getRegIpData(app, ClsRegAccess.STR_REG_EXTAPP_TITLE) ?? "";
+            s.ExtAppIcon = reg.getRegIpData(app, ClsRegAccess.STR_REG_EXTAPP_ICONFILEPATH) ?? "";
             return s;
         }
     }
