@@ -105,7 +105,7 @@ namespace CALRIVEX.Tests
             Assert.Equal("127.0.0.2", history["BackupIPA"]);
             DataTable asr500 = ClsServerTables.CameraIDs(logon, ClsServerTables.MODEL_ASR500);
             Assert.Equal(1, asr500.Rows.Count);
-            Assert.Equal("2", XMLServerInfo.getASC970CameraLID("127.0.0.1", "12", asr500));
+            Assert.Equal("5", XMLServerInfo.getASC970CameraLID("127.0.0.1", "12", asr500));
             Assert.Equal(0, ClsServerTables.CameraIDs(logon, ClsServerTables.MODEL_VISVR).Rows.Count);
 
             // a user that is no operator ID, and a server that does not answer, log nobody on

@@ -89,7 +89,15 @@ namespace CALRIVEX.control
             ApplyFormats();
             _peer.MessageReceived += e => Dispatcher.BeginInvoke((Action)(() => MonitorMessage(e)));
             LeftPanel.ScreenBuild_AreaPanel();
-            ShowArea(InfoPanel.AreaNumber);
+            ResultDat areas = _info.getStructureList((int)getInfoList.AREA, 0, _info.UnitID);
+            short area = areas.ErrorCode != 0 ? (short)0 : XElement.Parse(areas.XmlData).Descendants("Area").Select(a => (short)(int)a.Attribute("AreaID")).FirstOrDefault();
+            LeftPanel.selectAreaItem(area);
+            ShowArea(area);
+            foreach (short unit in ClsServerTables.Units(_info))
+            {
+                LeftPanel.UpdateHlsStatus(unit);
+                Map.UpdateHlsStatus(unit);
+            }
         }
 
         #region set-up
@@ -174,6 +182,7 @@ namespace CALRIVEX.control
         {
             RightPanel.setInfo(_info);
             RightPanel.XML_INFO = _info;
+            RightPanel.setRecorderInfo_AlarmPanel();
             RightPanel.DownloadRight = "0";
             RightPanel.setPSAPI();
             RightPanel.SetRecorderHistory(_history);
