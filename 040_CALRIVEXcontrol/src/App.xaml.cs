@@ -46,8 +46,7 @@ namespace CALRIVEX.control
                 message = "The server " + settings.MainIPA + " refused the logon.";
             }
 
-            string[] ope = logon.OperationLogParam.Split(',');
-            clsCtrlOpeLog.Init(ope[0], ope[1], ope[2], ope[3], ope[4]);
+            clsCtrlOpeLog.Init(logon.UserID.ToString(), logon.UserName, logon.ControllerID.ToString(), logon.ControllerName, logon.Info.UnitID.ToString());
 
             ClsAlarm alarm = new ClsAlarm();
             alarm.info = logon.Info;
