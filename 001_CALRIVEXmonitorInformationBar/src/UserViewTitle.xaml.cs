@@ -297,6 +297,7 @@ namespace CALRIVEX.monitor.InformationBar
 				switch(step)
 				{
 				case 1:
+					this.FFMark.Visibility = Visibility.Visible;
 					break;
 				case 2:
 					this.FF2Mark.Visibility = Visibility.Visible;
@@ -323,6 +324,7 @@ namespace CALRIVEX.monitor.InformationBar
 				switch(step)
 				{
 				case 1:
+					this.RewMark.Visibility = Visibility.Visible;
 					break;
 				case 2:
 					this.Rew2Mark.Visibility = Visibility.Visible;

@@ -16,9 +16,6 @@ using CALRIVEX.Lib.WriteLog;
 using CALRIVEX.monitor.WriteLog;
 using CALRIVEX.Lib.RemoteTransObject;
 using CALRIVEX.Lib.ipropsapi;
-using CALRIVEX.Lib.Common.Control;
-using CALRIVEX.Lib.Common.Define;
-using CALRIVEX.Lib.Common.Function;
 using CALRIVEX.monitor.InformationBar;
 
 namespace CALRIVEX.monitor.ImageWindow

@@ -9,7 +9,6 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using System.Windows.Forms.Integration;
 
-using CALRIVEX.Lib.Common.ErrorMsg;
 using CALRIVEX.Lib.ipropsapi;
 using CALRIVEX.Lib.WriteLog;
 using CALRIVEX.monitor.WriteLog;
@@ -17,7 +16,6 @@ using CALRIVEX.Lib.RemoteTransObject;
 using CALRIVEX.Lib.XML;
 using CALRIVEX.monitor.InformationBar;
 
-using Lib.ResolveHost;
 using System.Windows.Forms;
 
 namespace CALRIVEX.monitor.ImageWindow

@@ -1,13 +1,9 @@
-using CALRIVEX.Lib.AudioVideoActivate;
-using CALRIVEX.Lib.CommandCreate;
 using CALRIVEX.Lib.EvApi;
-using CALRIVEX.Lib.FaceDetection;
 using CALRIVEX.Lib.ipropsapi;
 using CALRIVEX.Lib.RegistryAccess;
 using CALRIVEX.Lib.RemoteTransObject;
 using CALRIVEX.Lib.VIApi;
 using CALRIVEX.Lib.WriteLog;
-using CALRIVEX.Lib.XMLProfile;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -418,7 +414,7 @@ namespace CALRIVEX.monitor.ImageWindow
             this.windowsFormsHost1.Height = e.NewSize.Height - 21 - 4;
             this.windowsFormsHost1.Width = e.NewSize.Width - 8;
             // ASV-2158 START
-            this.Dummy_Button.Height = e.NewSize.Width - 4 - 4;
+            this.Dummy_Button.Height = e.NewSize.Height - 4 - 4;
             this.Dummy_Button.Width = e.NewSize.Width - 8;
             // ASV-2158 END
             this.windowsFormsHost2.Height = e.NewSize.Height - 21 - 4;

@@ -15,7 +15,7 @@ namespace CALRIVEX.monitor.ImageWindow
     using System.Windows.Interop;
     using CALRIVEX.Lib.Common;
     using CALRIVEX.Lib.EvApi;
-    using CALRIVEX.Lib.FaceDetectionExs;
+    using Lib_FaceTracking;
     using CALRIVEX.Lib.ipropsapi;
     using CALRIVEX.Lib.RegistryAccess;
     using CALRIVEX.Lib.RemoteTransObject;
@@ -423,95 +423,9 @@ namespace CALRIVEX.monitor.ImageWindow
         }
 
         /// <summary>
-        /// レスポンス停止・再開タイムアウト
-        /// </summary>
-        public int HttpTimeout
-        { get; set; }
-
-        /// <summary>
-        /// PSAPI_ONERRORの通知可否
-        /// 0： マネージャへの一部上位レイヤイベント通知を抑止
-        /// 1： マネージャへの一部上位レイヤイベント通知を実施
-        /// </summary>
-        public int OnErrorEnable
-        { get; set; }
-
-        /// <summary>
-        /// マルチキャスト配信の自動設定
-        /// 0：行わない
-        /// 1：行う
-        /// </summary>
-        public int MulticastAutoConf
-        { get; set; }
-
-        /// <summary>
         /// ネットワークモード
         /// </summary>
         public int INetMode
-        { get; set; }
-
-        /// <summary>
-        /// PSAPI_PLAYSTATUSの通知可否
-        /// 0：マネージャへの一部上位レイヤ通知を抑止
-        /// 1：マネージャへの一部上位レイヤ通知を実施
-        /// </summary>
-        public int OnPlayStatusEnable
-        { get; set; }
-
-        /// <summary>
-        /// 音声受信可否
-        /// 0：禁止
-        /// 1：許可
-        /// </summary>
-        public int AudioRcvEnable
-        { get; set; }
-
-        /// <summary>
-        /// 音声受信ON/OFF
-        /// 0：押下解除
-        /// 1：音声受信の実行(psapi_audio_on)を次回起動時に行う
-        /// </summary>
-        public int AudioRcvMute
-        { get; set; }
-
-        /// <summary>
-        /// PSAPPI_MOUSEUPの通知可否
-        /// 0：マネージャへの一部上位レイヤ通知を抑止
-        /// 1：マネージャへの一部上位レイヤ通知を実施
-        /// </summary>
-        public int MouseUpEnable
-        { get; set; }
-
-        /// <summary>
-        /// PSAPPI_MOUSEDOWNの通知可否
-        /// 0：マネージャへの一部上位レイヤ通知を抑止
-        /// 1：マネージャへの一部上位レイヤ通知を実施
-        /// </summary>
-        public int MouseDownEnable
-        { get; set; }
-
-        /// <summary>
-        /// PSAPPI_MOUSEWHEELの通知可否
-        /// 0：マネージャへの一部上位レイヤ通知を抑止
-        /// 1：マネージャへの一部上位レイヤ通知を実施
-        /// </summary>
-        public int MouseWheelEnable
-        { get; set; }
-
-        /// <summary>
-        /// PSAPPI_DBLCLICKの通知可否
-        /// 0：マネージャへの一部上位レイヤ通知を抑止
-        /// 1：マネージャへの一部上位レイヤ通知を実施
-        /// </summary>
-        public int DblClickEnable
-        { get; set; }
-
-        /// <summary>
-        /// PSAPI_MOUSEMOVEの通知可否
-        /// 0：マネージャへの一部上位レイヤ通知を抑止
-        /// 1：マネージャへの一部上位レイヤ通知を実施
-        /// </summary>
-        public int MouseMoveEnable
         { get; set; }
 
         /// <summary>
@@ -535,14 +449,6 @@ namespace CALRIVEX.monitor.ImageWindow
         }
 
         /// <summary>
-        /// リソース配信削減モード
-        /// 0:良画質モード
-        /// 1:低負荷モード
-        /// </summary>
-        public int ResourceReductionMode
-        { get; set; }
-
-        /// <summary>
         /// NVRディスプレイ映出中フラグ
         /// true：映出中、false：映出中ではない
         /// </summary>
@@ -562,14 +468,6 @@ namespace CALRIVEX.monitor.ImageWindow
         { get; set; }
 
         ///	3288 add start
-        /// <summary>
-        /// デジタルズームモード（WQVGAカメラ）
-        /// 0:標準画質モード
-        /// 1:高速モード
-        /// </summary>
-        public int DigitalZoomMode
-        { get; set; }
-
         /// <summary>
         /// 顔サーチで使用する顔検出枠自動作成スレッドアボート用イベント。
         /// </summary>
@@ -768,8 +666,12 @@ namespace CALRIVEX.monitor.ImageWindow
             Grid.SetRow(this.ImageWindow, 1);
             layoutRoot.Children.Add(this.ImageWindow);
 
+            // 情報バーのクリック（映像の上はWindowsFormsHostが受ける）
             this.Dummy_Button.Width = 0;
             this.Dummy_Button.Height = 0;
+            this.Dummy_Button.Opacity = 0;
+            this.Dummy_Button.Click += this.Button_Click;
+            Grid.SetRowSpan(this.Dummy_Button, 2);
             layoutRoot.Children.Add(this.Dummy_Button);
 
             // アラーム枠
@@ -778,6 +680,7 @@ namespace CALRIVEX.monitor.ImageWindow
 
             this.viewBorder.Child = layoutRoot;
             this.Content = this.viewBorder;
+            this.SizeChanged += this.UsrView_SizeChanged;
         }
 
         /// <summary>

@@ -8,7 +8,6 @@ using CALRIVEX.monitor.WriteLog;
 using CALRIVEX.Lib.WriteLog;
 using System.Windows.Threading;
 using System.Globalization;
-using CALRIVEX.monitor.usrViewWpf.Resources;
 using Lib_FaceTracking;
 using CALRIVEX.Lib.Common;
 using CALRIVEX.Lib.XML;
@@ -520,9 +519,9 @@ namespace CALRIVEX.monitor.ImageWindow
             }
             
             //トラッキング検出結果を初期化
-            _colDetectResult = new System.Collections.ObjectModel.Collection<CALRIVEX.Lib.Common.DetectResultCyretix>();
+            _colDetectResult = new System.Collections.ObjectModel.Collection<DetectResultAsm>();
             _colShapeNumber = new System.Collections.ObjectModel.Collection<int>();
-            _colTrackResult = new System.Collections.ObjectModel.Collection<CALRIVEX.Lib.Common.DetectResultCyretix>();
+            _colTrackResult = new System.Collections.ObjectModel.Collection<DetectResultAsm>();
 
             //トラッキング用タイマ初期化
             _timerFaceTrack = new System.Windows.Forms.Timer();
@@ -567,16 +566,16 @@ namespace CALRIVEX.monitor.ImageWindow
             if (elapsedTime < _faceTrackDuration)
             {
                 //検出格納用配列
-                DetectResultCyretix[] result = new DetectResultCyretix[MCT_MAX_DETECT_NUM];
+                DetectResultAsm[] result = new DetectResultAsm[MCT_MAX_DETECT_NUM];
                 for (int j = 0; j < MCT_MAX_DETECT_NUM; j++)
                 {
-                    result[j] = new DetectResultCyretix();
+                    result[j] = new DetectResultAsm();
                 }
 
                 int resolution_id = 1;
 
                 //画像取り込み
-                CMCTImageContainerCyretix cont = new CMCTImageContainerCyretix();
+                CMCTImageContainerAsm cont = new CMCTImageContainerAsm();
                 int detectNumber = 0;
                 //顔トラッキング開始
                 if (_multiCameraTracking.ExecDetectWrap(((ipropsapi.UserPsapi)windowsFormsHost1.Child).getBitmapImage(), resolution_id, ref cont, ref result, ref detectNumber) == false)
@@ -684,23 +683,23 @@ namespace CALRIVEX.monitor.ImageWindow
                         }
 
                         //フレーム顔検出初期化
-                        _multiCameraTracking = new CMultiCameraTrackingCyretix();
+                        _multiCameraTracking = new CMultiCameraTrackingAsm();
 
                         if (_multiCameraTracking.Init() == false)
                         {
                             return false;
                         }
                         //検出格納用配列
-                        DetectResultCyretix[] result = new DetectResultCyretix[MCT_MAX_DETECT_NUM];
+                        DetectResultAsm[] result = new DetectResultAsm[MCT_MAX_DETECT_NUM];
                         for (int j = 0; j < MCT_MAX_DETECT_NUM; j++)
                         {
-                            result[j] = new DetectResultCyretix();
+                            result[j] = new DetectResultAsm();
                         }
 
                         int resolution_id = 1;
                         
                         //画像取り込み
-                        CMCTImageContainerCyretix cont = new CMCTImageContainerCyretix();
+                        CMCTImageContainerAsm cont = new CMCTImageContainerAsm();
                         int detectNumber = 0;
                         //顔検出開始
                         if (_multiCameraTracking.ExecDetectWrap(((ipropsapi.UserPsapi)windowsFormsHost1.Child).getBitmapImage(), resolution_id, ref cont, ref result, ref detectNumber) == false)
@@ -749,7 +748,7 @@ namespace CALRIVEX.monitor.ImageWindow
             int shapeNumber = 0;
 
             lOutLog.OutputLog(string.Format("[CALL][usrViewWpf]viewNum:{0} FaceDetect_ReWrite Count[{1}]", this.viewNum.ToString(), _colDetectResult.Count), LogLevel.DEBUG);
-            foreach (DetectResultCyretix result in _colDetectResult)
+            foreach (DetectResultAsm result in _colDetectResult)
             {
                 //リアルタイム画像のサイズ取得
                 int width = ((ipropsapi.UserPsapi)windowsFormsHost1.Child).ImageResolutionWidth;

@@ -11,7 +11,6 @@ using CALRIVEX.monitor.InformationBar;
 using CALRIVEX.monitor.ImageWindow;
 using CALRIVEX.monitor.WriteLog;
 using CALRIVEX.Lib.WriteLog;
-using CALRIVEX.Lib.Registry;
 using CALRIVEX.Lib.RemoteTransObject;
 using CALRIVEX.Lib.XML;
 using Point = System.Windows.Point;
