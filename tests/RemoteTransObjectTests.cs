@@ -59,6 +59,7 @@ namespace CALRIVEX.Tests
         [Fact]
         public void ClsClientSendsToTheControllerChannelAndReportsWhenNoControllerServes()
         {
+            Assert.False(new ClsClient().sendmessage(new EventObj()));
             var client = new ClsClient();
             client.make_client_channel();
             try

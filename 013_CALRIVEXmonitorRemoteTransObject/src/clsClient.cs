@@ -58,10 +58,11 @@ namespace CALRIVEX.monitor.RemoteTransObject
         {
             try
             {
-                if (MonitorClient != null)
+                if (MonitorClient == null)
                 {
-                    MonitorClient.DataTrance(message);
+                    return false;
                 }
+                MonitorClient.DataTrance(message);
                 message = null;
             }
             catch (Exception ex)

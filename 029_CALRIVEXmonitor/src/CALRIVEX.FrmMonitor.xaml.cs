@@ -13,9 +13,7 @@ using CALRIVEX.monitor.ImageWindow;
 using CALRIVEX.Lib.Common;
 using CALRIVEX.Lib.WriteLog;
 using CALRIVEX.Lib.RemoteTransObject;
-using ASMClentInfo;
 using CALRIVEX.monitor.RemoteTransObject;
-using OperationLogLib;
 
 namespace CALRIVEX.monitor {
     /// <summary>
@@ -30,6 +28,10 @@ namespace CALRIVEX.monitor {
             /// <summary>
             /// No defined.
             /// </summary>
+            NONE,
+            /// <summary>
+            /// ND recorders only
+            /// </summary>
             NDR,
             /// <summary>
             /// Single:1
@@ -38,7 +40,15 @@ namespace CALRIVEX.monitor {
             /// <summary>
             /// 複数:2 over
             /// </summary>
-            OverList
+            OverList,
+            /// <summary>
+            /// other recorders only
+            /// </summary>
+            HDR,
+            /// <summary>
+            /// ND and other recorders
+            /// </summary>
+            NDRHDR
         }
 
         /// <summary>
@@ -535,7 +545,7 @@ namespace CALRIVEX.monitor {
             SyncPlayReadyViewList.Clear();
 
             //statewith無effectone
-            nSyncConnectState = SyncConnectState.NDR;
+            nSyncConnectState = SyncConnectState.NONE;
         }
 
         /// <summary>

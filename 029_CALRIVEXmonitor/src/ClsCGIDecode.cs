@@ -10,7 +10,6 @@ using CALRIVEX.monitor.ImageWindow;
 
 using CALRIVEX.monitor.WriteLog;
 using CALRIVEX.Lib.WriteLog;
-using CALRIVEX.Lib.Registry;
 using CALRIVEX.Lib.RemoteTransObject;
 
 namespace CALRIVEX.monitor
@@ -926,6 +925,7 @@ namespace CALRIVEX.monitor
                                         break;
                                     case 16:
                                         //モデル名取得
+                                        monitorNo = getNumInString(strWk) - 1;
                                         if (monitorNo < 0 || 15 < monitorNo) break;
 
                                         string modelWk = HttpUtility.UrlDecode(strOutCGI[chnoWk][1]);
@@ -934,13 +934,14 @@ namespace CALRIVEX.monitor
                                             psapis.Add(monitorNo, psapi);
                                         }
                                         psapis[monitorNo].MODEL = modelWk;
-                                        int type = getDeviceType(strOutCGI[chnoWk][1]);
+                                        int type = getDeviceType(modelWk);
                                         if (type == 4 || type == 1 || type == 0 || type == 6 || type == DEVICE_TYPE_ASR500 || type == DEVICE_TYPE_VISVR)
                                         {
                                             psapis[monitorNo].DeviceType = (int)type;
                                         }
                                         break;
                                     case 18:
+                                        monitorNo = getNumInString(strWk) - 1;
                                         tourList[monitorNo] = strOutCGI[chnoWk][1];
                                         break;
                                     default:

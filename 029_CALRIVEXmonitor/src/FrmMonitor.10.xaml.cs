@@ -7,16 +7,12 @@ using System.Windows.Forms;
 using System.Windows.Interop;
 using System.Windows.Threading;
 
-using Lib_ResolveHost;
 using CALRIVEX.Lib.RemoteTransObject;
 using CALRIVEX.Lib.XML;
 using CALRIVEX.Lib.OperationLog;
 using CALRIVEX.Lib.WriteLog;
 using CALRIVEX.monitor.ImageWindow;
-using CALRIVEX.monitor.ControlPannel;
-using CALRIVEX.monitor.ASM9_SCAPI;
 using CALRIVEX.Lib.Common;
-using CALRIVEX.monitor.VIAPI;
 
 namespace CALRIVEX.monitor
 {
@@ -860,7 +856,7 @@ namespace CALRIVEX.monitor
             // 2015.07 警告ポップアップのクローズ
             if (this.OwnedWindows.Count > 0)
             {
-                for (int i = 0; i < this.OwnedWindows.Count; i++)
+                for (int i = this.OwnedWindows.Count - 1; i >= 0; i--)
                 {
                     var window = this.OwnedWindows[i] as msgDialog;
                     if (window != null)

@@ -7,22 +7,14 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Xml.Linq;
 using Microsoft.Win32;
-using VIAPI = VecCmdAPI;
 using System.Net;
 
 using CALRIVEX.monitor.ImageWindow;
 using CALRIVEX.monitor.RemoteTransObject;
-using CALRIVEX.monitor.Operation;
-using CALRIVEX.monitor.ResolveHost;
-using CALRIVEX.monitor.Registry;
 using CALRIVEX.monitor.WriteLog;
-using CALRIVEX.monitor.OperationLog;
-using CALRIVEX.monitor.Utility;
-using CALRIVEX.Lib.Registry;
 using CALRIVEX.Lib.Common;
 using CALRIVEX.Lib.OperationLog;
 using CALRIVEX.Lib.RemoteTransObject;
-using asmple.controls;
 using System.Windows.Threading;
 using System.Net.NetworkInformation;
 

@@ -4,17 +4,13 @@ using System.Collections.Generic;
 using CALRIVEX.monitor.ImageWindow;
 using CALRIVEX.monitor.WriteLog;
 using CALRIVEX.Lib.RemoteTransObject;
-using CALRIVEX.control.GUI.ElementControl;
-using CALRIVEX.control.GUI.General;
 using CALRIVEX.control.GUI;
 using CALRIVEX.Lib.Common;
 using CALRIVEX.Lib.ipropsapi;
 using CALRIVEX.monitor.RemoteTransObject;
-using ASM970.Monitor.GUI.GeneralControl;
 using System.Windows.Input;
 using System.IO;
 using System.Globalization;
-using CALRIVEX.Lib.FaceServer.Common;
 using System.Windows.Forms;
 using System.Reflection.Emit;
 using System.Windows.Controls;
@@ -25,7 +21,6 @@ using System.Data;
 using CALRIVEX.control.GUI.LPanel;
 using CALRIVEX.Lib.OperationLog;
 using System.Drawing;
-using CALRIVEX.Lib.Registry;
 
 namespace CALRIVEX.monitor
 {

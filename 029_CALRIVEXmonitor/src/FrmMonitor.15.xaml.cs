@@ -17,12 +17,9 @@ namespace CALRIVEX.monitor
 
     using lorvolin.imaging.prochalle.mdasapi;
     using CALRIVEX.Lib.RegistryAccess;
-    using CALRIVEX.Lib.FileAccess;
     using CALRIVEX.Lib.WriteLog;
     using CALRIVEX.monitor.WriteLog;
     using CALRIVEX.Lib.ipropsapi;
-    using ASM970.VIAPI;
-    using ASM970.OperationLog;
 
     #endregion
 

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Windows.Media;
 
-using ASR500.Lib.Service;
 using System.Collections.Generic;
 
 using Microsoft.Win32;
@@ -15,7 +14,6 @@ using CALRIVEX.monitor.RemoteTransObject;
 using CALRIVEX.Lib.RemoteTransObject;
 using CALRIVEX.Lib.Common;
 using CALRIVEX.monitor.ImageWindow;
-using CALRIVEX.Lib.Xml.Service.XmlRead;
 using CALRIVEX.monitor.WriteLog;
 
 using System.Windows.Threading;
@@ -23,8 +21,6 @@ using System.Globalization;
 using CALRIVEX.Lib.WriteLog;
 using System.Diagnostics.Eventing;
 using CALRIVEX.control.GUI.LPanel;
-using ASF.LIB.Service;
-using Monitor_RemoteTransObject;
 
 namespace CALRIVEX.monitor
 {
@@ -118,7 +114,7 @@ namespace CALRIVEX.monitor
             }
 
             // CorrectionModeがOFFでCropping対象なら表示不可
-            if (VESettings.CorrectionMode == VisibilityEnhancementCorrectionModeType.OFF
+            if (VESettings.CorrectionMode == VisibilityEnhancementCorrectionModeType.None
                 && IsExistCroppingEnable(UserViewCtrls[num].IPAddr, UserViewCtrls[num].DispCH))
             {
                 return;
@@ -507,7 +503,7 @@ namespace CALRIVEX.monitor
                     isDispCropping = false;
                     OutputLog.OutputLog("[CALL][FrmMonitor] Cropping is not support. Model[" + user.CameraModel + "]", LogLevel.Debug);
                 }
-                if (isDispCropping && VESettings.CorrectionMode != VisibilityEnhancementCorrectionModeType.OFF)
+                if (isDispCropping && VESettings.CorrectionMode != VisibilityEnhancementCorrectionModeType.None)
                 {
                     isDispCropping = false;
                     OutputLog.OutputLog("[CALL][FrmMonitor] Cropping is not support. VE[" + VESettings.CorrectionMode.ToString() + "]", LogLevel.Debug);
@@ -761,7 +757,7 @@ namespace CALRIVEX.monitor
                         retUpdate = false;
                         OutputLog.OutputLog("[CALL][FrmMonitor] Cropping is not support. Model[" + user.CameraModel + "]", LogLevel.Debug);
                     }
-                    if (retUpdate && VESettings.CorrectionMode != VisibilityEnhancementCorrectionModeType.OFF)
+                    if (retUpdate && VESettings.CorrectionMode != VisibilityEnhancementCorrectionModeType.None)
                     {
                         retUpdate = false;
                         OutputLog.OutputLog("[CALL][FrmMonitor] Cropping is not support. VE[" + VESettings.CorrectionMode.ToString() + "]", LogLevel.Debug);

@@ -2,13 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 
-using Lib_ipropsapi;
-using Monitor_RemoteTransObject;
-using Lib_VIAPI;
-using Lib_WriteLog;
-using Lib_Registry;
-using Lib_OperationLog;
-using Lib_EvAPI;
 using CALRIVEX.monitor.ImageWindow;
 using System.Data;
 using CALRIVEX.monitor.WriteLog;

@@ -7,7 +7,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using System.Data;
 using CALRIVEX.Lib.EvApi;
-using CALRIVEX.Lib.CommonIni;
 using Microsoft.Win32;
 using System.Collections.Generic;
 using System.Globalization;
@@ -17,59 +16,15 @@ using CALRIVEX.Lib.ipropsapi;
 
 namespace CALRIVEX.monitor {
     public partial class FrmMonitor : Window {
-        private const int MAX_COUNT_VIEW = 16;
-
-        private List<ImageWindow.UserView> UserViewCtrls;
-        private Dictionary<string, Lib.EvApi.UserEvAPI> ASR500MultiLiveCtrls;
-
-        private int[] UsrViewVisible;
-        private int[] UsrViewConnecting;
-        private int[] UsrViewSync;
-        private int[] UsrViewPlayState;
-        private int[] UserViewPlayStep;
-        private int[] UsrViewTourStatus;
-
-        private int MonitorWindowNumber;
-
-        private ClsCGIDecode CgiDecoeder;
-        private WriteLog.ClsOutputLog OutputLog;
-
-        private DispatcherTimer processTimer;
-        private DispatcherTimer chkMonStatusTimer;
-        private int[] _mpeg4PortNumber;
-        private int m_DayFormat;
-        private int m_TimeFormat;
-        private string m_CaltureName;
-        private int mSmoothFastPlay;
-        private int mSmoothFastLive;
-        private int mDecBufferNum;
-
-        private RemoteTransObject.ClsClient mc;
-
-        private DispatcherTimer RetryTimer;
-        private int DEFAULT_DISP_CH { get { return 8; } }
-        private int Retry_TIMER_INTERVAL { get { return 5000; } }
-
-        private DispatcherTimer NoticeMonitorTimer;
-
-        private DispatcherTimer SyncPlayTimer;
         private Dictionary<string, int> SyncPlayManageIPAddr = new Dictionary<string, int>();
         private Dictionary<string, string> MaskTable = new Dictionary<string, string>();
         private Dictionary<string, int> LiveHDRManageIPA = new Dictionary<string, int>();
         private Dictionary<string, int> LiveHDRManageUID = new Dictionary<string, int>();
-        private Dictionary<int, string> _HlsChkIPAPortList;
-        private Dictionary<string, int> _HlsChkRecStatusList;
         private int[] m_JpegResolution = new int[4];
         private int[] m_Mpeg4Resolution = new int[4];
         private int[] m_H264Resolution = new int[4];
         private int[] m_H264StreamNo = new int[4];
         private int[] _intOsdFontSize = new int[4];
-        private Dictionary<string, int> _MainRecorderList;
-        private DataTable _RecRddHistoryTable;
-        private DataTable _RecRddStatusTable;
-        private List<ClsPlaybackList> _RecRddPlaybackList;
-        private DispatcherTimer RecRddControlTimer;
-        private DispatcherTimer RestartPlayLiveTimer;
 
         List<int> OnSyncPlayViewList = new List<int>();
         List<int> SyncPlayReadyViewList = new List<int>();
@@ -93,7 +48,6 @@ namespace CALRIVEX.monitor {
         List<int> CroppingErrorCode = new List<int>() { -2779, -2780, -2781, -2782, -2783, -2784, -2785, -2786, -2787 };
         Dictionary<string, ImageCorrectCropInfo> FisheyeCropInfo = new Dictionary<string, ImageCorrectCropInfo>();
         
-        private bool Btn_SnapshotIsEnable { get; set; }
         private int[] _osVersion = new int[3];
         public FrmMonitor() {
             // 最後の引数からMonitorWindowNumberを受け取る

@@ -8,15 +8,11 @@ using System.Windows.Media.Animation;
 using CALRIVEX.monitor.ImageWindow;
 using CALRIVEX.monitor.RemoteTransObject;
 using CALRIVEX.Lib.RemoteTransObject;
-using Lib_VIAPI;
 using System.Windows.Threading;
 using CALRIVEX.monitor.WriteLog;
 
-using Lib_EvAPI;
 using System.Windows.Interop;
-using CALRIVEX.monitor.ImagePrint;
 using CALRIVEX.Lib.Common;
-using Lib_RemoteTransObject;
 using CALRIVEX.Lib.WriteLog;
 using System.Windows.Shell;
 using CALRIVEX.Lib.XML;

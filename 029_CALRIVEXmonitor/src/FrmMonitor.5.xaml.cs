@@ -3,25 +3,16 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using CALRIVEX.monitor.ReceiveCommand;
 using CALRIVEX.monitor.WriteLog;
-using CALRIVEX.monitor.ActionStrategy;
-using CALRIVEX.monitor.WriteKpi;
 using CALRIVEX.monitor.ImageWindow;
-using CALRIVEX.monitor.ClientService;
 
 using System.Xml.Serialization;
 
 using CALRIVEX.Lib.XML;
-using Lib_ipropsapi;
-using Lib_RemoteTransClient;
 
 
 using System.Diagnostics;
 
-using Lib_eventmgr;
-using Lib_Registry;
-using OPERATIONLOG;
 using CALRIVEX.Lib.RemoteTransObject;
 using CALRIVEX.Lib.WriteLog;
 

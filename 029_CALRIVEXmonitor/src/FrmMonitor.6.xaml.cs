@@ -18,7 +18,6 @@ using CALRIVEX.monitor.ImageWindow;
 using System.Windows.Threading;
 using DrareRix;
 using System.Diagnostics;
-using ASM970Ctrl_LPanel;
 using System.Management;
 
 namespace CALRIVEX.monitor

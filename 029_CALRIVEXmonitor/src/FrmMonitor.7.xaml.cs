@@ -84,7 +84,7 @@ namespace CALRIVEX.monitor
 							//FrmMonitor_OnInforBarClickイベント削除
 							UserViewCtrls[i].OnInforBarClick -= new EventHandler<RoutedEventArgs>(FrmMonitor_OnInforBarClick);
 							//FrmMonitor_MyOnErrorイベント削除
-							UserViewCtrls[i].MyOnError -= new MyRecvHandler(FrmMonitor_MyOnError);
+							UserViewCtrls[i].MyOnError -= new ImageWindow.MyRecvHandler(FrmMonitor_MyOnError);
 
 							// イベント削除：View_MyUserViewPlayStatus
 							UserViewCtrls[i].MyUserViewPlayStatus -= new EventHandler<OnStatusArgs>(View_MyUserViewPlayStatus);
@@ -363,6 +363,7 @@ namespace CALRIVEX.monitor
 			CgiDecoeder.MonitorOffEvent -= new MyMonitorOffHandler(CgiDecoeder_MonitorOffEvent);
 
 			CgiDecoeder.AudioEvent -= new MyAudioHandler(CgiDecoeder_AudioEvent);
+			CgiDecoeder.TourStatusEvent -= new MyTourStatusHandler(CgiDecoeder_TourStatusEvent);
 			CgiDecoeder.MonSelDispEvent -= new MyMonSelDispHandler(CgiDecoeder_MonSelDispEvent);
 
 			#endregion

@@ -16,13 +16,10 @@ using CALRIVEX.Lib.WriteLog;
 using CALRIVEX.monitor.WriteLog;
 using CALRIVEX.monitor.ImageWindow;
 using CALRIVEX.monitor.Properties;
-using EvLib;
-using WinRegistory;
 
 using Form = System.Windows.Forms.Form;
 using MouseEventArgs = System.Windows.Forms.MouseEventArgs;
 using PointF = System.Drawing.PointF;
-using MessageBox = CALRIVEX.monitor.ClsMessageBox;
 
 using System.Windows.Forms.Integration;
 using System.Management;

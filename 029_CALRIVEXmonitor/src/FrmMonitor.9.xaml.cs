@@ -10,13 +10,10 @@ using System.Windows.Threading;
 using System.IO.Pipes;
 using System.Web;
 using System.Security.Cryptography;
-using EventControlLib;
 
 using CALRIVEX.Lib.Common;
-using CALRIVEX.Lib.Common.Event;
 using CALRIVEX.Lib.WriteLog;
 using CALRIVEX.Lib.XML;
-using CALRIVEX.monitor.DataBase;
 using CALRIVEX.monitor.ImageWindow;
 using CALRIVEX.monitor.WriteLog;
 using CALRIVEX.monitor.RemoteTransObject;

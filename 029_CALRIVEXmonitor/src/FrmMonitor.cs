@@ -5,19 +5,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
 
-using Lib_EvAPI;
-using Lib_ipropsapi;
-using Lib_Registry;
-using Lib_VIAPI;
 
-using CALRIVEX.Lib.TransAPI.TransAPI;
 using CALRIVEX.Lib.RemoteTransObject;
-using Lib_ResolveHost;
-using Lib_RemoteTransObject;
 using System.Windows.Threading;
 using CALRIVEX.Lib.WriteLog;
-using Lib_WriteLog;
-using Lib_OperationLog;
 using CALRIVEX.monitor.ImageWindow;
 using System.Net;
 using CALRIVEX.Lib.Common;
@@ -27,7 +18,6 @@ using System.Management;
 using Microsoft.Win32;
 
 using CALRIVEX.Lib.XML;
-using CALRIVEX.Lib.Constants;
 using System.Security.Cryptography;
 using System.Globalization;
 

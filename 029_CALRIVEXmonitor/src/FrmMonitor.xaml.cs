@@ -12,10 +12,7 @@ using System.Data;
 using System.Text;
 using CALRIVEX.Lib.Common;
 using System.Windows.Interop;
-using CALRIVEX.monitor.RestoreWindow;
 using CALRIVEX.monitor.WriteLog;
-using CALRIVEX.monitor.WindowsApi;
-using CALRIVEX.monitor.Common;
 using CALRIVEX.monitor.RemoteTransObject;
 
 namespace CALRIVEX.monitor
@@ -197,6 +194,8 @@ namespace CALRIVEX.monitor
         //定数
         private const int DeviceType_ASR500 = 500;
         private const int DeviceType_VISVR = 600;
+        /// <summary>PlayControl の録画形式エラー（エラー番号の下3桁）</summary>
+        private const int EVWRI_ERR_REC_FORMAT = -1003;
         private const string STR_PLAY = "PLAY";                                        //PLAY
         private const string STR_PAUSE = "PAUSE";                                       //PAUSE
         private const string STR_STOP = "STOP";                                        //STOP

@@ -10,7 +10,6 @@ using System.IO;
 using System.Management;
 using System.Threading;
 
-using OperationLog;
 using LogLevel = CALRIVEX.Lib.WriteLog.LogLevel;
 
 
@@ -248,7 +247,7 @@ namespace CALRIVEX.monitor
                         RegAccess.setRegData(@"SOFTWARE\Lorvolin\ASM970\Monitor\Disp", "Height", Res_Height);
 
                         CALRIVEX.Lib.RemoteTransObject.EventObj vEvObj = new CALRIVEX.Lib.RemoteTransObject.EventObj();
-                        vEvObj.FunctionNo = (int)Enum.fncFromServer.fncDispChange;
+                        vEvObj.FunctionNo = (int)fncFromServer.fncDispChange;
                         if (mc != null)
                         {
                             vEvObj.MonitorWindowNumber = this.MonitorWindowNumber;
@@ -907,7 +906,7 @@ namespace CALRIVEX.monitor
             if (this.Dispatcher.CheckAccess() == false)
             {
                 PSAPISet_Delegate PSAPISetdel = new PSAPISet_Delegate(opePSAPISet);
-                PSAPISetdel.Invoke(PSAPISettingList);
+                this.Dispatcher.Invoke(PSAPISetdel, PSAPISettingList);
                 return;
             }
             opePSAPISet(PSAPISettingList);
