@@ -267,8 +267,11 @@ namespace CALRIVEX.monitor
         private void raiseError(string mes)
         {
             OutputLog.OutputLog("[Error-CGIReception]" + mes, LogLevel.ERROR);
+            // an error notice as the tiles send theirs (UserView: EventNo 1, OccurredError 1)
             EventObj sendMes = new EventObj();
+            sendMes.EventNo = 1;
             sendMes.ErrorNotice = new clsErrorNotification();
+            sendMes.ErrorNotice.OccurredError = 1;
             sendMes.ErrorNotice.ErrorCode = -1;
             sendMes.ErrorNotice.ErrorMes = mes;
             if (OnError != null)
