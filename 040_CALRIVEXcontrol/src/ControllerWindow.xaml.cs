@@ -191,7 +191,7 @@ namespace CALRIVEX.control
             RightPanel.onNotifyLogMessage += (s, e) => Log(e.MyMes);
             RightPanel.onFtpMassegeNotify += (s, e) => Log(s as string);
             RightPanel.onDownloadError += (s, e) => Log(e.MyMes);
-            RightPanel.onChangeDownloadStatus += (s, e) => _downloading = RightPanel.IsNowDownloading;
+            RightPanel.onChangeDownloadStatus += (s, e) => _downloading = s is bool && (bool)s;
             RightPanel.onDeleteAlarm += (s, e) => Map.opeIconStChg(e.AlarmCamID, (int)CamIconSta.Normal);
             RightPanel.AlarmPopupEvent += (s, e) =>
             {
