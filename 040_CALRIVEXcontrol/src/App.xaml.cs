@@ -4,8 +4,9 @@
  * asks for them (LogonWindow), starts the operation log (038) in the writer's folder for this
  * controller, sets up the alarm list (026) from the server's XML, loads the cropping settings (004),
  * checks the licences (016's chain), builds the recorder-history and camera-ID tables, serves the
- * monitors (ClsMonitorPeer), shows the main window and starts one monitor per System\Monitor
- * Enabled. The monitor program (ASM970.monitor.exe) is looked for beside the controller.
+ * monitors (ClsMonitorPeer), logs on at the system server and starts the CU950 keyboard
+ * (ClsControlServer), shows the main window and starts one monitor per System\Monitor Enabled.
+ * The monitor program (ASM970.monitor.exe) is looked for beside the controller.
  */
 using System.IO;
 using System.Windows;
@@ -70,6 +71,11 @@ namespace CALRIVEX.control
             ControllerWindow window = new ControllerWindow(settings, peer, alarm, cropping, croppingCommon, ClsServerTables.RecorderHistory(logon));
             MainWindow = window;
             window.Closed += (s, a) => Shutdown();
+            // the system server (020's SX850): its logon, the panels' commands and the CU950 keyboard
+            ClsControlServer control = new ClsControlServer(alarm);
+            window.JoinControlServer(control);
+            control.LogOn(logon.UserName, logon.Password);
+            control.StartKeyboard(logon.Info.UnitID, logon.Info.isGlobal, logon.ControllerID, typeof(App).Assembly.GetName().Version.ToString());
             window.Show();
             peer.SetMonitorCount(settings.System.Monitor);
         }

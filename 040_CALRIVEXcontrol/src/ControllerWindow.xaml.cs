@@ -5,8 +5,9 @@
  * messages (017) at the bottom. It makes each panel's set-up calls in the order their code needs
  * and joins the panels' events to each other, to the monitors (ClsMonitorPeer) and to the server's
  * information and databases. The commands that go to the system server (camera, monitor and
- * recorder selection, PTZ, presets, sequences, alarm actions, playback control) are not joined
- * here; alarms that reach the controller are handed to the map and the right panel by AlarmReceived.
+ * recorder selection, PTZ, presets, sequences, alarm actions, playback control) and the server's
+ * alarms and status are joined in ControllerWindow.Control.cs; alarms that reach the controller
+ * are handed to the map and the right panel by AlarmReceived.
  */
 using System;
 using System.Collections;
@@ -437,6 +438,7 @@ namespace CALRIVEX.control
         private void OpenSetup()
         {
             SetupWindow setup = new SetupWindow(_logon.UserID, _alarm) { Owner = this };
+            JoinSuspend(setup.SuspendPane);
             setup.RegistryChanged += (s, e) => RegistryChanged(e);
             setup.ForceLogout += (s, e) =>
             {
