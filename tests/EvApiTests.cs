@@ -138,6 +138,20 @@ namespace CALRIVEX.Tests
         }
 
         [Fact]
+        public void PlayStopsTheLiveAndSearchesFromItsStart()
+        {
+            using (UserEvAPI evApi = Recorder())
+            {
+                evApi.Open();
+                evApi.StartLive(0);
+                Assert.Equal(0, evApi.Play(0, "2024/05/01U10:10:00"));
+                Assert.Null(evApi.SnapShot());
+                Assert.Equal((int)PSAPIPlayStatusArgs.StatusValue.Invalid, evApi.PSAPIPlayStatus);
+                Assert.Equal((int)UserEvAPI.ErrorType.ParameterError, evApi.Play(0, null));
+            }
+        }
+
+        [Fact]
         public void MultiLiveKeepsAMonitorPerWindow()
         {
             using (UserEvAPI evApi = Recorder())

@@ -63,7 +63,7 @@ namespace CALRIVEX.Lib.EvApi
         public enum btnTypeValue : short { btnLeft = 1, btnRight = 2, btnCenter = 4 }
     }
 
-    // Raised by nothing yet: playback is not started by any caller.
+    // Raised by nothing yet.
     public class PlayStatusArgs : EventArgs
     {
     }

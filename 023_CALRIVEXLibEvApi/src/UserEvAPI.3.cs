@@ -355,6 +355,56 @@ namespace CALRIVEX.Lib.EvApi
             return 0;
         }
 
+        // Plays the recording of a camera (index) from start (local time, or UTC with a "U" between
+        // date and time): searches its recordings from start to now with mode 1 and waits in
+        // PLAY_SEARCHING for the library's message that the search is done.
+        public int Play(uint CameraIndex, string start)
+        {
+            if (this.InvokeRequired)
+            {
+                return (int)this.Invoke(new Func<uint, string, int>(Play), CameraIndex, start);
+            }
+            Trace.WriteLine("CALRIVEX.Lib.EvApi.UserEvAPI.Play(" + CameraIndex.ToString() + ", " + start + ")");
+
+            if (evHandle == IntPtr.Zero)
+            {
+                return setEventError(ErrorType.NotOpenedYet, "[Play]", null, null);
+            }
+            if (string.IsNullOrEmpty(start))
+            {
+                return setEventError(ErrorType.ParameterError, "start time is empty.", null, null);
+            }
+            if (CheckCameraIndexRange(CameraIndex) != 0)
+            {
+                return setEventError(ErrorType.ParameterError, "index is out of range. (index:" + CameraIndex.ToString() + ")", null, null);
+            }
+            DateTime tmStart = String2DateTime(start);
+            if (tmStart == DateTime.MinValue)
+            {
+                return (int)ErrorType.Exception;
+            }
+            uint CameraID = Library.EVAPI_GetCameraId(evHandle, CameraIndex);
+            StopStreams();
+            SetFrameTimer.Stop();
+            myStateChange(StateType.NO_OPERATION);
+            EventTargetCameraID.Clear();
+            EventTargetCameraID.Add(CameraID);
+            metaSearch.cameraID = (int)CameraID;
+            metaSearch.startTime = tmStart;
+            metaSearch.endTime = DateTime.UtcNow;
+            metaSearch.type = PlaySearchType;
+            metaSearch.syncmode = 1;
+            Library.EVAPI_SetNonBlocking(evHandle, 1);
+            myStateChange(StateType.PLAY_SEARCHING);
+            int ret = search(new uint[] { CameraID }, metaSearch.startTime, metaSearch.endTime, PlaySearchType, ref metaDataList);
+            if (ret < 0)
+            {
+                myStateChange(StateType.NO_OPERATION);
+                return ret;
+            }
+            return 0;
+        }
+
         // Downloads the recording of a camera (index) from start to end to fileName; with audio 1
         // its audio input too. Raises evDownloadStatus NoDownload when done.
         public int Download(uint CameraIndex, string start, string end, uint flag, string fileName, int audio)

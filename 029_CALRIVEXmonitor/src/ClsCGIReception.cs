@@ -107,6 +107,8 @@ namespace CALRIVEX.monitor
 
         private ClsOutputLog OutputLog;
         private TcpListener listener;
+        /// <summary>Context of the thread that started the listener (the UI thread), where MyRecved is raised</summary>
+        private SynchronizationContext uiContext;
 
         public ClsCGIReception(int monitorWindowNumber)
         {
@@ -121,6 +123,7 @@ namespace CALRIVEX.monitor
         {
             OutputLog.OutputLog("[CALL-CGIReception]Start " + localAddr + ":" + PortNum, LogLevel.DEBUG);
             stop();
+            uiContext = SynchronizationContext.Current;
             try
             {
                 IPAddress addr = string.IsNullOrEmpty(localAddr) ? IPAddress.Any : IPAddress.Parse(localAddr);
@@ -229,7 +232,14 @@ namespace CALRIVEX.monitor
             {
                 try
                 {
-                    MyRecved(this, requestLine);
+                    if (uiContext != null)
+                    {
+                        uiContext.Send(delegate { MyRecved(this, requestLine); }, null);
+                    }
+                    else
+                    {
+                        MyRecved(this, requestLine);
+                    }
                 }
                 catch (Exception ex)
                 {

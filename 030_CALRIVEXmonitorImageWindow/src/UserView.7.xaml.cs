@@ -9,7 +9,7 @@ namespace CALRIVEX.monitor.ImageWindow
     /// 機器への操作（再生制御・タイトル・図形・画像消去など）
     /// DeviceTypeにより、ASR500はUserEvAPI（マルチライブ中は親画面へのイベント）、VISVRはUserVIAPI、
     /// それ以外はUserPsapiへ振り分ける（PlayLiveと同じ振り分け）。
-    /// ASR500・VISVRの装置に無い操作は何もせず0を返す（録画再生の開始はASR500では-1）。
+    /// ASR500・VISVRの装置に無い操作は何もせず0を返す。
     /// </summary>
     public partial class UserView
     {
@@ -23,9 +23,9 @@ namespace CALRIVEX.monitor.ImageWindow
             public const int NONE = 0;
             /// <summary>選択中</summary>
             public const int SINGLE = 1;
-            /// <summary>全画面表示</summary>
+            /// <summary>同時再生中（非選択）</summary>
             public const int UNSELECTED = 2;
-            /// <summary>全画面表示（選択）</summary>
+            /// <summary>同時再生中（選択）</summary>
             public const int SYNCED = 3;
         }
 
@@ -129,8 +129,10 @@ namespace CALRIVEX.monitor.ImageWindow
             int ret = -1;
             if (DeviceType == DeviceType_ASR500)
             {
-                // UserEvAPIに録画再生の開始は無い
-                ret = -1;
+                if (windowsFormsHost2.Child != null)
+                {
+                    ret = userEvAPI.Play(ASR500CameraIndex(channel), timeDate);
+                }
             }
             else if (DeviceType == DeviceType_VISVR)
             {
@@ -158,8 +160,10 @@ namespace CALRIVEX.monitor.ImageWindow
             int ret = -1;
             if (DeviceType == DeviceType_ASR500)
             {
-                // UserEvAPIに時刻指定の再生は無い
-                ret = -1;
+                if (windowsFormsHost2.Child != null)
+                {
+                    ret = userEvAPI.Play(ASR500CameraIndex(DispCH), timeDate);
+                }
             }
             else if (DeviceType == DeviceType_VISVR)
             {

@@ -436,6 +436,21 @@ namespace CALRIVEX.monitor.ImageWindow
             }
         }
 
+        /// <summary>
+        /// ASC970のチャンネルに対応するUserEvAPIのカメラのインデックス
+        /// </summary>
+        private uint ASR500CameraIndex(int channel)
+        {
+            uint index = (uint)(channel - 1);
+            string cameraId = XMLServerInfo.getASR500CameraID((short)channel, userEvAPI.IPAddr, nowASR500CamID);
+            if (!string.IsNullOrEmpty(cameraId))
+            {
+                index = (uint)userEvAPI.CameraID2Index(Convert.ToUInt32(cameraId));
+                lOutLog.OutputLog("### CameraID2Index ASC970 ch: " + channel.ToString() + "-> UserEvAPI Index: " + index.ToString(), LogLevel.Error);
+            }
+            return index;
+        }
+
         public int PlayLive(int channel, int mode)
         {
             int ret = -1;
@@ -459,14 +474,7 @@ namespace CALRIVEX.monitor.ImageWindow
                     }
                     else
                     {
-                        uint index = (uint)(channel - 1);
-                        string cameraId = XMLServerInfo.getASR500CameraID((short)channel, userEvAPI.IPAddr, nowASR500CamID);
-                        if (!string.IsNullOrEmpty(cameraId))
-                        {
-                            index = (uint)userEvAPI.CameraID2Index(Convert.ToUInt32(cameraId));
-                            lOutLog.OutputLog("### CameraID2Index ASC970 ch: " + channel.ToString() + "-> UserEvAPI Index: " + index.ToString(), LogLevel.Error);
-                        }
-                        ret = userEvAPI.StartLive(index);
+                        ret = userEvAPI.StartLive(ASR500CameraIndex(channel));
                     }
                     lOutLog.OutputLog("[CALL][usrViewWpf]viewNum:" + viewNum.ToString() + " ASR500 PlayLive channel:[" + channel.ToString() + "] mode:[" + mode.ToString() + "] ret[" + ret.ToString() + "]", LogLevel.Info);
                 }
