@@ -83,12 +83,16 @@ namespace CALRIVEX.Tests
                     Assert.Equal(new[] { mic }, list.changeExtFiles.Cast<string>());
                     Assert.False(File.Exists(mic));
                     Assert.Equal(0, psapi.ConvertFile(1, output + @"", list.getFileList(), 1, 640, 480, 0));
-                    for (DateTime end = DateTime.Now.AddSeconds(20); saved.Count < 2 && DateTime.Now < end; Thread.Sleep(10))
+                    for (DateTime end = DateTime.Now.AddSeconds(20); saved.Count < 1 && DateTime.Now < end; Thread.Sleep(10))
                         System.Windows.Forms.Application.DoEvents();
                 }
+                // the window's rename (opeFileRename) of the one output after the grid's first file, in its folder
+                string saveName = saved.Single();
+                string toPath = Path.Combine(Path.GetDirectoryName(saveName), Path.GetFileNameWithoutExtension(list.NorlalioFileOnDataGrid.DefaultView[0]["FileName"] as string) + Path.GetExtension(saveName));
+                Assert.False(File.Exists(toPath));
+                File.Move(saveName, toPath);
+                Assert.Equal("a.norlaliob.norlalio", File.ReadAllText(Path.Combine(output, "a.mp4")));
             }
-            Assert.Equal(new[] { "a.mp4", "b.mp4" }, saved.Select(Path.GetFileName));
-            Assert.Equal("a.norlalio", File.ReadAllText(saved[0]));
             // the list gives the microphone's file back when it is disposed
             Assert.Equal("microphone", File.ReadAllText(mic));
         }

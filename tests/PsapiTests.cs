@@ -161,7 +161,7 @@ namespace CALRIVEX.Tests
         }
 
         [Fact]
-        public void ConversionOfTwoFilesGivesTwoOutputsWithProgressUpTo100ThenTheSaveOfEach()
+        public void CoupledConversionOfTwoFilesGivesOneOutputOfBothInOrderWithProgressOfEachThenOneSave()
         {
             string first = Path.Combine(work, "cam1.norlalio"), second = Path.Combine(work, "cam2.norlalio");
             File.WriteAllText(first, "first recording");
@@ -181,13 +181,13 @@ namespace CALRIVEX.Tests
 
                 Assert.Equal(0, psapi.ConvertFile(1, output + @"\", first + "|" + second, 1, 640, 480, 0));
                 Assert.Empty(events);
-                Pump(() => saved.Count == 2);
+                Pump(() => saved.Count == 1);
             }
             int thread = Thread.CurrentThread.ManagedThreadId;
-            Assert.Equal(new[] { "convert 1 50", "convert 1 100", "save cam1.mp4 0", "convert 2 50", "convert 2 100", "save cam2.mp4 0" }
+            string name = Path.GetFileName(saved.Single());
+            Assert.Equal(new[] { "convert 1 50", "convert 1 100", "convert 2 50", "convert 2 100", "save " + name + " 0" }
                              .Select(e => thread + " " + e), events);
-            Assert.Equal("first recording", File.ReadAllText(saved[0]));
-            Assert.Equal("second recording", File.ReadAllText(saved[1]));
+            Assert.Equal("first recordingsecond recording", File.ReadAllText(saved[0]));
         }
 
         [Fact]

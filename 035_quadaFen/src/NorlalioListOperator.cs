@@ -1,11 +1,12 @@
 /*
  * The list of recordings to convert, behind the main window's grid: a table with the file name
  * and its folder. Files come from the Add dialog, a drop or the folder of the configuration; a
- * file that is refused is reported through ErrorEvent with its name and the message id. A file is
- * added at its place by name, as the window sorts the grid after an add, so that an index of the
- * grid stays one of the table; Up and Down move one file of the grid's order and leave the table
- * in that order. getFileList gives the list that UserPsapi.ConvertFile converts, in the grid's
- * order. For a conversion without audio the network microphone's sound files (.n3a beside
+ * file that is refused is reported through ErrorEvent with its name and the message id; a folder's
+ * files come in order of name. A file is added at its place by name, and the window sorts the grid
+ * after an add; Up and Down move one file of the grid's order and leave the table in that order.
+ * The grid shows DefaultView, so an index of the grid is one of DefaultView, which after Up or
+ * Down and an add need not be the table's. getFileList gives the list that UserPsapi.ConvertFile
+ * converts, in the grid's order. For a conversion without audio the network microphone's sound files (.n3a beside
  * each recording) are renamed out of the SDK's way until the next change, a restore or Dispose.
  */
 using System;
@@ -84,7 +85,7 @@ namespace quadaFen
         {
             if (Directory.Exists(dir))
             {
-                this.addFiles(Directory.GetFiles(dir, "*" + NORLALIO_EXT));
+                this.addFiles(Directory.GetFiles(dir, "*" + NORLALIO_EXT).OrderBy(Path.GetFileName, StringComparer.CurrentCultureIgnoreCase));
             }
         }
 

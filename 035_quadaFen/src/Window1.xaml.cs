@@ -48,6 +48,7 @@ namespace quadaFen
 
         private int lngValue = -1;
         private int Priority = 5;
+        private string confDir = null;
 
         // 基本パラメータ
         private int imageHeight = 0;
@@ -193,6 +194,8 @@ namespace quadaFen
             else
             {
                 this.listOp.ErrorEvent += new EventHandler<clsMyEventArgs>(this.listOp_ErrorEvent);
+                if (!string.IsNullOrEmpty(this.confDir))
+                    this.listOp.setFileList(this.confDir);
                 ((UserPsapi)this.windowsFormsHost1.Child).OnErrorEnable = 1;
                 ((UserPsapi)this.windowsFormsHost1.Child).ProgressInterval = 10;
                 ((UserPsapi)this.windowsFormsHost1.Child).OnConvertFileEnable = 1;
@@ -369,9 +372,8 @@ namespace quadaFen
                     }
                     rootNode = null;
 
-                    // param dir
-                    if (!string.IsNullOrEmpty(paramDir))
-                        this.listOp.setFileList(paramDir);
+                    // param dir: listed once ErrorEvent is handled
+                    this.confDir = paramDir;
 
                     // param audio
                     if (!string.IsNullOrEmpty(paramAudio))
@@ -1305,7 +1307,7 @@ namespace quadaFen
                             {
                                 if (!string.IsNullOrEmpty(this.txtOutput.Text))
                                 {
-                                    if ((this.txtOutput.Text + @"\" + this.listOp.NorlalioFileOnDataGrid.Rows[0]["FileName"].ToString()).Length <= 255)
+                                    if ((this.txtOutput.Text + @"\" + this.listOp.NorlalioFileOnDataGrid.DefaultView[0]["FileName"].ToString()).Length <= 255)
                                     {
                                         if (this.CouplingOn.IsChecked == true)
                                         {
@@ -2207,7 +2209,6 @@ namespace quadaFen
                     {
                         strFileReName = Path.GetFileNameWithoutExtension(strFileReName);
                     }
-                    string strRename = Path.GetFileNameWithoutExtension(fileName);
                     string toPath = Path.Combine(Path.GetDirectoryName(fileName), strFileReName + Path.GetExtension(fileName));
                     if (toPath.Length <= 255)
                     {

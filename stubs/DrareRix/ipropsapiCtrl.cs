@@ -8,14 +8,18 @@
  *    else H.264; 0 = auto is 640) at 4:3, and fills the picture; PlayLive and Play set the play status
  *    1 and raise OnPlayStatus(channel, 1) and one OnImageRefresh; the frame time is now when live,
  *    else the position given to Play or PlayControlByTime; PlayControl keeps its speed; TitleOperation
- *    keeps the titles (command 1 sets, 0 takes away) that GetTitle reads;
+ *    keeps the titles (command 1 sets, 0 takes away) that GetTitle reads, BitmapOperationEx the
+ *    overlay bitmaps (command 1 sets, refused with -1 where the file does not exist; 0 takes away);
+ *  - a snapshot that can't be saved answers -1 and raises OnError -1;
  *  - FtpGet writes FileName + ".norlalio" (with dataType 1 also ".n3a"), a line per second of the
  *    span, and reports OnFtpStatusCB 1 (downloading) then 0 (finished); after FtpCancel it writes
  *    nothing but still reports the end;
- *  - ConvertFile(1, folder, fileList, ...) copies each file of the list ('|' or line breaks between
- *    names) into the folder as name.mp4, raising OnConvertFile(fileNo, progress) in steps of
- *    ProgressInterval up to 100, then OnSaveFile(path, 0); a missing input raises OnError -2603
- *    (format error, as the converter decodes it) and is skipped; ConvertFile(0, ...) stops.
+ *  - ConvertFile(1, folder, fileList, ...) joins the files of the list ('|' or line breaks between
+ *    names), in order, into one output of its own name in the folder (convert_<time>.mp4, which
+ *    the converter renames), each file followed by its .n3a with audio 1, and the overlay bitmaps
+ *    at the end; it raises OnConvertFile(fileNo, progress) in steps of ProgressInterval up to 100
+ *    for each file, then one OnSaveFile(path, 0) after the last; a missing input raises OnError
+ *    -2603 (format error, as the converter decodes it) and is skipped; ConvertFile(0, ...) stops.
  * Events are raised only while their ...Enable property is 1, after the call has returned, on the
  * thread that created the control (through a window of that thread's message loop).
  */
@@ -33,6 +37,7 @@ namespace DrareRix
     public class ipropsapiCtrl : _DipropsapiCtrl
     {
         private const int FormatError = -20000603;
+        private const int SaveError = -1;
 
         [ThreadStatic]
         private static Control threadWindow;
@@ -46,6 +51,7 @@ namespace DrareRix
         private int veStatus;
         private DateTime? position;
         private readonly Dictionary<int, string> titles = new Dictionary<int, string>();
+        private readonly Dictionary<int, string> bitmaps = new Dictionary<int, string>();
 
         public ipropsapiCtrl()
         {
@@ -431,11 +437,19 @@ namespace DrareRix
 
         private int SaveImage(string fileName, ImageFormat format)
         {
-            using (Image image = (Image)getBitmapImage())
+            try
             {
-                image.Save(fileName, format);
+                using (Image image = (Image)getBitmapImage())
+                {
+                    image.Save(fileName, format);
+                }
+                return 0;
             }
-            return 0;
+            catch (Exception ex)
+            {
+                Post(() => { if (Enabled(this.OnErrorEnable)) this.sink.OnError(SaveError, "snapshot not saved: " + ex.Message); });
+                return SaveError;
+            }
         }
 
         public int SetCroppingDrawEnabled(int id, int mode)
@@ -584,8 +598,19 @@ namespace DrareRix
             return this.veStatus;
         }
 
+        /// <summary>Command 1 lays the bitmap file over the conversion's output, 0 takes it away.</summary>
         public int BitmapOperationEx(int id, int command, string fileName, int xPosition, int yPosition, int maskColor, int transparency)
         {
+            if (command != 1)
+            {
+                this.bitmaps.Remove(id);
+                return 0;
+            }
+            if (!File.Exists(fileName))
+            {
+                return -1;
+            }
+            this.bitmaps[id] = "bitmap " + id + " " + fileName + " at " + xPosition + "," + yPosition + " mask " + maskColor + " transparency " + transparency;
             return 0;
         }
 
@@ -650,35 +675,49 @@ namespace DrareRix
             }
             object job = new object();
             this.conversion = job;
-            Post(() => Convert(job, files, fileName, 0, 0));
+            string output = Path.Combine(fileName, "convert_" + DateTime.Now.ToString("yyyyMMddHHmmssfff", CultureInfo.InvariantCulture) + ".mp4");
+            Post(() => Convert(job, files, output, audio == 1, 0, 0));
             return 0;
         }
 
-        // one step of a conversion: the next progress of file index, its output at 100
-        private void Convert(object job, string[] files, string folder, int index, int progress)
+        // one step of a conversion: the next progress of file index, which joins the output at 100; the output is saved after the last file
+        private void Convert(object job, string[] files, string output, bool audio, int index, int progress)
         {
-            if (job != this.conversion || index == files.Length)
+            if (job != this.conversion)
             {
+                return;
+            }
+            if (index == files.Length)
+            {
+                if (!File.Exists(output)) return;
+                File.AppendAllLines(output, this.bitmaps.Values);
+                if (Enabled(this.OnSaveFileEnable)) this.sink.OnSaveFile(output, 0);
                 return;
             }
             if (progress == 0 && !File.Exists(files[index]))
             {
                 if (Enabled(this.OnErrorEnable)) this.sink.OnError(FormatError, "format error: " + files[index]);
-                Post(() => Convert(job, files, folder, index + 1, 0));
+                Post(() => Convert(job, files, output, audio, index + 1, 0));
                 return;
             }
             progress = Math.Min(100, progress + (this.ProgressInterval > 0 ? this.ProgressInterval : 100));
             if (Enabled(this.OnConvertFileEnable)) this.sink.OnConvertFile(index + 1, progress);
             if (progress < 100)
             {
-                Post(() => Convert(job, files, folder, index, progress));
+                Post(() => Convert(job, files, output, audio, index, progress));
                 return;
             }
-            // the recorder's format and an encoder are not here: the output is a copy of the input
-            string output = Path.Combine(folder, Path.GetFileNameWithoutExtension(files[index]) + ".mp4");
-            File.Copy(files[index], output, true);
-            if (Enabled(this.OnSaveFileEnable)) this.sink.OnSaveFile(output, 0);
-            Post(() => Convert(job, files, folder, index + 1, 0));
+            // the recorder's format and an encoder are not here: the output joins copies of the inputs
+            string sound = Path.ChangeExtension(files[index], ".n3a");
+            using (FileStream stream = new FileStream(output, FileMode.Append))
+            {
+                foreach (string part in audio && File.Exists(sound) ? new[] { files[index], sound } : new[] { files[index] })
+                {
+                    byte[] data = File.ReadAllBytes(part);
+                    stream.Write(data, 0, data.Length);
+                }
+            }
+            Post(() => Convert(job, files, output, audio, index + 1, 0));
         }
 
         #endregion
