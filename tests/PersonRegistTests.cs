@@ -5,6 +5,8 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using CALRIVEX.Stubs.FaceServer;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using PersonRegist;
 using Xunit;
 
@@ -54,6 +56,32 @@ namespace CALRIVEX.Tests
                 json.CreateJsonForRegistFaceList("2"), header);
             Assert.Equal(FaceMatchingConst.RES_OK, header.XStatus[0]);
             return json.JsonToDynamicData(body);
+        }
+
+        [Fact]
+        public void ListHasARowAndItsDateForEachStoredPerson()
+        {
+            // the shipped data less its third person
+            JObject data = JsonConvert.DeserializeObject<JObject>(File.ReadAllText(Data), new JsonSerializerSettings { DateParseHandling = DateParseHandling.None });
+            data["persons"].Last.Remove();
+            File.WriteAllText(config + ".json", data.ToString());
+            FaceServer two = new FaceServer(config + ".json");
+            try
+            {
+                UseServers(two.Start(0));
+                // as the list's LoadPerson and ToPersonData read each entry
+                dynamic list = Registered(XmlConfig.GetBrokerNode());
+                Assert.Equal(2, int.Parse(list.data_count.ToString()));
+                DateTime[] dates = ((IEnumerable)list.sect_result).Cast<dynamic>()
+                    .Select(d => { string registDate = d.regist_date; return DateTimeUtil.LocalDateTime(registDate); }).ToArray();
+                Assert.Equal(new[] { new DateTime(2024, 3, 1, 9, 15, 0, DateTimeKind.Utc).ToLocalTime(),
+                    new DateTime(2024, 3, 2, 14, 40, 30, 500, DateTimeKind.Utc).ToLocalTime() }, dates);
+            }
+            finally
+            {
+                two.Stop();
+                File.Delete(config + ".json");
+            }
         }
 
         [Fact]

@@ -1,15 +1,19 @@
 using System;
 using System.IO;
+using System.Linq;
 using CALRIVEX.control.GUI.RPanel;
+using CALRIVEX.Lib.libimapi2;
 using CALRIVEX.Lib.XML;
 using CALRIVEX.Stubs.InfoServer;
+using DiscUtils.Iso9660;
 using Xunit;
 
 namespace CALRIVEX.Tests
 {
     /// <summary>
     /// The plain classes of 027's download panel: the recorder lookup of a camera against the
-    /// information-service stand-in, the drive-space check and the download segment list.
+    /// information-service stand-in, the drive-space check, the download segment list and the burn
+    /// of files on the IMAPI2 stand-in.
     /// </summary>
     public class RPanelTests : IDisposable
     {
@@ -42,6 +46,37 @@ namespace CALRIVEX.Tests
             Assert.Equal(CALRIVEX.control.GUI.RPanel.Properties.Resources.msg5019, error);
             Assert.Null(prepare.getRecXMLData(2, 1, out error));
             Assert.Equal(CALRIVEX.control.GUI.RPanel.Properties.Resources.msg5019, error);
+        }
+
+        [Fact]
+        public void BurnPutsEachFileOnTheDisc()
+        {
+            // a drive of stubs/libimapi2 is a folder; the disc is its disc.iso
+            string drive = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            try
+            {
+                File.WriteAllText(Path.Combine(drive, "cam1.n3r"), "first");
+                File.WriteAllText(Path.Combine(drive, "cam2.avi"), "second");
+                MsftDiscRecorder2 recorder = new MsftDiscRecorder2Class();
+                recorder.InitializeDiscRecorder(drive);
+                MsftFileSystemImage image = new MsftFileSystemImageClass();
+                image.ChooseImageDefaults(recorder);
+                Assert.True(new FileItem(Path.Combine(drive, "cam1.n3r")).AddToFileSystem(image.Root));
+                Assert.True(new FileItem(Path.Combine(drive, "cam2.avi")).AddToFileSystem(image.Root));
+                Assert.False(new FileItem(Path.Combine(drive, "none.avi")).AddToFileSystem(image.Root));
+                new MsftDiscFormat2DataClass { Recorder = recorder }.Write(image.CreateResultImage().ImageStream);
+
+                using (FileStream disc = File.OpenRead(Path.Combine(drive, "disc.iso")))
+                {
+                    CDReader reader = new CDReader(disc, true);
+                    Assert.Equal(new[] { "first", "second" }, new[] { "cam1.n3r", "cam2.avi" }
+                        .Select(f => new StreamReader(reader.OpenFile(f, FileMode.Open)).ReadToEnd()));
+                }
+            }
+            finally
+            {
+                Directory.Delete(drive, true);
+            }
         }
 
         [Fact]

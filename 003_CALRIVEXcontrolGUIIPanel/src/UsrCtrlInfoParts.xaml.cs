@@ -834,7 +834,6 @@ namespace CALRIVEX.control.GUI.IPanel
         {
             InvalidTimer.Stop();
 
-            Brush br = null;
             if (this.Dispatcher.CheckAccess() == true)
             {
                 //이 쓰레드가 UI를 최기화할 권한을 가지고 있는지 확인한다.
@@ -857,9 +856,6 @@ namespace CALRIVEX.control.GUI.IPanel
             // the Invalid cases.
             if (onOperatorEnableChange != null)
                 onOperatorEnableChange(this, false);
-
-            if (br != null)
-                br = null;
         }
 
         /// <summary>

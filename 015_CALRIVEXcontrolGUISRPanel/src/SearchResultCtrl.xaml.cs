@@ -3596,13 +3596,13 @@ namespace CALRIVEX.control.GUI.SRPanel
         }
 
         /// <summary>
-        /// Runs on the UI thread after DoWork and posts the completion message whatever e.Result
-        /// holds, then resets the controls.
+        /// Runs on the UI thread after DoWork and posts the completion message for a result of 0,
+        /// else the write error, then resets the controls.
         /// </summary>
         private void backgroundBurnWorker_RunWorkerCompleted(Object sender, RunWorkerCompletedEventArgs e)
         {
-            // 画像出力用ディスクへの書込が完了しました。
-            msg_str = RPanelResources.msg4172;
+            // 画像出力用ディスクへの書込が完了しました。(失敗時はディスク書込エラー)
+            msg_str = 0.Equals(e.Result) ? RPanelResources.msg4172 : RPanelResources.msg4174;
             this.onFtpMassegeNotify(msg_str, null);
 
             AfterDownloadSetting();

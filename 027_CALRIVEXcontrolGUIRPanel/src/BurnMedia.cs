@@ -3,6 +3,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 using CALRIVEX.Lib.libimapi2;
 using IStream = System.Runtime.InteropServices.ComTypes.IStream;
+using STATSTG = System.Runtime.InteropServices.ComTypes.STATSTG;
 
 namespace CALRIVEX.control.GUI.RPanel
 {
@@ -55,12 +56,6 @@ namespace CALRIVEX.control.GUI.RPanel
     /// </summary>
     public class FileItem : IMediaItem
     {
-        private const uint STGM_READ = 0x00000000;
-        private const uint STGM_SHARE_DENY_WRITE = 0x00000020;
-
-        [DllImport("shlwapi.dll", CharSet = CharSet.Unicode, PreserveSig = false)]
-        private static extern void SHCreateStreamOnFile(string pszFile, uint grfMode, out IStream ppstm);
-
         public FileItem(string path)
         {
             this.Path = path;
@@ -70,25 +65,74 @@ namespace CALRIVEX.control.GUI.RPanel
 
         public bool AddToFileSystem(IFsiDirectoryItem rootItem)
         {
-            IStream stream = null;
+            FileStream file = null;
             try
             {
-                SHCreateStreamOnFile(this.Path, STGM_READ | STGM_SHARE_DENY_WRITE, out stream);
-                rootItem.AddFile(System.IO.Path.GetFileName(this.Path), stream);
+                // IMAPI2 はイメージを作る時にストリームを読むので、ファイルは IMAPI2 が手放すまで開いておく
+                file = new FileStream(this.Path, FileMode.Open, FileAccess.Read, FileShare.Read);
+                rootItem.AddFile(System.IO.Path.GetFileName(this.Path), new FileComStream(file));
                 return true;
             }
             catch (Exception)
             {
+                if (file != null)
+                {
+                    file.Dispose();
+                }
                 return false;
             }
-            finally
+        }
+    }
+
+    /// <summary>
+    /// 読取専用のファイルを IMAPI2 に COM の IStream として渡す
+    /// </summary>
+    public class FileComStream : IStream
+    {
+        private readonly Stream stream;
+
+        public FileComStream(Stream stream)
+        {
+            this.stream = stream;
+        }
+
+        public void Read(byte[] pv, int cb, IntPtr pcbRead)
+        {
+            int total = 0;
+            int count;
+            while (total < cb && (count = stream.Read(pv, total, cb - total)) > 0)
             {
-                if (stream != null)
-                {
-                    Marshal.FinalReleaseComObject(stream);
-                }
+                total += count;
+            }
+            if (pcbRead != IntPtr.Zero)
+            {
+                Marshal.WriteInt32(pcbRead, total);
             }
         }
+
+        public void Seek(long dlibMove, int dwOrigin, IntPtr plibNewPosition)
+        {
+            long position = stream.Seek(dlibMove, (SeekOrigin)dwOrigin);
+            if (plibNewPosition != IntPtr.Zero)
+            {
+                Marshal.WriteInt64(plibNewPosition, position);
+            }
+        }
+
+        public void Stat(out STATSTG pstatstg, int grfStatFlag)
+        {
+            // STGTY_STREAM
+            pstatstg = new STATSTG { type = 2, cbSize = stream.Length };
+        }
+
+        public void Write(byte[] pv, int cb, IntPtr pcbWritten) { throw new NotSupportedException(); }
+        public void SetSize(long libNewSize) { throw new NotSupportedException(); }
+        public void CopyTo(IStream pstm, long cb, IntPtr pcbRead, IntPtr pcbWritten) { throw new NotSupportedException(); }
+        public void Commit(int grfCommitFlags) { }
+        public void Revert() { }
+        public void LockRegion(long libOffset, long cb, int dwLockType) { throw new NotSupportedException(); }
+        public void UnlockRegion(long libOffset, long cb, int dwLockType) { throw new NotSupportedException(); }
+        public void Clone(out IStream ppstm) { throw new NotSupportedException(); }
     }
 
     /// <summary>

@@ -3837,12 +3837,12 @@ namespace CALRIVEX.control.GUI.RPanel
         }
 
         /// <summary>
-        /// Runs on the UI thread after every burn outcome; e.Result is not read, so success and
-        /// failure show the same msg4172 before the session ends.
+        /// Runs on the UI thread after every burn outcome: msg4172 for a result of 0, else the
+        /// write error msg4174, before the session ends.
         /// </summary>
         private void backgroundBurnWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            this.msg_str = Properties.Resources.msg4172;
+            this.msg_str = 0.Equals(e.Result) ? Properties.Resources.msg4172 : Properties.Resources.msg4174;
             this.onFtpMassegeNotify(this.msg_str, null);
             this.AfterDownloadSetting();
         }

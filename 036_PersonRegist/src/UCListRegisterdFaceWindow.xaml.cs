@@ -274,12 +274,14 @@ namespace PersonRegist
                         {
                             err = true;
                         }
-
+                        else
+                        {
                         string count = (result.data_count is string) ? result.data_count.ToString() : result.data_count.ToString();
 
                         //登録数取得
                         uCListReGisteredFace1.regFaces = int.Parse(count);
                         UpdateFaceCount();
+                        }
 
                         applyButton.IsEnabled = false;
                         if (err)

@@ -7,6 +7,7 @@
  */
 using System.Collections;
 using System.Dynamic;
+using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -27,10 +28,10 @@ namespace Codeplex.Data
             this.token = token;
         }
 
-        /// <summary>Parses JSON text; its members are read as dynamic members.</summary>
+        /// <summary>Parses JSON text; its members are read as dynamic members, dates as the strings they are.</summary>
         public static dynamic Parse(string json)
         {
-            return Wrap(JToken.Parse(json));
+            return Wrap(JToken.ReadFrom(new JsonTextReader(new StringReader(json)) { DateParseHandling = DateParseHandling.None }));
         }
 
         private static object Wrap(JToken t)

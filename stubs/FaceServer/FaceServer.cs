@@ -9,6 +9,7 @@
 //   get_registered_detail[4] {rt_alarm_matching_info_id}
 //                                         the person and, in sect_result, its images: img_id,
 //                                         registered_img_binary (the thumbnail URL), eye marks
+//                                         ("" when unset), mouth and face box marks when set
 //   register_img2/4 {sect_regist}         per entry: registration_status "3" deletes the person of
 //                                         matching_list_id; else updates it (empty strings and sex
 //                                         "-1" keep the old value) or, with no matching_list_id,
@@ -41,7 +42,7 @@ namespace CALRIVEX.Stubs.FaceServer
 
         public FaceServer(string dataFile)
         {
-            data = JObject.Parse(File.ReadAllText(dataFile));
+            data = JsonConvert.DeserializeObject<JObject>(File.ReadAllText(dataFile), new JsonSerializerSettings { DateParseHandling = DateParseHandling.None });
         }
 
         public static void Main(string[] args)
@@ -180,7 +181,7 @@ namespace CALRIVEX.Stubs.FaceServer
                     + (string)person["rt_alarm_matching_info_id"] + "-" + (string)f["img_id"] + "&check_key=" + Uri.EscapeDataString(checkKey ?? "");
                 foreach (string mark in Marks)
                 {
-                    if (f[mark] != null || mark.EndsWith("_x") || mark.EndsWith("_y"))
+                    if (f[mark] != null || mark.StartsWith("right_") || mark.StartsWith("left_"))
                     {
                         image[mark] = (string)f[mark] ?? "";
                     }
