@@ -326,12 +326,12 @@ namespace CALRIVEX.Tests
             ConnectKeyboard();
             Send("AM+", "Af+", "Af-", "AM-");
             Assert.True(received.TryTake(out alarms, 3000));
-            Assert.Equal(new[] { (short)AlarmStatus.AlarmArmed * 100 + 1 }, alarms);
+            Assert.Equal(new[] { (short)AlarmStatus.AlarmArmed * 100 + 1, (short)AlarmStatus.AlarmArmed * 100 + 2, (short)AlarmStatus.AlarmArmed * 100 + 3 }, alarms);
             Assert.Contains("SystemRequest(1)", Commands());
         }
 
         [Fact]
-        public void TheAlarmListsActionsActOnTheirAlarm()
+        public void TheAlarmListsActionsActOnTheirAlarmAndTheListKeepsTheOthers()
         {
             var received = new BlockingCollection<int[]>();
             Assert.Equal(0, control.LogOn("1", "1234"));
@@ -339,11 +339,38 @@ namespace CALRIVEX.Tests
 
             control.AlarmAction("Ack", 1);
             Assert.True(received.TryTake(out int[] alarms, 3000));
-            Assert.Equal(new[] { (short)AlarmStatus.AlarmAcknowledge * 100 + 1 }, alarms);
+            Assert.Equal(new[] { (short)AlarmStatus.AlarmAcknowledge * 100 + 1, (short)AlarmStatus.AlarmArmed * 100 + 2, (short)AlarmStatus.AlarmArmed * 100 + 3 }, alarms);
             control.AlarmAction("Suspend", 2);
             Assert.True(received.TryTake(out alarms, 3000));
-            Assert.Equal(new[] { (short)AlarmStatus.AlarmDisarmed * 100 + 2 }, alarms);
+            Assert.Equal(new[] { (short)AlarmStatus.AlarmAcknowledge * 100 + 1, (short)AlarmStatus.AlarmDisarmed * 100 + 2, (short)AlarmStatus.AlarmArmed * 100 + 3 }, alarms);
             Assert.Equal(new[] { "AlarmSelect(0, 1)", "AlarmControl(1)", "AlarmSelect(0, 2)", "AlarmControl(3)" }, Commands().Skip(1));
+        }
+
+        [Fact]
+        public void AnAlarmSelectedFromTheKeyboardAndResetReachesTheServer()
+        {
+            Assert.Equal(0, control.LogOn("1", "1234"));
+            ConnectKeyboard();
+            // alarm 1 (active), ALARM key; then RESET once the keyboard has its state
+            Send("A1+", "A1-", "Ad+", "Ad-");
+            Thread.Sleep(300);
+            Send("Af+", "Af-");
+            Thread.Sleep(200);
+            Assert.Equal(new[] { "AlarmSelect(0, 1)", "AlarmControl(7)" }, Commands().Skip(1));
+            Assert.Equal((short)AlarmStatus.AlarmArmed, control.AlarmList.AlmDataList[0].nAlarmState);
+        }
+
+        [Fact]
+        public void AKeyboardSequenceKeyActsOnTheRunningGroupSequence()
+        {
+            Assert.Equal(0, control.LogOn("1", "1234"));
+            ConnectKeyboard();
+            // group sequence 2 (shift + SEQ), then STOP (pause) once the keyboard shows it running
+            Send("A2+", "A2-", "AM+", "AY+", "AY-", "AM-");
+            Thread.Sleep(300);
+            Send("AX+", "AX-");
+            Thread.Sleep(200);
+            Assert.Equal(new[] { "SequenceSelect(1, 0, 0, 1, 1, 2)", "SequenceControl(1, 1)" }, Commands().Skip(1));
         }
 
         [Fact]

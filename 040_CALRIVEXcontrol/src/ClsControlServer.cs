@@ -9,6 +9,7 @@
  * The events come on the server's or the keyboard's thread.
  */
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using CALRIVEX.control.GUI.PBPanel;
 using CALRIVEX.control.GUI.RPanel;
@@ -34,7 +35,7 @@ namespace CALRIVEX.control
         private const short FOCUS_AUTO = 999;
         private const short RCVR_WIPER = 1, RCVR_AUX1 = 2, RCVR_AUX2 = 3, RCVR_DEFROSTER = 5;
         private const short OPE_NONE = 0, OPE_AUTOPAN = 1, OPE_AUTOSORT = 2, OPE_AUTOSEQUENCE = 3, OPE_PATROL = 4, OPE_PATROLLEARN = 5;
-        private const short SEQ_TOUR = 0, SEQ_GROUP = 1, SEQ_GROUPPRESET = 2;
+        public const short SEQ_TOUR = 0, SEQ_GROUP = 1, SEQ_GROUPPRESET = 2;
         private const short AUDIO_OFF = 0, AUDIO_ON = 1;
 
         public COSX850Disp3 Server { get; private set; }
@@ -53,6 +54,9 @@ namespace CALRIVEX.control
         public event Action<COSYS_STATUS3> StatusReceived;
 
         public event EventHandler<RecvArg> onNotifyLogMessage;
+
+        /// <summary>the digital outputs that the keyboard's DigiOut key switched on</summary>
+        private readonly HashSet<int> _outputsOn = new HashSet<int>();
 
         public ClsControlServer(ClsAlarm alarmList)
         {
@@ -96,7 +100,11 @@ namespace CALRIVEX.control
             Keyboard.Error += (s, e) => Notify("CU950: " + e.Error, LogLevel.ERROR);
             if (Status != null)
                 Keyboard.RecvMpuStatus(MpuStatus(Status));
-            return Keyboard.Start();
+            bool started = Keyboard.Start();
+            // the alarms the server raised before: the keyboard's alarm light shows them
+            AlarmData[] alarms = AlarmList.AlmDataList.ToArray();
+            Keyboard.RecvMpuAlarm(0, alarms.Select(a => a.nAlarmID).ToArray(), alarms.Select(a => a.nAlarmState).ToArray());
+            return started;
         }
 
         /// <summary>Plays a camera's recording from a time: its selection, the time and play.</summary>
@@ -208,11 +216,11 @@ namespace CALRIVEX.control
 
                 case Cu950Function.StartSequence: SelectSequence(SEQ_TOUR, Status != null ? Status.AreaNumber : 0, Keyboard.localUnitID, n); break;
                 case Cu950Function.StartGroupSequence: SelectSequence(SEQ_GROUP, Status != null ? Status.AreaNumber : 0, Keyboard.localUnitID, n); break;
-                case Cu950Function.ReStartSequence: Server.SequenceControl(SEQ_TOUR, (short)ControlCodeKind.Run); break;
-                case Cu950Function.StopSequence: Server.SequenceControl(SEQ_TOUR, (short)ControlCodeKind.Pause); break;
-                case Cu950Function.EndSequence: Server.SequenceControl(SEQ_TOUR, (short)ControlCodeKind.Stop); break;
-                case Cu950Function.IncSeqStep: Server.SequenceControl(SEQ_TOUR, (short)ControlCodeKind.NextStep); break;
-                case Cu950Function.DecSeqStep: Server.SequenceControl(SEQ_TOUR, (short)ControlCodeKind.PreviousStep); break;
+                case Cu950Function.ReStartSequence: Server.SequenceControl(RunningSequence, (short)ControlCodeKind.Run); break;
+                case Cu950Function.StopSequence: Server.SequenceControl(RunningSequence, (short)ControlCodeKind.Pause); break;
+                case Cu950Function.EndSequence: Server.SequenceControl(RunningSequence, (short)ControlCodeKind.Stop); break;
+                case Cu950Function.IncSeqStep: Server.SequenceControl(RunningSequence, (short)ControlCodeKind.NextStep); break;
+                case Cu950Function.DecSeqStep: Server.SequenceControl(RunningSequence, (short)ControlCodeKind.PreviousStep); break;
 
                 case Cu950Function.AlarmLive: if (n > 0) Server.AlarmSelect(ClsAlarm.ALARM_SELECT_MODE, (int)e.Number); break;
                 case Cu950Function.AlarmPlay: Server.DVRPlayControl((short)ElemNameToCodeMap.Play, 0); break;
@@ -235,6 +243,18 @@ namespace CALRIVEX.control
                 case Cu950Function.OSDTimeDateOFF: Osd(dateTime: false); break;
                 case Cu950Function.AudioOn: Server.NWCameraAudio(AUDIO_ON); break;
                 case Cu950Function.AudioOff: Server.NWCameraAudio(AUDIO_OFF); break;
+                case Cu950Function.Display1Screen: Server.MonitorMultiScreenSelect(1, 0); break;
+                case Cu950Function.Display4Screen: Server.MonitorMultiScreenSelect(4, 0); break;
+                case Cu950Function.Display9Screen: Server.MonitorMultiScreenSelect(9, 0); break;
+                case Cu950Function.Display16Screen: Server.MonitorMultiScreenSelect(16, 0); break;
+                case Cu950Function.DigiOut:
+                    // the key toggles: an output that this keyboard switched on goes off, another on
+                    int output = (int)e.Number;
+                    bool on = !_outputsOn.Remove(output);
+                    if (on)
+                        _outputsOn.Add(output);
+                    Server.DOutputControl(on, output);
+                    break;
 
                 default:
                     if (e.Code >= Cu950Function.Foward1 && e.Code <= Cu950Function.Foward7)
@@ -245,6 +265,12 @@ namespace CALRIVEX.control
                         Notify("CU950: no server command for " + e.Code, LogLevel.INFO);
                     break;
             }
+        }
+
+        /// <summary>the keyboard's sequence keys act on the group sequence where one runs (022's CurTourType 1), else on the tour</summary>
+        private short RunningSequence
+        {
+            get { return Keyboard.CurTourType == SEQ_GROUP ? SEQ_GROUP : SEQ_TOUR; }
         }
 
         /// <summary>The release of a held lens or wiper key stops it.</summary>

@@ -135,18 +135,20 @@ namespace CALRIVEX.control
                 style.onMonitoDivided += (s2, e2) => sx.MonitorMultiScreenSelect(style.MonitorNumber, style.MonitorStyle);
                 style.Show();
             };
-            RightPanel.onTourSeqCtlClick += (s, e) => sx.SequenceControl(0, e.code);
-            RightPanel.onGroupSeqCtlClick += (s, e) => sx.SequenceControl(1, e.code);
+            RightPanel.onTourSeqCtlClick += (s, e) => sx.SequenceControl(ClsControlServer.SEQ_TOUR, e.code);
+            RightPanel.onGroupSeqCtlClick += (s, e) => sx.SequenceControl(ClsControlServer.SEQ_GROUP, e.code);
             RightPanel.onSequenceBtnClick += (s, e) =>
             {
                 CommonListButton seq = (CommonListButton)s;
                 control.SelectSequence(seq.SeqType, seq.AreaID, seq.UnitID, seq.SeqID);
             };
 
-            // the server's alarms, status and errors
-            control.AlarmReceived += (request, alarm) => Dispatcher.BeginInvoke((Action)(() => AlarmReceived(request)));
+            // the server's alarms, status and errors; the alarm list is read on the UI thread before
+            // the server's thread may set it again
+            control.AlarmReceived += (request, alarm) => Dispatcher.Invoke((Action)(() => AlarmReceived(request)));
             control.StatusReceived += status => Dispatcher.BeginInvoke((Action)(() => StatusReceived(status)));
             control.onNotifyLogMessage += (s, e) => Dispatcher.BeginInvoke((Action)(() => Log(e.MyMes)));
+            sx.ErrorState += (code, description, request, type, name) => Dispatcher.BeginInvoke((Action)(() => InfoPanel.ServerStatus = ConstantManager.StatusMonitor.Invalid));
             Closed += (s, e) =>
             {
                 sx.LogOff();
@@ -187,6 +189,13 @@ namespace CALRIVEX.control
             COSYS_STATUS3 last = _status;
             _status = status;
             InfoPanel.DVRConnectState(status.DVRConnectState);
+            // Busy where the selected camera's CameraConnectState, Monitoring where the selected
+            // monitor's MonitorState is not ready (1, as for the recorder), as 022's display marks them
+            const short READY = ConstantManager.SysStateDVRCon.Ready;
+            bool cameraBusy = status.CameraID > 0 && status.CameraConnectState != READY;
+            InfoPanel.ServerStatus = cameraBusy ? ConstantManager.StatusMonitor.Busy
+                : status.MonitorID > 0 && status.MonitorState != READY ? ConstantManager.StatusMonitor.Monitoring : ConstantManager.StatusMonitor.Ready;
+            InfoPanel.CameraBusy = cameraBusy;
             if (status.AreaNumber > 0 && (last == null || last.AreaNumber != status.AreaNumber))
                 InfoPanel.AreaNumber = status.AreaNumber;
             if (status.MonitorID > 0 && (last == null || last.MonitorID != status.MonitorID))

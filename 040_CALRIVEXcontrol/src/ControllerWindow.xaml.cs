@@ -113,8 +113,9 @@ namespace CALRIVEX.control
             InfoPanel.onSearchClick += (s, e) => Search();
             InfoPanel.onSetupClick += (s, e) => OpenSetup();
             InfoPanel.onLogoutClick += (s, e) => Logout();
+            // true while a refused command shows Invalid, false when its timer ends
             InfoPanel.onOperatorEnableChange += (s, enable) => Dispatcher.BeginInvoke((Action)(() =>
-                LeftPanel.IsEnabled = RightPanel.IsEnabled = CameraPanel.IsEnabled = PlaybackPanel.IsEnabled = enable));
+                LeftPanel.IsEnabled = RightPanel.IsEnabled = CameraPanel.IsEnabled = PlaybackPanel.IsEnabled = !enable));
             InfoPanel.onNdImageConverterClick += (s, e) => Start(CONVERTER_EXE, "\"" + _logon.OperationLogParam + "\" \"" + _peer.OpeLogFolderPath.TrimEnd('\\') + "\"");
             InfoPanel.onFireAlarmButtonClick += (s, e) => ShowFirePanel();
             InfoPanel.onFaceMatchingButtonClick += (s, e) => OpenFaceList();

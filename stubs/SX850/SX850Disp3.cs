@@ -9,15 +9,19 @@
  *    "<time> #<request> <member>(<arguments>)";
  *  - it keeps the status record of the data file and changes it as the commands ask (area, monitor,
  *    camera and recorder selection, monitor lock, OSD, camera menu, wiper, AUX and defroster, play
- *    control), and raises SystemStatus after the logon and after each change;
+ *    control, the tour and group sequences' selection and control), and raises SystemStatus after
+ *    the logon and after each change;
  *  - it keeps the alarms of the data file: after the logon it raises AlarmStatus with all of them,
  *    and an alarm with ActiveAfter becomes active that many seconds later; AlarmSelect,
- *    AlarmControl, SystemRequest and AlarmStatusRequest act on them and raise AlarmStatus.
+ *    AlarmControl, SystemRequest and AlarmStatusRequest act on them and raise AlarmStatus, always
+ *    with every alarm (026's list takes each AlarmStatus as the whole list); the status record
+ *    holds the selected alarm's state, and SystemStatus follows each change of that alarm.
  * Commands answer 0, or 1 when refused, with ErrorState. Events are raised before the call returns,
  * on the caller's thread; a timed alarm on a timer's thread.
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -96,6 +100,12 @@ namespace CALRIVEX.Stubs.SX850
         private const short Disarmed = 0, Armed = 1, Active = 2, Acknowledged = 3;
         private const short AlarmAck = 1, AlarmArm = 2, AlarmDisarm = 3, AlarmDeselect = 4, AlarmReset = 7;
         private const short ResetAllAlarm = 1, ArmAll = 2, DisarmAll = 3;
+        // the selected alarm's connect state as 022 reads it (ALM_CONNECT_READY)
+        private const short AlarmReady = 1;
+        // sequence types and controls as 027 sends them (its SeqType and ControlCodeKind), their
+        // states as 022 reads them (ASSessionSequenceState)
+        private const short TourSequence = 0, SequencePause = 1, SequenceRun = 2, SequenceStop = 6;
+        private const short SequenceDone = 0, SequencePausing = 1, SequencePlaying = 2;
         private const int Refused = 1;
 
         private class Alarm
@@ -179,22 +189,35 @@ namespace CALRIVEX.Stubs.SX850
             return 0;
         }
 
-        /// <summary>Changes the alarms under the lock, then raises AlarmStatus with those given.</summary>
+        /// <summary>
+        /// Changes the alarms given under the lock, then raises AlarmStatus with every alarm and,
+        /// where the selected alarm is among those given, SystemStatus.
+        /// </summary>
         private int Alarms(int request, Func<Alarm, bool> which, Action<Alarm> change)
         {
             Array ids, states, sources;
+            bool selected;
             lock (this)
             {
                 var list = alarms.Where(which).ToList();
                 list.ForEach(change);
-                ids = list.Select(a => a.ID).ToArray();
-                states = list.Select(a => a.State).ToArray();
-                sources = list.Select(a => a.SourceType).ToArray();
+                selected = list.Any(a => a.ID == status.AlarmID);
+                ids = alarms.Select(a => a.ID).ToArray();
+                states = alarms.Select(a => a.State).ToArray();
+                sources = alarms.Select(a => a.SourceType).ToArray();
             }
             var handler = AlarmStatus;
             if (handler != null && ids.Length > 0)
                 handler(request, ref ids, ref states, ref sources);
-            return 0;
+            return selected ? Change(SelectedAlarm) : 0;
+        }
+
+        /// <summary>The selected alarm's connect state and its state (022's AlmControlState numbers them as 026 does).</summary>
+        private void SelectedAlarm(SysStatus3 s)
+        {
+            Alarm alarm = alarms.FirstOrDefault(a => a.ID == s.AlarmID);
+            s.AlarmConnectState = alarm != null ? AlarmReady : (short)0;
+            s.AlarmControlState = alarm != null ? alarm.State : Disarmed;
         }
 
         private int LoggedOn(XElement op, string member)
@@ -235,7 +258,8 @@ namespace CALRIVEX.Stubs.SX850
         public int LogOn(int OperatorID, double Password)
         {
             Request(nameof(LogOn), OperatorID, "****");
-            return LoggedOn(data.Elements("Operator").FirstOrDefault(o => (int)o.Attribute("ID") == OperatorID && (double)o.Attribute("Password") == Password), nameof(LogOn));
+            return LoggedOn(data.Elements("Operator").FirstOrDefault(o => (int)o.Attribute("ID") == OperatorID
+                && double.TryParse((string)o.Attribute("Password"), NumberStyles.Float, CultureInfo.InvariantCulture, out double stored) && stored == Password), nameof(LogOn));
         }
 
         public int LogOnByName(string OperatorName, string PasswordString)
@@ -348,7 +372,11 @@ namespace CALRIVEX.Stubs.SX850
 
         public int AlarmSelect(short SelectMode, int AlarmID)
         {
-            return Request(nameof(AlarmSelect), SelectMode, AlarmID) ? Change(s => s.AlarmID = AlarmID) : Refused;
+            return Request(nameof(AlarmSelect), SelectMode, AlarmID) ? Change(s =>
+            {
+                s.AlarmID = AlarmID;
+                SelectedAlarm(s);
+            }) : Refused;
         }
 
         /// <summary>Acts on the selected alarm: acknowledge (026's AlarmAckControl codes), arm, disarm, reset or deselect.</summary>
@@ -358,7 +386,11 @@ namespace CALRIVEX.Stubs.SX850
                 return Refused;
             int selected = status.AlarmID;
             if (ControlCode == AlarmDeselect)
-                return Change(s => s.AlarmID = 0);
+                return Change(s =>
+                {
+                    s.AlarmID = 0;
+                    SelectedAlarm(s);
+                });
             return Alarms(requestID, a => a.ID == selected, a =>
             {
                 if (a.State == Active && (ControlCode == AlarmAck || ControlCode >= 32 && ControlCode <= 40))
@@ -394,6 +426,40 @@ namespace CALRIVEX.Stubs.SX850
             return Alarms(requestID, a => asked.Contains(a.ID), a => { });
         }
 
+        /// <summary>Starts a tour sequence (type 0) or a group sequence (1) on the selected monitor.</summary>
+        public int SequenceSelect(short SequenceType, short SelectMode, short Direction, short AreaNumber, short UnitID, short SequenceID)
+        {
+            return Request(nameof(SequenceSelect), SequenceType, SelectMode, Direction, AreaNumber, UnitID, SequenceID) ? Change(s =>
+            {
+                if (SequenceType == TourSequence)
+                {
+                    s.TourSequenceID = (short)Select(SelectMode, s.TourSequenceID, SequenceID);
+                    s.TourSequenceArea = AreaNumber;
+                    s.TourSequenceUnitID = UnitID;
+                    s.TourSequenceState = SequencePlaying;
+                }
+                else
+                {
+                    s.GroupSequenceID = (short)Select(SelectMode, s.GroupSequenceID, SequenceID);
+                    s.GroupSequenceState = SequencePlaying;
+                }
+            }) : Refused;
+        }
+
+        /// <summary>Pause, run and stop of the tour or group sequence; a step changes no state.</summary>
+        public int SequenceControl(short SequenceType, short ControlCode)
+        {
+            return Request(nameof(SequenceControl), SequenceType, ControlCode) ? Change(s =>
+            {
+                short state = SequenceType == TourSequence ? s.TourSequenceState : s.GroupSequenceState;
+                state = ControlCode == SequencePause ? SequencePausing : ControlCode == SequenceRun ? SequencePlaying : ControlCode == SequenceStop ? SequenceDone : state;
+                if (SequenceType == TourSequence)
+                    s.TourSequenceState = state;
+                else
+                    s.GroupSequenceState = state;
+            }) : Refused;
+        }
+
         // the other commands are logged and change nothing here
         private int Logged(string member, params object[] args)
         {
@@ -418,10 +484,8 @@ namespace CALRIVEX.Stubs.SX850
         public int LinkStatus() { return Logged(nameof(LinkStatus)); }
         public int PFWCountRequest() { return Logged(nameof(PFWCountRequest)); }
         public int PriorityChange(short SelectMode) { return Logged(nameof(PriorityChange), SelectMode); }
-        public int SequenceControl(short SequenceType, short ControlCode) { return Logged(nameof(SequenceControl), SequenceType, ControlCode); }
         public int SequenceProgram(short SequenceType, short ProgSequenceID, ref Array CameraID, ref Array CameraPreset, ref Array DwellTime, ref Array Aux1Settings, ref Array Aux2Settings) { return Logged(nameof(SequenceProgram), SequenceType, ProgSequenceID, CameraID, CameraPreset, DwellTime, Aux1Settings, Aux2Settings); }
         public int ProgramSequenceRequest(short SequenceType, short ProgSequenceID) { return Logged(nameof(ProgramSequenceRequest), SequenceType, ProgSequenceID); }
-        public int SequenceSelect(short SequenceType, short SelectMode, short Direction, short AreaNumber, short UnitID, short SequenceID) { return Logged(nameof(SequenceSelect), SequenceType, SelectMode, Direction, AreaNumber, UnitID, SequenceID); }
         public int ServiceSelect(short ServiceType, short ControlCode, short Action, short ControlData) { return Logged(nameof(ServiceSelect), ServiceType, ControlCode, Action, ControlData); }
         public int VLStatusRequest(ref Array DeviceID, short DeviceType) { return Logged(nameof(VLStatusRequest), DeviceID, DeviceType); }
         public int MonitorMultiScreenSelect(short bScreen, short bLayout) { return Logged(nameof(MonitorMultiScreenSelect), bScreen, bLayout); }
