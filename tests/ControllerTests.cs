@@ -96,7 +96,8 @@ namespace CALRIVEX.Tests
             ControllerSettings settings = StoredSettings();
             Assert.True(settings.AutoLogin);
             Assert.Equal(1, settings.System.Monitor);
-            ClsLogon logon = ClsLogon.LogOn(settings, (uint)port, settings.UserID, settings.UserPW);
+            string refusal;
+            ClsLogon logon = ClsLogon.LogOn(settings, (uint)port, settings.UserID, settings.UserPW, out refusal);
             Assert.Equal(3, logon.ControllerID);
             Assert.Equal("7,7,3,Desk,1", logon.OperationLogParam);
 
@@ -110,13 +111,17 @@ namespace CALRIVEX.Tests
             Assert.Equal("5", XMLServerInfo.getASC970CameraLID("127.0.0.1", "12", asr500));
             Assert.Equal(0, ClsServerTables.CameraIDs(logon, ClsServerTables.MODEL_VISVR).Rows.Count);
 
-            // a user that is no operator ID, and a server that does not answer, log nobody on
-            Assert.Null(ClsLogon.LogOn(settings, (uint)port, "operator", "secret"));
+            // a user that is no operator ID, a server that does not answer, and a controller that the
+            // server's client list does not hold, log nobody on
+            Assert.Null(ClsLogon.LogOn(settings, (uint)port, "operator", "secret", out refusal));
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             int closed = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            Assert.Null(ClsLogon.LogOn(settings, (uint)closed, "7", "secret"));
+            Assert.Null(ClsLogon.LogOn(settings, (uint)closed, "7", "secret", out refusal));
+            settings.LocalIPA = "127.0.0.9";
+            Assert.Null(ClsLogon.LogOn(settings, (uint)port, "7", "secret", out refusal));
+            Assert.Contains("127.0.0.9", refusal);
         }
 
         [Fact]
@@ -131,7 +136,7 @@ namespace CALRIVEX.Tests
             foreach (var lic in new[] { Tuple.Create(ClsRegAccess.STR_REG_FACE_LICENCE, "904="), Tuple.Create(ClsRegAccess.STR_REG_CROPAND4MONITOR_LICENSE, "907=") })
             {
                 string stored = "0=" + mac + "\r\n1=" + UsrLicenseCtrl.REGKEY_REGION + "\r\n" + lic.Item2 + "000000000000";
-                new ServerInfo().toDESStr(ref stored, Encoding.UTF8.GetBytes("CHANGEME"));
+                new ServerInfo().toDESStr(ref stored, Encoding.UTF8.GetBytes(ClsLicence.DES_KEY));
                 reg.setRegistString(ClsRegAccess.STR_REG + ClsRegAccess.STR_REG_FACE, lic.Item1, stored);
             }
             reg.setRegistString(ClsRegAccess.STR_REG + ClsRegAccess.STR_REG_FACE, ClsRegAccess.STR_REG_FISHEYE_LICENSE, "not stored by the screen");
@@ -139,27 +144,37 @@ namespace CALRIVEX.Tests
             Assert.False(refused.Face || refused.Fisheye || refused.VisibilityEnhancement || refused.Crop);
         }
 
-        [Fact]
-        public void AMonitorThePeerStartsGetsItsStartUpNoticeAndAnswersDivisionTimeAndFinish()
+        // the peer as the start sets it up, serving; its monitors (tests/RemotePeer) write what they receive to log
+        private ClsMonitorPeer Peer(BlockingCollection<EventObj> received, string log)
         {
             ControllerSettings settings = StoredSettings();
-            ClsLogon logon = ClsLogon.LogOn(settings, (uint)port, settings.UserID, settings.UserPW);
-            string log = Path.Combine(dir, "monitor.log");
+            string refusal;
+            ClsLogon logon = ClsLogon.LogOn(settings, (uint)port, settings.UserID, settings.UserPW, out refusal);
             File.WriteAllText(log, "");
             Environment.SetEnvironmentVariable("REMOTEPEER_LOG", log);
-            var received = new BlockingCollection<EventObj>();
             var peer = new ClsMonitorPeer(settings, Path.Combine(Bin, "RemotePeer.exe"))
             {
                 Logon = logon,
                 OpeLogFolderPath = dir,
                 PrivacyMask = logon.Info.getPrivacyMask,
+                ASR500CamID = ClsServerTables.CameraIDs(logon, ClsServerTables.MODEL_ASR500),
+                VISVRCamID = ClsServerTables.CameraIDs(logon, ClsServerTables.MODEL_VISVR),
                 Licence = ClsLicence.Check(),
             };
             peer.MessageReceived += received.Add;
+            peer.Start();
+            return peer;
+        }
+
+        [Fact]
+        public void AMonitorThePeerStartsGetsItsStartUpNoticeAndAnswersDivisionTimeAndFinish()
+        {
+            string log = Path.Combine(dir, "monitor.log");
+            var received = new BlockingCollection<EventObj>();
+            ClsMonitorPeer peer = Peer(received, log);
             try
             {
-                peer.Start();
-                peer.SetMonitorCount(settings.System.Monitor);
+                peer.SetMonitorCount(1);
                 Assert.Equal(1, Next(received, EventObj.FNC_MONITOR_NO_INFORMATION).MonitorWindowNumber);
                 Assert.Equal("1 start 50100 127.0.0.1 127.0.0.1 7 7,7,3,Desk,1 " + dir + " 1 4/0 False False False", Line(log, "1 start"));
                 Assert.Equal("1 health 127.0.0.1:80=0 127.0.0.1:8080=1 127.0.0.1:1=-1", Line(log, "1 health"));
@@ -183,6 +198,50 @@ namespace CALRIVEX.Tests
                 peer.Dispose();
                 Environment.SetEnvironmentVariable("REMOTEPEER_LOG", null);
             }
+        }
+
+        [Fact]
+        public void StartMessagesAtOnceEachGetTheirNoticeAndAnErrorNoticeGetsNone()
+        {
+            string log = Path.Combine(dir, "monitor.log");
+            var received = new BlockingCollection<EventObj>();
+            ClsMonitorPeer peer = Peer(received, log);
+            try
+            {
+                peer.SetMonitorCount(2);
+                Next(received, EventObj.FNC_MONITOR_NO_INFORMATION);
+                Next(received, EventObj.FNC_MONITOR_NO_INFORMATION);
+                // message 0 of both monitors at the same moment, five times over: every one gets its notice
+                var controller = (CommonRemote)Activator.GetObject(typeof(CommonRemote), "ipc://" + ClsMonitorPeer.PORT_NAME + "/message1");
+                System.Threading.Tasks.Parallel.For(0, 10, i => controller.DataTrance(new EventObj { FunctionNo = EventObj.FNC_STARTUP_RESPONSE, MonitorWindowNumber = i % 2 + 1 }));
+                for (int i = 0; i < 200 && (Count(log, "1 start") < 6 || Count(log, "2 start") < 6); i++)
+                {
+                    Thread.Sleep(100);
+                }
+                Assert.Equal(6, Count(log, "1 start"));
+                Assert.Equal(6, Count(log, "2 start"));
+
+                // a tile's error notice (EventNo 1, FunctionNo 0) is handed on, with no start-up notice
+                controller.DataTrance(new EventObj { EventNo = 1, MonitorWindowNumber = 1, ErrorNotice = new clsErrorNotification { ErrorMes = "no picture" } });
+                EventObj error;
+                while (received.TryTake(out error, 20000) && error.ErrorNotice == null)
+                {
+                }
+                Assert.Equal("no picture", error.ErrorNotice.ErrorMes);
+                peer.RequestDivision(1);
+                Next(received, EventObj.FNC_SCREEN_INFORMATION_DIVISION_REQUEST_RESPONSE);
+                Assert.Equal(6, Count(log, "1 start"));
+            }
+            finally
+            {
+                peer.Finish();
+                Environment.SetEnvironmentVariable("REMOTEPEER_LOG", null);
+            }
+        }
+
+        private static int Count(string log, string prefix)
+        {
+            return File.ReadAllLines(log).Count(l => l.StartsWith(prefix));
         }
 
         private static EventObj Next(BlockingCollection<EventObj> received, int functionNo)

@@ -1,11 +1,12 @@
 /*
  * The controller's start: the operator's program whose panels are 002-007, 015-017, 027, 031 and
  * 036. It reads the settings (014), logs on with the stored logon data where Auto Login is on, else
- * asks for them (LogonWindow), starts the operation log (038) in the writer's folder for this
- * controller, sets up the alarm list (026) from the server's XML, loads the cropping settings (004),
- * checks the licences (016's chain), builds the recorder-history and camera-ID tables, serves the
- * monitors (ClsMonitorPeer), logs on at the system server and starts the CU950 keyboard
- * (ClsControlServer), shows the main window and starts one monitor per System\Monitor Enabled.
+ * asks for them (LogonWindow), sets up the alarm list (026) from the server's XML and logs on at the
+ * system server (ClsControlServer) with them, asking again with the refusal where either server
+ * refuses; then it starts the operation log (038) in the writer's folder for this controller, loads
+ * the cropping settings (004), checks the licences (016's chain), builds the recorder-history and
+ * camera-ID tables, serves the monitors (ClsMonitorPeer), starts the CU950 keyboard, shows the main
+ * window and starts one monitor per System\Monitor Enabled.
  * The monitor program (ASM970.monitor.exe) is looked for beside the controller.
  */
 using System.IO;
@@ -29,12 +30,15 @@ namespace CALRIVEX.control
             new ClsRegAccess().setRegistString(ClsRegAccess.STR_REG + ClsRegAccess.STR_REG_SYSTEM, ClsRegAccess.STR_REG_CTRLLOG_DIR,
                 new LogWriteClass(LogFileName.STR_CONTROL_LOG_FILE_NAME).getToolLogDir());
 
+            // the system server (020's SX850): the operator logs on there too; its commands, alarms and the CU950 keyboard follow
+            ClsAlarm alarm = new ClsAlarm();
+            ClsControlServer control = new ClsControlServer(alarm);
             ClsLogon logon = null;
+            string message = "";
             if (settings.AutoLogin && settings.UserID != null && settings.UserPW != null)
             {
-                logon = ClsLogon.LogOn(settings, ClsLogon.INFO_PORT, settings.UserID, settings.UserPW);
+                logon = LogOn(settings, control, settings.UserID, settings.UserPW, out message);
             }
-            string message = "";
             while (logon == null)
             {
                 LogonWindow dlg = new LogonWindow(message);
@@ -43,15 +47,11 @@ namespace CALRIVEX.control
                     Shutdown();
                     return;
                 }
-                logon = ClsLogon.LogOn(settings, ClsLogon.INFO_PORT, dlg.User, dlg.Password);
-                message = "The server " + settings.MainIPA + " refused the logon.";
+                logon = LogOn(settings, control, dlg.User, dlg.Password, out message);
             }
 
             clsCtrlOpeLog.Init(logon.UserID.ToString(), logon.UserName, logon.ControllerID.ToString(), logon.ControllerName, logon.Info.UnitID.ToString());
 
-            ClsAlarm alarm = new ClsAlarm();
-            alarm.info = logon.Info;
-            alarm.setXML();
             ClsCroppingSettings cropping = new ClsCroppingSettings();
             cropping.Load();
             ClsCroppingCommonSettings croppingCommon = new ClsCroppingCommonSettings();
@@ -71,13 +71,31 @@ namespace CALRIVEX.control
             ControllerWindow window = new ControllerWindow(settings, peer, alarm, cropping, croppingCommon, ClsServerTables.RecorderHistory(logon));
             MainWindow = window;
             window.Closed += (s, a) => Shutdown();
-            // the system server (020's SX850): its logon, the panels' commands and the CU950 keyboard
-            ClsControlServer control = new ClsControlServer(alarm);
             window.JoinControlServer(control);
-            control.LogOn(logon.UserName, logon.Password);
             control.StartKeyboard(logon.Info.UnitID, logon.Info.isGlobal, logon.ControllerID, typeof(App).Assembly.GetName().Version.ToString());
             window.Show();
             peer.SetMonitorCount(settings.System.Monitor);
+        }
+
+        /// <summary>
+        /// The logon at the information service, then with the alarm list set up at the system
+        /// server; null, with the refusal, where either refuses.
+        /// </summary>
+        private static ClsLogon LogOn(ControllerSettings settings, ClsControlServer control, string user, string password, out string refusal)
+        {
+            ClsLogon logon = ClsLogon.LogOn(settings, ClsLogon.INFO_PORT, user, password, out refusal);
+            if (logon == null)
+            {
+                return null;
+            }
+            control.AlarmList.info = logon.Info;
+            control.AlarmList.setXML();
+            if (control.LogOn(logon.UserName, logon.Password) != 0)
+            {
+                refusal = "The system server refused operator " + user + " or the password.";
+                return null;
+            }
+            return logon;
         }
     }
 }

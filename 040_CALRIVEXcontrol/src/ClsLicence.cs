@@ -1,6 +1,7 @@
 /*
  * The licences of the controller's options, checked as 016's licence screen (UsrLicenseCtrl) checks
- * the stored ones: the ASExxx value under FaceMatching, DES-decrypted with that screen's key, holds
+ * the stored ones: the ASExxx value under FaceMatching, DES-decrypted with that screen's key (DES_KEY,
+ * as its UsrLicenseCtrl.secretKey, which only an instance of that WPF control holds), holds
  * the registration number after its key prefix; LicenceKeyManage turns it into the licence key, which
  * must validate, name the option's model and, where the key's MAC differs, match a card of this PC.
  * A flag is true only for a key that validates; nothing here makes or passes a key.
@@ -16,6 +17,8 @@ namespace CALRIVEX.control
 {
     public class ClsLicence
     {
+        public const string DES_KEY = "CHANGEME";
+
         public bool Face { get; private set; }
         public bool Fisheye { get; private set; }
         public bool VisibilityEnhancement { get; private set; }
@@ -39,7 +42,7 @@ namespace CALRIVEX.control
             LicenceKeyManage lic = LicenceKeyManage.Instance;
             string stored;
             new ClsRegAccess().getRegist(ClsRegAccess.STR_REG + ClsRegAccess.STR_REG_FACE, value, out stored);
-            new ServerInfo().fromDESStr(ref stored, Encoding.UTF8.GetBytes("CHANGEME"));
+            new ServerInfo().fromDESStr(ref stored, Encoding.UTF8.GetBytes(DES_KEY));
             string regNo = (stored ?? "").Split(new[] { "\r\n" }, StringSplitOptions.None)
                 .Where(l => l.StartsWith(keyStr)).Select(l => l.Substring(keyStr.Length)).FirstOrDefault();
             string key = "", regNoData = "", modelCode = "", seq = "", mac = "", name = "";

@@ -3,7 +3,8 @@
  * server's LogOn takes it, and the password), this controller's ID and name from the information
  * service's client list (the entry whose IPA is Server\LocalIPA; <ClientList><Client ClientID IPA
  * Name/></ClientList>, this project's own shape) and the XMLServerInfo that carries both IDs. The
- * logon holds when the information service answers the server information with those IDs.
+ * logon holds when the information service answers the server information with those IDs; a
+ * Server\LocalIPA that the client list does not hold is refused.
  */
 using System;
 using System.Linq;
@@ -34,11 +35,12 @@ namespace CALRIVEX.control
         }
 
         /// <summary>
-        /// Logs on at the server of the settings. null where the user is no operator ID or the
-        /// server does not answer.
+        /// Logs on at the server of the settings. null, with the refusal, where the user is no
+        /// operator ID, the server does not answer or its client list has no entry for this controller.
         /// </summary>
-        public static ClsLogon LogOn(ControllerSettings settings, uint port, string user, string password)
+        public static ClsLogon LogOn(ControllerSettings settings, uint port, string user, string password, out string refusal)
         {
+            refusal = "The server " + settings.MainIPA + " refused the logon.";
             int userID;
             if (string.IsNullOrEmpty(settings.MainIPA) || !int.TryParse(user, out userID))
             {
@@ -49,15 +51,18 @@ namespace CALRIVEX.control
             server.SetIpAddress(settings.MainIPA);
             server.setPortNo(port);
             ResultData clients = server.getStructureList((int)getInfoList.CLIENTLISTINFO, 0);
-            if (clients.ErrorCode == 0)
+            if (clients.ErrorCode != 0)
             {
-                XElement me = XElement.Parse(clients.XmlData).Descendants("Client").FirstOrDefault(c => (string)c.Attribute("IPA") == settings.LocalIPA);
-                if (me != null)
-                {
-                    logon.ControllerID = (int)me.Attribute("ClientID");
-                    logon.ControllerName = (string)me.Attribute("Name");
-                }
+                return null;
             }
+            XElement me = XElement.Parse(clients.XmlData).Descendants("Client").FirstOrDefault(c => (string)c.Attribute("IPA") == settings.LocalIPA);
+            if (me == null)
+            {
+                refusal = "The server " + settings.MainIPA + " has no client " + settings.LocalIPA + " (Server\\LocalIPA).";
+                return null;
+            }
+            logon.ControllerID = (int)me.Attribute("ClientID");
+            logon.ControllerName = (string)me.Attribute("Name");
             logon.Info = new XMLServerInfo(settings.MainIPA, port, logon.ControllerID, userID);
             return logon.Info.GlobalCamNumbering == null ? null : logon;
         }

@@ -3,11 +3,13 @@
  * two-way IpcChannel (Mono refuses a server and a client channel in one process), starts a monitor
  * per window as "<monitor exe> <channel suffix> <window index>" and reaches the monitor of window
  * n (index + 1) at ipc://monitor_channel<suffix>/message1.
- * Messages from a monitor are handled off the remoting thread: 0 is answered with the start-up
- * notice, 23 with the health states (25); a division that a message carries is kept as that
- * window's (024 MonitorState) and sent back with the next start-up notice. Every message is then
- * handed on through MessageReceived (time 15, capture 44, cropping check 46, window number 47,
- * state, selection and division notices).
+ * Messages from a monitor are handled off the remoting thread: 0 (EventNo 0; an error notice comes
+ * as EventNo 1 with FunctionNo 0) is answered with the start-up notice, one notice at a time as
+ * they share the camera-ID tables, 23 with the health states (25); a division that a message
+ * carries is kept as that window's (024 MonitorState) and sent back with the next start-up notice;
+ * after 1 (the monitor closed) the window is forgotten, so that raising Monitor Enabled starts it
+ * again. Every message is then handed on through MessageReceived (time 15, capture 44, cropping
+ * check 46, window number 47, state, selection, division, error and end notices, playback commands).
  */
 using System;
 using System.Collections;
@@ -38,6 +40,8 @@ namespace CALRIVEX.control
         private readonly ControllerSettings _settings;
         /// <summary>window number (1-4) → channel suffix of its monitor</summary>
         private readonly Dictionary<int, string> _suffix = new Dictionary<int, string>();
+        /// <summary>held while a start-up notice is serialised</summary>
+        private readonly object _startNotice = new object();
 
         /// <summary>each window's division, as the monitors last told it</summary>
         public MonitorState Division = new MonitorState();
@@ -209,9 +213,12 @@ namespace CALRIVEX.control
         private void Receive(EventObj e)
         {
             int window = e.MonitorWindowNumber;
-            if (e.FunctionNo == EventObj.FNC_STARTUP_RESPONSE)
+            if (e.FunctionNo == EventObj.FNC_STARTUP_RESPONSE && e.EventNo == EventObj.EVENT_RECV)
             {
-                Send(window, StartNotice(window));
+                lock (_startNotice)
+                {
+                    Send(window, StartNotice(window));
+                }
             }
             else if (e.FunctionNo == 23 && e.GetHealthStatusReq != null)
             {
@@ -225,6 +232,10 @@ namespace CALRIVEX.control
             {
                 Division.ViewDiv[window - 1] = e.MonDivNotice.MonitorDivID;
                 Division.DispPatern[window - 1] = e.MonDivNotice.MonitorDispPattern;
+            }
+            if (e.FunctionNo == EventObj.FNC_FINISH_NOTIFICATION)
+            {
+                lock (_suffix) _suffix.Remove(window);
             }
             CallEventHandler handler = MessageReceived;
             if (handler != null)

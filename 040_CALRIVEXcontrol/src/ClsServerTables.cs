@@ -6,7 +6,10 @@
  * LinkedLID is "0", no start or end time is open) and the camera-ID tables of the ASR500 and the
  * VIS-VR recorders (getASR500CameraIDStatus and getVISVRCameraIDStatus, which both answer with the
  * recorder list: IPA, Chnl, CameraID, CameraLID of each VideoChnl of a recorder of that model,
- * CameraID being the recorder's own number of the camera).
+ * CameraID being the recorder's own number of the camera); for 007's timeline the cameras of the
+ * alarms (the alarm list of this unit, <Alarm LogicalID SrcDevType SrcLID>, camera sources only) and
+ * each camera's recorder as "unit,IPA" (the recorder lists, <Recorder IPA><VideoChnl CameraLID>; the
+ * camera numbered as 007 numbers it: its LID where the numbering is global, else unit * 100000 + LID).
  */
 using System;
 using System.Collections.Generic;
@@ -14,6 +17,7 @@ using System.Data;
 using System.Linq;
 using System.Xml.Linq;
 using CALRIVEX.control.Lib.ASC970ServerInfo;
+using CALRIVEX.Lib.Alarm;
 using CALRIVEX.Lib.XML;
 
 namespace CALRIVEX.control
@@ -86,6 +90,29 @@ namespace CALRIVEX.control
                 }
             }
             return table;
+        }
+
+        /// <summary>alarm ID → the LID of its camera</summary>
+        public static Dictionary<int, int> AlarmCameras(ClsLogon logon)
+        {
+            return Elements(logon.Server.getStructureList((int)getInfoList.ALARM, logon.Info.UnitID), "Alarm")
+                .Where(a => (int)a.Attribute("SrcDevType") == (int)AlarmSrcDevType.Camera)
+                .ToDictionary(a => (int)a.Attribute("LogicalID"), a => (int)a.Attribute("SrcLID"));
+        }
+
+        /// <summary>camera number → "unit,IPA" of the recorder that records it</summary>
+        public static Dictionary<int, string> CameraRecorders(ClsLogon logon)
+        {
+            Dictionary<int, string> recorders = new Dictionary<int, string>();
+            foreach (short unit in Units(logon.Info))
+            {
+                foreach (XElement ch in Elements(logon.Server.getStructureList((int)getInfoList.RECORDER, unit), "VideoChnl"))
+                {
+                    int lid = (int)ch.Attribute("CameraLID");
+                    recorders[logon.Info.isGlobal ? lid : unit * 100000 + lid] = unit + "," + (string)ch.Parent.Attribute("IPA");
+                }
+            }
+            return recorders;
         }
 
         private static IEnumerable<XElement> Elements(ResultData res, string name)

@@ -3,8 +3,9 @@
  * commands (camera, monitor and recorder selection, PTZ and lens, presets, camera menu, sequences,
  * alarm actions, monitor lock and displays, playback control) go to the server with the parameters
  * the panels' events carry; the server's alarms go to the map and the right panel (AlarmReceived),
- * its status to the information bar and the selections, its errors to the messages. At the end the
- * operator logs off.
+ * its status to the information bar and the selections, its errors to the messages; those of the
+ * logon, which the start makes before the window is joined, are taken over at the join. At the end
+ * the operator logs off.
  */
 using System;
 using System.Linq;
@@ -152,6 +153,10 @@ namespace CALRIVEX.control
                 sx.LogOff();
                 control.Dispose();
             };
+            // the status and the alarms that the logon brought before the window was joined
+            if (control.Status != null)
+                StatusReceived(control.Status);
+            AlarmReceived(0);
         }
 
         /// <summary>007's NEXT/PREV codes as the server's selection modes</summary>

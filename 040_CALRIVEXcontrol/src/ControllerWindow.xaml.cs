@@ -3,8 +3,9 @@
  * (005, with the search results 015, the operation-log results 006 and the fire panel 002 over it)
  * and the right panel (027) in the middle; camera control (031) or playback (007) below; the
  * messages (017) at the bottom. It makes each panel's set-up calls in the order their code needs
- * and joins the panels' events to each other, to the monitors (ClsMonitorPeer) and to the server's
- * information and databases. The commands that go to the system server (camera, monitor and
+ * and joins the panels' events to each other, to the monitors (ClsMonitorPeer: their answers, error
+ * notices, logout and the commands of their playback controller) and to the server's information
+ * and databases. The commands that go to the system server (camera, monitor and
  * recorder selection, PTZ, presets, sequences, alarm actions, playback control) and the server's
  * alarms and status are joined in ControllerWindow.Control.cs; alarms that reach the controller
  * are handed to the map and the right panel by AlarmReceived.
@@ -42,6 +43,8 @@ namespace CALRIVEX.control
     public partial class ControllerWindow : Window
     {
         public const string CONVERTER_EXE = "NorlalioConvertTool.exe";
+        /// <summary>the controller's help file, beside the program</summary>
+        public const string HELP_FILE = "ASM970Controller.chm";
         /// <summary>schedule and motion recordings (the recorders' search bits 0x4 and 0x100)</summary>
         private const int SEARCH_SCH_VMD = 0x104;
         /// <summary>the recorder models in the order of their search device types (as 027's download)</summary>
@@ -49,6 +52,16 @@ namespace CALRIVEX.control
         private const string DB_NAME = "ASC970DB";
         private const string DB_USER = "TLProcess";
         private const string DB_PASSWORD = "YOUR_DB_PASSWORD";
+        /// <summary>036's face settings in the order of CommonUtil.SetAsInt: the FaceMatching values of those names</summary>
+        private static readonly string[] FaceSettings = { ClsRegAccess.STR_REG_FACE_DISPFACEMAX, ClsRegAccess.STR_REG_FACE_FACEDECTMAXSIZE,
+            ClsRegAccess.STR_REG_FACE_FACEEXCSREG, ClsRegAccess.STR_REG_FACE_FACEIMGEVAL, ClsRegAccess.STR_REG_FACE_EYEMOVE, ClsRegAccess.STR_REG_FACE_EYESDIST,
+            ClsRegAccess.STR_REG_FACE_JPEGREG, ClsRegAccess.STR_REG_FACE_JPEGQUAL, ClsRegAccess.STR_REG_FACE_SAVELOAD, ClsRegAccess.STR_REG_FACE_ALARMSENSITIVITY,
+            ClsRegAccess.STR_REG_FACE_MOUSE_DISP, ClsRegAccess.STR_REG_FACE_FACEPOS_DISP, ClsRegAccess.STR_REG_FACE_MOUTHMOVE };
+        /// <summary>the commands of a monitor's playback controller (029 PlaybackController) as 007's pad codes</summary>
+        private static readonly Dictionary<int, ElemNameToCodeMap> MonitorPlayCodes = new Dictionary<int, ElemNameToCodeMap>
+        {
+            { 33, ElemNameToCodeMap.Play }, { 34, ElemNameToCodeMap.Pause }, { 35, ElemNameToCodeMap.Stop }, { 37, ElemNameToCodeMap.FF }, { 39, ElemNameToCodeMap.Rew },
+        };
 
         private ControllerSettings _settings;
         private readonly ClsMonitorPeer _peer;
@@ -62,6 +75,8 @@ namespace CALRIVEX.control
         private readonly ClsPostgreSQLAcc _timeline = new ClsPostgreSQLAcc();
         /// <summary>[window, view, monitor/recorder/camera] of the monitors' views, as 007 reads it</summary>
         private readonly int[,,] _monCamDvrStatus = new int[ClsMonitorPeer.MAX_MONITOR_WINDOW, 16, 3];
+        /// <summary>the monitor last selected on each monitor window (0: none yet)</summary>
+        private readonly short[] _windowMonitor = new short[ClsMonitorPeer.MAX_MONITOR_WINDOW];
         private bool _downloading;
 
         public ControllerWindow(ControllerSettings settings, ClsMonitorPeer peer, ClsAlarm alarm, ClsCroppingSettings cropping,
@@ -119,6 +134,12 @@ namespace CALRIVEX.control
             InfoPanel.onFireAlarmButtonClick += (s, e) => ShowFirePanel();
             InfoPanel.onFaceMatchingButtonClick += (s, e) => OpenFaceList();
             InfoPanel.onExternalAppButtonClick += (s, e) => Start(_settings.ExtAppPath, "");
+            // B_c: maximise and restore, its icon following the window's state
+            InfoPanel.setWindowMaxMinIcon(WindowState != WindowState.Maximized);
+            StateChanged += (s, e) => InfoPanel.setWindowMaxMinIcon(WindowState != WindowState.Maximized);
+            InfoPanel.onOperatorFullClick += (s, e) => WindowState = WindowState == WindowState.Maximized ? WindowState.Normal : WindowState.Maximized;
+            InfoPanel.onVersionClick += (s, e) => new msgDialog(iconSelect.Information, null, "OK", null, "ASM970 Controller " + typeof(App).Assembly.GetName().Version) { Owner = this }.ShowDialog();
+            InfoPanel.onHelpClick += (s, e) => ShowHelp();
         }
 
         private void SetupLeftPanel(ClsCroppingCommonSettings croppingCommon)
@@ -216,6 +237,8 @@ namespace CALRIVEX.control
 
             PlaybackPanel.isGlobal = _info.isGlobal;
             PlaybackPanel.SetRecorderHistory(_history);
+            PlaybackPanel.setAlm2CamDic(ClsServerTables.AlarmCameras(_logon));
+            PlaybackPanel.setCam2RecIPADic(ClsServerTables.CameraRecorders(_logon));
             PlaybackPanel.onCameraClick += (s, e) => ShowBottom(true);
             PlaybackPanel.onChangeStyle_L += (s, e) => PlaybackPanel.ChangeLongMode(true);
             PlaybackPanel.onChangeStyle_S += (s, e) => PlaybackPanel.ChangeLongMode(false);
@@ -267,8 +290,9 @@ namespace CALRIVEX.control
             }));
 
             FirePanel.XML_INFO = _info;
-            FirePanel.SetupDataFromXML();
             FirePanel.onLogOutput += (s, e) => Log(s as string);
+            FirePanel.SetupDataFromXML();
+            FirePanel.onHelpClick += (s, e) => ShowHelp();
             FirePanel.ConnectStateChanged += (s, e) => Log("Fire alarm unit " + e.UnitID + (e.Connected ? " connected" : " disconnected"));
             FirePanel.FireAlarmListChanged += (s, e) => Dispatcher.BeginInvoke((Action)(() => InfoPanel.DispFireAlarmButton(true)));
             FirePanel.FRSErrorEvent += (s, e) => Dispatcher.BeginInvoke((Action)(() =>
@@ -465,9 +489,22 @@ namespace CALRIVEX.control
         private void OpenFaceList()
         {
             clsPersonRegistOpeLog.Init(_logon.OperationLogParam + ":::" + _peer.OpeLogFolderPath.TrimEnd('\\'));
+            // what 036's requests read: its broker's check key and version, its face settings (the stored
+            // FaceMatching values, else 036's own; the alarm sensitivity in hundredths) and the categories
+            XmlConfig.ServerInfo broker = XmlConfig.GetBrokerNode();
+            JsonUtil.SetCheckKey(broker.IpAddr);
+            CommonUtil.FMUnitVersion = CommonUtil.GetServerVersion(broker.IpAddr, broker.Port);
+            ClsRegAccess reg = new ClsRegAccess();
+            CommonUtil.SetAsInt(string.Join(",", FaceSettings.Select(n => reg.getRegData(ClsRegAccess.STR_REG + ClsRegAccess.STR_REG_FACE, n,
+                n == ClsRegAccess.STR_REG_FACE_ALARMSENSITIVITY ? (int)Math.Round(double.Parse(CommonUtil.GetAsString(n)) * 100) : CommonUtil.GetAsInt(n)))));
+            CommonUtil.CategoryList = new SortedList<int, string> { { int.Parse(FaceMatchingConst.CATEGORY_MOST_IMPORTANT), "Most important" },
+                { int.Parse(FaceMatchingConst.CATEGORY_IMPORTANT), "Important" }, { int.Parse(FaceMatchingConst.CATEGORY_ATTENTION), "Attention" } };
             UCListRegisterdFaceWindow faces = new UCListRegisterdFaceWindow { Owner = this };
-            faces.SetCulture(_settings.System.Language);
+            // 036's languages: the controller's 3 (custom) is its 100 (en-GB), as the other panels take 3
+            faces.SetCulture(_settings.System.Language == 3 ? 100 : _settings.System.Language);
             faces.SetDayFormat(_settings.System.DayFormat, _settings.System.TimeFormat);
+            // 036 takes the shared operation-log writer: the controller's entries go to their own file again after it
+            faces.Closed += (s, e) => clsOperateLogWriter.Instance.OpeLogFileName = clsOperateLogWriter.OPRLOG_FILENAME_CONTROL;
             faces.Show();
         }
 
@@ -537,11 +574,26 @@ namespace CALRIVEX.control
                 case EventObj.FNC_MONITOR_NO_INFORMATION:
                     Log("Monitor " + window + " started.");
                     break;
+                case (int)monitor.ClsRemoteNotification.NotificationType.T_C_EndNotice:
+                    Logout();
+                    break;
                 default:
+                    ElemNameToCodeMap play;
+                    if (MonitorPlayCodes.TryGetValue(e.FunctionNo, out play))
+                    {
+                        // as 007's pads, for the monitor selected on that window (else its first)
+                        _control.Server.MonitorSelect(ConstantManager.MoniSelectType.Number, _windowMonitor[window - 1] > 0 ? _windowMonitor[window - 1] : LeftPanel.HomeMonitorId(1, window - 1));
+                        _control.Server.DVRPlayControl((short)play, 0);
+                    }
+                    if (e.ErrorNotice != null)
+                    {
+                        Log("Monitor " + window + " " + e.ErrorNotice.IPAddress + ": " + e.ErrorNotice.ErrorMes);
+                    }
                     if (e.MonSelectNotice != null)
                     {
                         // the view selected on a monitor window: selected here, and on the other windows cleared
-                        SelectMonitor(LeftPanel.HomeMonitorId(e.MonSelectNotice.MonitorCh, window - 1).ToString());
+                        _windowMonitor[window - 1] = LeftPanel.HomeMonitorId(e.MonSelectNotice.MonitorCh, window - 1);
+                        SelectMonitor(_windowMonitor[window - 1].ToString());
                         _peer.SendAll(new EventObj { FunctionNo = EventObj.FNC_REC_SELECT_NOTIFICATION, MonSelectNotice = e.MonSelectNotice });
                     }
                     if (e.MonitorStateNotice != null)
@@ -579,11 +631,27 @@ namespace CALRIVEX.control
             }
         }
 
+        /// <summary>the controller's help file beside the program (HELP_FILE)</summary>
+        private void ShowHelp()
+        {
+            string help = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, HELP_FILE);
+            if (File.Exists(help))
+            {
+                System.Windows.Forms.Help.ShowHelp(null, help);
+            }
+            else
+            {
+                Log(help + " is missing.");
+            }
+        }
+
+        /// <summary>a program beside the controller, or at the full path given</summary>
         private void Start(string exe, string args)
         {
             try
             {
-                Process.Start(new ProcessStartInfo(exe, args) { WorkingDirectory = Path.GetDirectoryName(Path.GetFullPath(exe)) });
+                exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, exe);
+                Process.Start(new ProcessStartInfo(exe, args) { WorkingDirectory = Path.GetDirectoryName(exe) });
             }
             catch (Exception ex)
             {

@@ -1,8 +1,9 @@
 /*
  * The host of 016's setup screens: its tab strip (UsrSelectSeupCtrl) shows the pane named by the
- * button pressed (the Alarm and Map buttons have no screen), OK submits every screen and Cancel
- * resets them; both close the window. The screens' registry changes and forced logouts are handed
- * on to the main window.
+ * button pressed (the Alarm and Map buttons have no screen) and marks that button (its
+ * *BorderVisible; the strip takes a click only on an unmarked button), System at the start; OK
+ * submits every screen and Cancel resets them; both close the window. The screens' registry
+ * changes and forced logouts are handed on to the main window.
  */
 using System;
 using System.Windows;
@@ -34,6 +35,7 @@ namespace CALRIVEX.control
             EventHandler logout = (s, e) => { if (ForceLogout != null) ForceLogout(s, e); };
             LicensePane.onForceLogout += logout;
             FacePane.onForceLogout += logout;
+            MarkTab("System");
         }
 
         private void SelectSetup_MyClick(object sender, RecvArg e)
@@ -42,6 +44,23 @@ namespace CALRIVEX.control
             {
                 pane.Visibility = ((FrameworkElement)pane).Name == e.MyMes + "Pane" ? Visibility.Visible : Visibility.Collapsed;
             }
+            MarkTab(e.MyMes);
+        }
+
+        /// <summary>marks the strip's button of that name, and no other</summary>
+        private void MarkTab(string name)
+        {
+            Func<string, Visibility> mark = button => button == name ? Visibility.Visible : Visibility.Hidden;
+            SelectSetup.SysBorderVisible = mark("System");
+            SelectSetup.MonBorderVisible = mark("Monitor");
+            SelectSetup.PerfBorderVisible = mark("Performance");
+            SelectSetup.AlmBorderVisible = mark("Alarm");
+            SelectSetup.SuspBorderVisible = mark("Suspend");
+            SelectSetup.MapBorderVisible = mark("Map");
+            SelectSetup.AppBorderVisible = mark("Application");
+            SelectSetup.FaceBorderVisible = mark("Face");
+            SelectSetup.VisibilityEnhancementBorderVisible = mark("VisibilityEnhancement");
+            SelectSetup.LicenseBorderVisible = mark("License");
         }
 
         private void btnOK_Click(object sender, RoutedEventArgs e)
