@@ -134,7 +134,7 @@ namespace PersonRegist
                 {
                     foreach (KeyValuePair<int, string> kvp in lstCategory)
                     {
-                        if (kvp.Key == iCategoryNumber)
+                        if (kvp.Key == lstCategory.Keys[iCategoryNumber - 1])
                         {
                             strName = kvp.Value;
                             break;
@@ -256,7 +256,7 @@ namespace PersonRegist
                 {
                     foreach (KeyValuePair<int, string> kvp in lstCategory)
                     {
-                        if (kvp.Key == iCategoryNumber)
+                        if (kvp.Key == lstCategory.Keys[iCategoryNumber - 1])
                         {
                             strName = kvp.Value;
                             break;
