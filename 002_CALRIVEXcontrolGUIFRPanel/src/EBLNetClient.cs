@@ -1050,6 +1050,7 @@ namespace CALRIVEX.control.GUI.FRPanel
             EC.Alarms.ListChanged -= new ListChangedEventHandler(Alarms_ListChanged);
             EC.ActiveInterlockings.ListChanged -= new ListChangedEventHandler(ActiveInterlockings_ListChanged);
             EC.OnClientStarted -= new ClientStarted(EC_OnClientStarted);
+            EC.OnInternalError -= new InternalError(EC_OnInternalError);
             EC.PropertyChanged -= new PropertyChangedEventHandler(EC_PropertyChanged);
             EC.OnFireAlarm -= new FireAlarmEx(EC_OnFireAlarm);
 
@@ -1212,8 +1213,17 @@ namespace CALRIVEX.control.GUI.FRPanel
         /// </summary>
         public void AckFault(PEW.FSTE.IMsgDev.IDeviation iDev)
         {
-            LogOutPut("[FIRE:EBLNET-SDK] EBLNetClass[" + UnitID.ToString() + "]: Call EC.Acknowledge()");
-            EC.Acknowledge(iDev);
+            if (EC != null)
+            {
+                if (!IsRunning)
+                {
+                    LogOutPut("[FIRE:EBLNET-SDK] EBLNetClass[" + UnitID.ToString() + "]: Ignore AckFault.(Not running)");
+                    return;
+                }
+
+                LogOutPut("[FIRE:EBLNET-SDK] EBLNetClass[" + UnitID.ToString() + "]: Call EC.Acknowledge()");
+                EC.Acknowledge(iDev);
+            }
         }
 
     }
