@@ -372,6 +372,7 @@ namespace CALRIVEX.control.GUI.FRPanel
                 StartDateTimeAlm.Value = System.DateTime.Now - System.TimeSpan.FromMinutes(60f);
                 EndDateTimeAlm.Value = System.DateTime.Now;
             }
+            StartDateAlm.Value = StartDateTimeAlm.Value;
 
             //ゾーンのリセット
             comboBoxZone.Text = "";
