@@ -656,6 +656,7 @@ namespace CALRIVEX.control.GUI.FRPanel
                 if (eblc != null)
                 {
                     eblc.Terminate();
+                    eblc.onLogOutput -= new EventHandler(this.eblc_onLogOutput);
                     eblc.AlarmListChanged -= new EBLNetClient.AlarmListChangedEventHandler(this.eblc_AlarmListChanged);
                     eblc.AlarmCountChanged -= new EventHandler(this.eblc_AlarmCountChanged);
                     eblc.PreAlarmCountChanged -= new EventHandler(this.eblc_PreAlarmCountChanged);
