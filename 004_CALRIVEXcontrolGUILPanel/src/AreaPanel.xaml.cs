@@ -118,6 +118,7 @@ namespace CALRIVEX.control.GUI.LPanel
                 }
                 catch
                 {
+                    array_xeItem[i] = null;
                     if (onXmlAnalzeException != null)
                     {
                         String AAPMessage = "[ERROR][AreaPanel] XML Parse Error occurred in the middle of the analysis processing.";
