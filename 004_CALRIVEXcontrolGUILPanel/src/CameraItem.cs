@@ -241,8 +241,10 @@ namespace CALRIVEX.control.GUI.LPanel
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                Trace.WriteLine(ex.ToString());
+                MessageBox.Show(ex.Message);
             }
         }
 
