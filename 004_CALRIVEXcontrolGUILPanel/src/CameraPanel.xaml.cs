@@ -958,9 +958,9 @@ namespace CALRIVEX.control.GUI.LPanel
                 DVR_list.DefaultView.Sort = "LogicalID ASC";
                 // ImportRow copies each row's values and state into RecorderDataTable, after the
                 // rows of units loaded before.
-                foreach (DataRow _temp_dvr in DVR_list.Rows)
+                foreach (DataRowView _temp_dvr in DVR_list.DefaultView)
                 {
-                    this.RecorderDataTable.ImportRow(_temp_dvr);
+                    this.RecorderDataTable.ImportRow(_temp_dvr.Row);
                 }
             }
 
@@ -1468,7 +1468,7 @@ namespace CALRIVEX.control.GUI.LPanel
                     // With nothing framed before, only the recorder frame has to be shown.
                     cnt = (Int16)(cnt + 1);
                 }
-                else if (Now_Select_Type == 1 && Now_Sel_LogicID == recorder_id)
+                else if (Now_Select_Type == 1 && Now_Sel_LogicID == recorder_id && Now_Sel_UnitID == Rec_unit_id)
                 {
                     // The same recorder ID as the current selection returns with no change.
                     return;
@@ -1780,8 +1780,8 @@ namespace CALRIVEX.control.GUI.LPanel
                     else if (this.ItemList.Children[k] is RecorderItem)
                     {
                         RecorderItem _recorder = this.ItemList.Children[k] as RecorderItem;
-                        // Global-mode recorders are matched by DvrID alone when clearing.
-                        if (Now_Select_Type == 1 && _recorder.DvrID == Now_Sel_LogicID)
+                        // Global-mode recorders are matched by DvrID and unit when clearing.
+                        if (Now_Select_Type == 1 && _recorder.DvrID == Now_Sel_LogicID && _recorder.UnitID == Now_Sel_UnitID)
                         {
                             _recorder.FrameBorder.Visibility = System.Windows.Visibility.Hidden;
                             cnt = (Int16)(cnt + 1);
@@ -2045,6 +2045,8 @@ namespace CALRIVEX.control.GUI.LPanel
             {
                 // Empties the group before rebuilding, so items are not duplicated.
                 lCUGruop.RemoveItem();
+                Now_Sel_LogicID = -1;
+                Now_Select_Type = -1;
                 if (iCameraTreeType == 1)
                 {
                     //データ並び替え
@@ -2112,6 +2114,8 @@ namespace CALRIVEX.control.GUI.LPanel
 
             // Clears the old controls and the three tables before merging the units again.
             this.AllItemRemove();
+            Now_Sel_LogicID = -1;
+            Now_Select_Type = -1;
 
             //テーブルがすでに作られている場合は値をクリアする
             if (cameraDataTable.Rows.Count > 0) { cameraDataTable.Clear(); }
@@ -2380,12 +2384,14 @@ namespace CALRIVEX.control.GUI.LPanel
         }
 
         /// <summary>
-        /// Redraws the global view from the tables already merged. The grouped layouts reuse
-        /// whatever sort is already on the camera DefaultView, since only type 1 sets one here.
+        /// Redraws the global view from the tables already merged. Each layout sets its own sort
+        /// on the camera DefaultView.
         /// </summary>
         internal void RebulidGlobal(int iCameraTreeType)
         {
             this.AllItemRemove();
+            Now_Sel_LogicID = -1;
+            Now_Select_Type = -1;
 
             if (iCameraTreeType == 1)
             {
@@ -2411,6 +2417,15 @@ namespace CALRIVEX.control.GUI.LPanel
                 {
                     CamGroupIDList.Remove(-1);
                     CamGroupIDList.Add(-1);
+                }
+
+                if (iCameraTreeType == 0)
+                {
+                    cameraDataTable.DefaultView.Sort = "CamGroupID ASC,LogicalID ASC";
+                }
+                else if (iCameraTreeType == 2)
+                {
+                    cameraDataTable.DefaultView.Sort = "CamGroupID ASC,Title ASC";
                 }
 
                 AddCameraGroup(CamGroupIDList, cameraDataTable);
