@@ -414,6 +414,7 @@ namespace CALRIVEX.control.GUI.LPanel
             catch (Exception e)
             {
                 Trace.WriteLine(e.ToString());
+                createOnGotImage();
             }
         }
         void viapi_TimerSetup()                        // evapi_TimerSetup より
@@ -454,6 +455,7 @@ namespace CALRIVEX.control.GUI.LPanel
             catch (Exception e)
             {
                 Trace.WriteLine(e.ToString());
+                createOnGotImage();
             }
         }
 
@@ -770,6 +772,7 @@ namespace CALRIVEX.control.GUI.LPanel
             catch (Exception e)
             {
                 Trace.WriteLine(e.ToString());
+                createOnGotImage();
             }
         }
         void psapi_ErrorOccured(OnErrorArgs data)
@@ -851,10 +854,10 @@ namespace CALRIVEX.control.GUI.LPanel
             {
                 foreach (MaskingData maskPos in setting.MaskingDataList)
                 {
-                    int mask_TopX = getPositionFromSizeRatio(maskPos.MaskTop.PosX, setting.AspectRate.PosX, imgWidth);
-                    int mask_TopY = getPositionFromSizeRatio(maskPos.MaskTop.PosY, setting.AspectRate.PosY, imgHeight);
-                    int mask_BottomX = getPositionFromSizeRatio(maskPos.MaskBottom.PosX, setting.AspectRate.PosX, imgWidth);
-                    int mask_BottomY = getPositionFromSizeRatio(maskPos.MaskBottom.PosY, setting.AspectRate.PosY, imgHeight);
+                    int mask_TopX = getPositionFromSizeRatio(maskPos.MaskTop.PosX, setting.AspectRate.PosX, (int)calcWidth);
+                    int mask_TopY = getPositionFromSizeRatio(maskPos.MaskTop.PosY, setting.AspectRate.PosY, (int)calcHeight);
+                    int mask_BottomX = getPositionFromSizeRatio(maskPos.MaskBottom.PosX, setting.AspectRate.PosX, (int)calcWidth);
+                    int mask_BottomY = getPositionFromSizeRatio(maskPos.MaskBottom.PosY, setting.AspectRate.PosY, (int)calcHeight);
 
                     mask_TopX += (int)reviseX;
                     mask_BottomX += (int)reviseX;
