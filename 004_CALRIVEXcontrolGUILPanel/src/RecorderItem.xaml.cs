@@ -180,9 +180,11 @@ namespace CALRIVEX.control.GUI.LPanel
 
 				xmlInfo = null;
 			}
-			catch
+			catch (System.Exception ex)
 			{
 				xmlInfo = null;
+				Trace.WriteLine(ex.ToString());
+				MessageBox.Show(ex.Message);
 			}
 		}
 
