@@ -84,7 +84,9 @@ namespace CALRIVEX.control.GUI.LPanel
 
             if (absoluteX > 0 || absoluteY > 0)
             {
-                if (thickness.Left <= 0 || thickness.Top <= 0 || thickness.Left + oldWidth >= parent.ActualWidth || thickness.Top + oldHeight >= parent.ActualHeight)
+                bool atLeft = thickness.Left <= 0, atTop = thickness.Top <= 0;
+                bool atRight = thickness.Left + oldWidth >= parent.ActualWidth, atBottom = thickness.Top + oldHeight >= parent.ActualHeight;
+                if ((sender == topLeft && (atLeft || atTop)) || (sender == topRight && (atRight || atTop)) || (sender == bottomLeft && (atLeft || atBottom)) || (sender == bottomRight && (atRight || atBottom)))
                     return;
             }
 
