@@ -575,7 +575,7 @@ namespace CALRIVEX.control.GUI.LPanel {
                         int crop_h;
 
                         // 枠の情報を取得する
-                        if(this.mon_Cropping.GetCrop(1, out crop_x, out crop_y, out crop_w, out crop_h, id1.BaseWidth, id1.BaseHeight) == 0) {
+                        if(id1 != null && this.mon_Cropping.GetCrop(1, out crop_x, out crop_y, out crop_w, out crop_h, id1.BaseWidth, id1.BaseHeight) == 0) {
                             try {
                                 // 枠の情報を設定
                                 id1.X = crop_x;
@@ -587,7 +587,7 @@ namespace CALRIVEX.control.GUI.LPanel {
                                 Trace.WriteLine(ex.ToString());
                             }
                         }
-                        if(this.mon_Cropping.GetCrop(2, out crop_x, out crop_y, out crop_w, out crop_h, id2.BaseWidth, id2.BaseHeight) == 0) {
+                        if(id2 != null && this.mon_Cropping.GetCrop(2, out crop_x, out crop_y, out crop_w, out crop_h, id2.BaseWidth, id2.BaseHeight) == 0) {
                             try {
                                 // 枠の情報を設定
                                 id2.X = crop_x;
@@ -599,7 +599,7 @@ namespace CALRIVEX.control.GUI.LPanel {
                                 Trace.WriteLine(ex.ToString());
                             }
                         }
-                        if(this.mon_Cropping.GetCrop(3, out crop_x, out crop_y, out crop_w, out crop_h, id3.BaseWidth, id3.BaseHeight) == 0) {
+                        if(id3 != null && this.mon_Cropping.GetCrop(3, out crop_x, out crop_y, out crop_w, out crop_h, id3.BaseWidth, id3.BaseHeight) == 0) {
                             try {
                                 // 枠の情報を設定
                                 id3.X = crop_x;
@@ -611,7 +611,7 @@ namespace CALRIVEX.control.GUI.LPanel {
                                 Trace.WriteLine(ex.ToString());
                             }
                         }
-                        if(this.mon_Cropping.GetCrop(4, out crop_x, out crop_y, out crop_w, out crop_h, id4.BaseWidth, id4.BaseHeight) == 0) {
+                        if(id4 != null && this.mon_Cropping.GetCrop(4, out crop_x, out crop_y, out crop_w, out crop_h, id4.BaseWidth, id4.BaseHeight) == 0) {
                             try {
                                 // 枠の情報を設定
                                 id4.X = crop_x;
@@ -623,7 +623,7 @@ namespace CALRIVEX.control.GUI.LPanel {
                                 Trace.WriteLine(ex.ToString());
                             }
                         }
-                        if(this.mon_Cropping.GetCrop(5, out crop_x, out crop_y, out crop_w, out crop_h, id5.BaseWidth, id5.BaseHeight) == 0) {
+                        if(id5 != null && this.mon_Cropping.GetCrop(5, out crop_x, out crop_y, out crop_w, out crop_h, id5.BaseWidth, id5.BaseHeight) == 0) {
                             try {
                                 // 枠の情報を設定
                                 id5.X = crop_x;
