@@ -101,6 +101,11 @@ namespace CALRIVEX.control.GUI.LPanel
 		/// </summary>
 		private string _strDevType = "";
 
+		/// <summary>
+		/// デバイス情報排他用
+		/// </summary>
+		private readonly object _devInfoLock = new object();
+
 
 		#endregion
 
@@ -308,9 +313,12 @@ namespace CALRIVEX.control.GUI.LPanel
 			}
 			finally
 			{
-				this._objSelectedMonDevInfo.AreaID	= area;
-				this._objSelectedMonDevInfo.LogicalID = lId;
-				this._objSelectedMonDevInfo.DevId = devId;
+				lock (this._devInfoLock)
+				{
+					this._objSelectedMonDevInfo.AreaID	= area;
+					this._objSelectedMonDevInfo.LogicalID = lId;
+					this._objSelectedMonDevInfo.DevId = devId;
+				}
 
 				if (reflection)
 				{
@@ -558,6 +566,7 @@ namespace CALRIVEX.control.GUI.LPanel
 		/// <param name="e"></param>
 		private void WorkerGetdevInfoOnlyDivisionChange_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
+			if (sender != this._wrkGetdevInfo) return;
 			try
 			{
 				if ((bool)e.Result)
@@ -583,6 +592,7 @@ namespace CALRIVEX.control.GUI.LPanel
 		/// <param name="e"></param>
 		private void WorkerGetdevInfoAndOpenPanel_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
+			if (sender != this._wrkGetdevInfo) return;
 			try
 			{
 				if ((bool)e.Result)
@@ -732,14 +742,17 @@ namespace CALRIVEX.control.GUI.LPanel
 					{
 						try
 						{
-							this._objSelectedMonDevInfo.AreaID = (string)xe.Attribute("AreaID");
-							this._objSelectedMonDevInfo.DevId = (string)xe.Attribute("DevId");
-							this._objSelectedMonDevInfo.LogicalID = (string)xe.Attribute("LogicalID");
-							this._objSelectedMonDevInfo.SWType = (string)xe.Attribute("SWType");
-							this._objSelectedMonDevInfo.VideoState = (string)xe.Attribute("VideoState");
-							this._objSelectedMonDevInfo.Model = (string)xe.Attribute("Model");
-							this._objSelectedMonDevInfo.DivPattern = (string)xe.Attribute("DivPattern");
-							this._objSelectedMonDevInfo.DivScreen = (string)xe.Attribute("DivScreen");
+							lock (this._devInfoLock)
+							{
+								this._objSelectedMonDevInfo.AreaID = (string)xe.Attribute("AreaID");
+								this._objSelectedMonDevInfo.DevId = (string)xe.Attribute("DevId");
+								this._objSelectedMonDevInfo.LogicalID = (string)xe.Attribute("LogicalID");
+								this._objSelectedMonDevInfo.SWType = (string)xe.Attribute("SWType");
+								this._objSelectedMonDevInfo.VideoState = (string)xe.Attribute("VideoState");
+								this._objSelectedMonDevInfo.Model = (string)xe.Attribute("Model");
+								this._objSelectedMonDevInfo.DivPattern = (string)xe.Attribute("DivPattern");
+								this._objSelectedMonDevInfo.DivScreen = (string)xe.Attribute("DivScreen");
+							}
 							break;
 						}
 						catch
