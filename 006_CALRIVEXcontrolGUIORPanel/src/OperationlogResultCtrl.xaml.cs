@@ -329,7 +329,22 @@ namespace CALRIVEX.control.GUI.ORPanel
 
                         // 表示しようとしている拠点のログ表示方式の表示に変更する
                         DateTime dt = DateTime.Parse(sdate);
-                        row["StartDate"] = dt.ToString(_dayFormat, new CultureInfo(langName));
+                        string fmt = _dayFormat;
+                        if (fmt != null)
+                        {
+                            if (sdst == "S")        // サマータイム適用日時の場合
+                            {
+                                if (!(fmt.Contains("*")))
+                                {
+                                    fmt = fmt.EndsWith("tt") ? fmt.Replace(" hh", "*hh") : fmt.Replace(" HH", "*HH");
+                                }
+                            }
+                            else if (fmt.Contains("*"))
+                            {
+                                fmt = fmt.Replace("*", " ");
+                            }
+                        }
+                        row["StartDate"] = dt.ToString(fmt, new CultureInfo(langName));
                         row["SDate"] = dt;
                         if (sdst == "S")
                         {
