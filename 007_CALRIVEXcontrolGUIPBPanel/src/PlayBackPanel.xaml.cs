@@ -383,7 +383,7 @@ namespace CALRIVEX.control.GUI.PBPanel
                             // Sync-tab selection reloads from today.
                             if (ids.Count() > 0 && this._playStatus.Count > 0)
                             {
-                                if (this._playStatus[ids[0]] != PlayStatus.SYNC)
+                                if (this.getPlayStatus(ids[0]) != PlayStatus.SYNC)
                                 {
                                     this.FarstflgSync = false;
                                 }
@@ -1641,19 +1641,24 @@ namespace CALRIVEX.control.GUI.PBPanel
             {
                 calcDicD = RecordIPSSync;
             }
-            if (calcDicD.ContainsKey(delIP))
+            bool redraw;
+            lock (TLLock)
             {
-                if (calcDicD[delIP].Contains(target))
+                if (calcDicD.ContainsKey(delIP))
                 {
-                    calcDicD[delIP].Remove(target);
-                }
+                    if (calcDicD[delIP].Contains(target))
+                    {
+                        calcDicD[delIP].Remove(target);
+                    }
 
-                if (calcDicD[delIP].Count() == 0)
-                {
-                    calcDicD.Remove(delIP);
+                    if (calcDicD[delIP].Count() == 0)
+                    {
+                        calcDicD.Remove(delIP);
+                    }
                 }
+                redraw = calcDicD.Count() == 0;
             }
-            if (calcDicD.Count() == 0)
+            if (redraw)
             {
                 Action operation;
                 if (mode == INSTANT_MODE)
@@ -1725,7 +1730,13 @@ namespace CALRIVEX.control.GUI.PBPanel
                                 {
                                     almdt.RecRddDateList.Add(recRdd);
                                 }
-                                TLAlarmDTTimer.Tag = almdt;
+                                List<TLAlarmDate> parkedList = TLAlarmDTTimer.Tag as List<TLAlarmDate>;
+                                if (parkedList == null)
+                                {
+                                    parkedList = new List<TLAlarmDate>();
+                                    TLAlarmDTTimer.Tag = parkedList;
+                                }
+                                parkedList.Add(almdt);
                                 TLAlarmDTTimer.Start();
                                 almdt = null;
                                 return;
@@ -2768,7 +2779,7 @@ namespace CALRIVEX.control.GUI.PBPanel
                 if (PlayStatusNotice == PLAYSTATUS_PLAY)
                 {
                     //モニタあるれば確認
-                    if (MonitorIDArray[0] == SelectedMonitorID)
+                    if (MonitorIDArray.Length > 0 && MonitorIDArray[0] == SelectedMonitorID)
                     {
                         //スライダーロック
                         this.SliderLock(this.PLAYSTATUS_PLAY, INSTANT_MODE);
@@ -3233,11 +3244,18 @@ namespace CALRIVEX.control.GUI.PBPanel
             if (dispatchertimer != null)
             {
                 dispatchertimer.Stop();
-                if (dispatchertimer.Tag is TLAlarmDate)
+                List<TLAlarmDate> parkedList = dispatchertimer.Tag as List<TLAlarmDate>;
+                if (parkedList != null)
                 {
-                    TLAlarmDate timerTag_Convert = dispatchertimer.Tag as TLAlarmDate;
+                    TLAlarmDate timerTag_Convert;
                     lock (TLLock)
                     {
+                        if (parkedList.Count == 0)
+                        {
+                            return;
+                        }
+                        timerTag_Convert = parkedList[0];
+                        parkedList.RemoveAt(0);
                         Dictionary<string, List<int>> RecordIPSDup;
                         if (timerTag_Convert.mode == INSTANT_MODE)
                         {
@@ -3249,8 +3267,8 @@ namespace CALRIVEX.control.GUI.PBPanel
                         }
                         if (RecordIPSDup.ContainsKey(timerTag_Convert.host) && RecordIPSDup[timerTag_Convert.host].Contains(0))
                         {
-                            // The same batch stays in the Tag for the next try.
-                            dispatchertimer.Tag = timerTag_Convert;
+                            // The batch goes back to the end of the list for the next try.
+                            parkedList.Add(timerTag_Convert);
                             dispatchertimer.Start();
                             return;
                         }
@@ -3300,6 +3318,10 @@ namespace CALRIVEX.control.GUI.PBPanel
                                 setRecRddDataToTLDB(timerTag_Convert.RecRddDateList);
                                 timerTag_Convert.RecRddDateList.Clear();
                             }
+                        }
+                        if (parkedList.Count > 0)
+                        {
+                            dispatchertimer.Start();
                         }
                     }
                     checkRedrowRequest(timerTag_Convert.mode, timerTag_Convert.host, 1);
