@@ -185,9 +185,11 @@ namespace CALRIVEX.Lib.WriteLog
 		/// <param name="strLog"></param>
 		private void opeOutputLog_File(string strLog)
 		{
+			bool acquired = false;
 			try
 			{
-				if (objMutex.WaitOne(10000, false))
+				acquired = objMutex.WaitOne(10000, false);
+				if (acquired)
 				{
 					if (!File.Exists(logFileFullName))
 					{
@@ -240,13 +242,16 @@ namespace CALRIVEX.Lib.WriteLog
 						}
 					}
 				}
-                objMutex.ReleaseMutex();
 			}
 			catch
 			{
 			}
 			finally
 			{
+				if (acquired)
+				{
+					objMutex.ReleaseMutex();
+				}
 				strLog = null;
 			}
 		}
