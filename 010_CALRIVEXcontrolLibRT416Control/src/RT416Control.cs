@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Security.Permissions;
 using System.Threading;
@@ -47,17 +48,19 @@ namespace CALRIVEX.control.Lib.RT416Control
     public class RT416Control
     {
 #region // Parameter declarations
-        static int tcount;
-        static int count;
-        static int errcount;
-        static int loginhandle;
-        static Timer timer;
+        int tcount;
+        int count;
+        int errcount;
+        int loginhandle;
+        Timer timer;
+        int searchid;
+        FileListCallBack searchcb;
         const int HEARBEETTIMER = 3000;
         const int HEARBEETRETRY = 20;
-        private static string _serverip;
-        private static ushort _serverport;
-        private static string _password;
-        private static string _sResult;
+        private string _serverip;
+        private ushort _serverport;
+        private string _password;
+        private string _sResult;
         const int SUCCESS = 0;
         const string DEFIP = "127.0.0.1";
         const int DEFPORT = 2000;
@@ -90,6 +93,7 @@ namespace CALRIVEX.control.Lib.RT416Control
             _serverip = DEFIP;
             _serverport = DEFPORT;
             _sResult = null;
+            searchcb = new FileListCallBack(cbSearch);
         }
 
         public string IpAddress
@@ -166,8 +170,9 @@ namespace CALRIVEX.control.Lib.RT416Control
          *             
          * 0, operation success
          * -1, login failed
-         * -2, record file list request failed
+         * -2, record file list request failed or incomplete
          */
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public Int32 Search(Int64 channel, string startTimeDate, string endTimeDate,
                             Int64 type, Int64 mode)
         {
@@ -206,12 +211,13 @@ namespace CALRIVEX.control.Lib.RT416Control
                 return (-1);
             }
 
-            RT416Control.FileListCallBack MyCallBack = new RT416Control.FileListCallBack(cbSearch);
+            RT416Control.FileListCallBack MyCallBack = searchcb;
+            searchid++;
             tcount = count = 0;
 
             // Request the record file list for the selected channels
             tcount = RT416Control.DLDVR_GetRecordFileList(loginhandle, m_acquire_chn,
-                                    m_start_datetime, m_end_datetime, (int)type, MyCallBack, 0);
+                                    m_start_datetime, m_end_datetime, (int)type, MyCallBack, searchid);
 
             if (tcount < 0)
             {
@@ -234,11 +240,19 @@ namespace CALRIVEX.control.Lib.RT416Control
 
             GC.KeepAlive(MyCallBack);
             logout();
+            if (count < tcount)
+            {
+                return (-2);
+            }
             return (SUCCESS);
         }
 
-        private static void cbSearch(string ip, Int32 channel, Int32 i, IntPtr record, IntPtr cbpara)
+        private void cbSearch(string ip, Int32 channel, Int32 i, IntPtr record, IntPtr cbpara)
         {
+            if (cbpara.ToInt64() != searchid)
+            {
+                return;
+            }
             RECORD_FILE_INFO recordfile =
                         (RECORD_FILE_INFO)Marshal.PtrToStructure(record, typeof(RECORD_FILE_INFO));
 
