@@ -68,6 +68,7 @@ namespace CALRIVEX.monitor.RemoteTransObject
             catch (RemotingException ex)
             {
                 OutputLog("[ERROR]create_server_channel" + ex.Message, LogLevel.ERROR);
+                throw;
             }
         }
 
@@ -114,7 +115,7 @@ namespace CALRIVEX.monitor.RemoteTransObject
                 if (Monitor_Server != null)
                 {
                     bool result = RemotingServices.Disconnect(Monitor_Server);
-                    while (result == false)
+                    while (result == false && RemotingServices.GetObjectUri(Monitor_Server) != null)
                     {
                         Thread.Sleep(100);
                         result = RemotingServices.Disconnect(Monitor_Server);
