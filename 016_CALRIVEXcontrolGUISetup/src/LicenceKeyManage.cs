@@ -1089,20 +1089,24 @@ namespace CALRIVEX.control.GUI.Setup
                 ftpReqUp.KeepAlive = false;
                 ftpReqUp.UseBinary = false;
                 ftpReqUp.UsePassive = false;
-                Stream stmUp = ftpReqUp.GetRequestStream();
-                FileStream inStm = new FileStream(uploadFile, FileMode.Open, FileAccess.Read);
-                byte[] cpyBuff = new byte[1024];
-                while (true)
+                using (Stream stmUp = ftpReqUp.GetRequestStream())
+                using (FileStream inStm = new FileStream(uploadFile, FileMode.Open, FileAccess.Read))
                 {
-                    int readSize = inStm.Read(cpyBuff, 0, cpyBuff.Length);
-                    if (readSize == 0)
-                        break;
-                    stmUp.Write(cpyBuff, 0, readSize);
+                    byte[] cpyBuff = new byte[1024];
+                    while (true)
+                    {
+                        int readSize = inStm.Read(cpyBuff, 0, cpyBuff.Length);
+                        if (readSize == 0)
+                            break;
+                        stmUp.Write(cpyBuff, 0, readSize);
+                    }
+                    inStm.Close();
+                    stmUp.Close();
                 }
-                inStm.Close();
-                stmUp.Close();
-                FtpWebResponse ftpResUp = (FtpWebResponse)ftpReqUp.GetResponse();
-                ftpResUp.Close();
+                using (FtpWebResponse ftpResUp = (FtpWebResponse)ftpReqUp.GetResponse())
+                {
+                    ftpResUp.Close();
+                }
             }
             catch
             {
