@@ -748,7 +748,7 @@ namespace CALRIVEX.control.GUI.Setup
                         // カーソル位置取得
                         int Position = tb.SelectionStart;
                         // 入力カーソル位置対応
-                        Position -= Value.Length - tb.Text.Length;
+                        Position -= tb.Text.Length - Value.Length;
 
                         // Assigning the cut text raises this handler again before the flag check
                         // below runs in this pass.
@@ -1016,9 +1016,9 @@ namespace CALRIVEX.control.GUI.Setup
                 string strDir;
                 int p, b;
 
-                // An empty box leaves InitialDirectory unset, so the dialog opens in its own
-                // default folder.
-                if (this.txtAppFilePath.Text.Length > 0)
+                // An empty or blank box leaves InitialDirectory unset, so the dialog opens in its
+                // own default folder.
+                if (this.txtAppFilePath.Text.Trim().Length > 0)
                 {
                     strDir = this.txtAppFilePath.Text;
 
