@@ -230,9 +230,9 @@ namespace CALRIVEX.control.GUI.Setup
                 if (strType.Length <= MAX_SRC_LEN)
                     strType = strType.PadRight(MAX_SRC_LEN);
                 else
-                    strType = strType.Remove(19);
+                    strType = strType.Remove(MAX_SRC_LEN);
                 if (strMess.Length > MAX_DISP_LEN)
-                    strMess = strMess.Remove(39);
+                    strMess = strMess.Remove(MAX_DISP_LEN);
                 else
                     strMess = strMess.PadRight(MAX_DISP_LEN);
                 myUsrSuspCtrlItem.FontSize = 12;
