@@ -33,8 +33,14 @@ namespace CALRIVEX.monitor.WriteLog
         public void OutputLog(string strLog, LogLevel logLevel)
         {
             var log = new LogWriteClass(GetLogFileName(this.MonitorWindowNumber));
-            log.OutputLog(strLog, logLevel);
-            log.Dispose();
+            try
+            {
+                log.OutputLog(strLog, logLevel);
+            }
+            finally
+            {
+                log.Dispose();
+            }
 
         }
 
