@@ -880,7 +880,7 @@ namespace CALRIVEX.Lib.VIApi
 			serverInfo.ServerName		= this.viServer.Metadata.ServerName;
 			serverInfo.ServerSerial		= this.viServer.Metadata.Cameras.RegistrationInformation.MACAddress;		// VideoInsightでは何を入れれば良いか不明
 			serverInfo.Version			= this.viServer.Metadata.Version;
-			serverInfo.TimeZone			= this.viServerInfo.TimeZoneInfo;
+			serverInfo.TimeZone			= (this.viServerInfo != null) ? this.viServerInfo.TimeZoneInfo : serverInfo.TimeZone;
 			return serverInfo;
 		}
 
@@ -1181,16 +1181,16 @@ namespace CALRIVEX.Lib.VIApi
 				return this.setEventError(ErrorType.DirectoryNotExist, fileName);
 			}
 
-			// もし、ファイルが存在しているならば削除する。
-			if (true == File.Exists(fileName))
-			{
-				File.Delete(fileName);
-			}
-
 			// 拡張子がaviでないならば、拡張子をaviに置き換える。
 			if (Path.GetExtension(fileName) != ".avi")
 			{
 				fileName = Path.ChangeExtension(fileName, ".avi");
+			}
+
+			// もし、ファイルが存在しているならば削除する。
+			if (true == File.Exists(fileName))
+			{
+				File.Delete(fileName);
 			}
 
 			// 状態の遷移
@@ -1703,6 +1703,15 @@ namespace CALRIVEX.Lib.VIApi
         /// <param name="disposing"></param>
         protected virtual void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                TimerDownloadCheck.Stop();
+                TimerDownloadCheck.Dispose();
+                if (this.viServer != null)
+                {
+                    Close();
+                }
+            }
         }
 
         /// <summary>
@@ -2446,7 +2455,7 @@ namespace CALRIVEX.Lib.VIApi
 					try
 					{
 						var ts = new TimeSpan(0, Convert.ToInt32(GetServerTimeZone()), 0);
-						tempRet += ts.ToString(@"hh\:mm");
+						tempRet += (ts < TimeSpan.Zero ? "-" : "") + ts.ToString(@"hh\:mm");
 					}
 					catch (Exception e)
 					{
@@ -2630,7 +2639,8 @@ namespace CALRIVEX.Lib.VIApi
 			}
 			catch (Exception e)
 			{
-				e.ToString();
+				Trace.WriteLine(e.ToString());
+				return null;
 			}
 			double offset = this.GetServerTimeZone();
 			foreach (StartEndDateTimeAndRecType item in ret)
@@ -2750,7 +2760,7 @@ namespace CALRIVEX.Lib.VIApi
                 if (item.start == item.end)
                 {
                     // 録画中なので、分単位情報の終了を現在時刻に置き換える。
-                    minuteList[minuteList.Count - 1].end = DateTime.Now;
+                    minuteList[minuteList.Count - 1].end = DateTime.UtcNow.AddMinutes(this.GetServerTimeZone());
                     minuteList[minuteList.Count - 1].fAdjustEnd = true;
                 }
                 else
@@ -2839,7 +2849,7 @@ namespace CALRIVEX.Lib.VIApi
                                 StartEndDateTimeAndRecType res = new StartEndDateTimeAndRecType();
                                 res.start = minuteList[i].start;
                                 res.end = minuteList[i].end;
-                                res.rectype = 1;
+                                res.rectype = minuteList[i].rectype;
                                 res.fAdjustStart = minuteList[i].fAdjustStart;
                                 res.fAdjustEnd = minuteList[i].fAdjustEnd;
                                 resultList.Add(res);
@@ -2909,7 +2919,7 @@ namespace CALRIVEX.Lib.VIApi
                             }
                         }
                     }
-                    iLastIdx = iEnd + 1;
+                    iLastIdx = Math.Max(iLastIdx, iEnd + 1);
                 }
 
                 // 飛ばしたが、残っている分単位情報がないかの検索
