@@ -73,6 +73,10 @@ namespace CALRIVEX.Lib.VIApi
 						UserVIAPI.MonitorInfoInternal monitorInfo = MonitorInfoList[ii];
 						monitorInfo.BaseInfo.FastLiveMode = value;
 						MonitorInfoList[ii] = monitorInfo;
+						if (this.viServer != null)
+						{
+							viServer.OnlyKeyFrameLive = (value == 0);
+						}
 						return;
 					}
 				}
