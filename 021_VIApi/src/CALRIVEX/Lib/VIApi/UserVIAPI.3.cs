@@ -536,7 +536,11 @@ namespace CALRIVEX.Lib.VIApi
                     myStateChange(MyStateType.LIVE);
 
                     int[] cameraIDs = cidLst.ToArray();
-                    viServer.StartLiveStream(cameraIDs);
+                    if (viServer.StartLiveStream(cameraIDs) < 0)
+                    {
+                        myStateChange(MyStateType.NO_OPERATION);
+                        return setEventError(ErrorType.LiveStartError, "[VIScr.StartLiveStream]", cidLst.Select(c => (UInt32)c).ToArray());
+                    }
                 }
             }
 
@@ -570,8 +574,11 @@ namespace CALRIVEX.Lib.VIApi
                 if ((IntPtr)MonitorInfoList[i].BaseInfo.WindowHandle == WindowHandle)
                 {
                     MonitorInfoInternal minfo = MonitorInfoList[i];
+                    bool cameraChanged = minfo.BaseInfo.CameraID != CameraID;
                     minfo.BaseInfo.CameraID = CameraID;
                     MonitorInfoList[i] = minfo;
+                    if (cameraChanged && MyState == MyStateType.LIVE)
+                        LiveStreamAddCamera();
                     return i;
                 }
             }
@@ -713,6 +720,7 @@ namespace CALRIVEX.Lib.VIApi
             for (int i = 0; i < MonitorInfoList.Count; i++)
             {
                 UA.SetWindowLong(MonitorInfoList[i].BaseInfo.WindowHandle, (int)UA.WindowLongFlags.WNDPROC, MonitorInfoList[i].OriginalWndPorc);
+                ReleaseDirectXGraphics(MonitorInfoList[i].BaseInfo.WindowHandle);
             }
 
             if (MyState == MyStateType.LIVE)
