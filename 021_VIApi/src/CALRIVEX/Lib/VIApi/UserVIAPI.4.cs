@@ -645,6 +645,7 @@ namespace CALRIVEX.Lib.VIApi
             }
             catch (Exception ex){
                 Trace.WriteLine(ex.ToString());
+                status = setEventError(ErrorType.Exception, ex.ToString());
             }
 
             return status;
@@ -860,11 +861,6 @@ namespace CALRIVEX.Lib.VIApi
                     // ディレクトリがない
                     return setEventError(ErrorType.DirectoryNotExist, "[" + sDir + "]");
                 }
-                if (File.Exists(FileName))
-                {
-                    // 既存ファイルを削除
-                    File.Delete(FileName);
-                }
                 Bitmap bmp = null;
                 if (MonitorInfoList.Count < 1)
                 {
@@ -891,10 +887,20 @@ namespace CALRIVEX.Lib.VIApi
                 {
                     if (bmp != null)
                     {
-                        bmp.Save(FileName);
-
-                        bmp.Dispose();
-                        bmp = null;
+                        try
+                        {
+                            if (File.Exists(FileName))
+                            {
+                                // 既存ファイルを削除
+                                File.Delete(FileName);
+                            }
+                            bmp.Save(FileName);
+                        }
+                        finally
+                        {
+                            bmp.Dispose();
+                            bmp = null;
+                        }
                     }
                 }
                 else if (string.Compare(sExt, ".jpg", true) == 0 || string.Compare(sExt, ".jpeg", true) == 0
@@ -903,10 +909,20 @@ namespace CALRIVEX.Lib.VIApi
                 {
                     if (bmp != null)
                     {
-                        bmp.Save(FileName, ImageFormat.Jpeg);
-
-                        bmp.Dispose();
-                        bmp = null;
+                        try
+                        {
+                            if (File.Exists(FileName))
+                            {
+                                // 既存ファイルを削除
+                                File.Delete(FileName);
+                            }
+                            bmp.Save(FileName, ImageFormat.Jpeg);
+                        }
+                        finally
+                        {
+                            bmp.Dispose();
+                            bmp = null;
+                        }
                     }
                 }
                 else
@@ -1022,7 +1038,7 @@ namespace CALRIVEX.Lib.VIApi
                     try
                     {
                         UA.BITMAP bmpinfo = new UA.BITMAP();
-                        if (UA.GetObject(this.DispImage, Marshal.SizeOf(bmpinfo), ref bmpinfo) == 0)
+                        if (UA.GetObject(this.DispImage, Marshal.SizeOf(bmpinfo), ref bmpinfo) != 0)
                         {
                             iImageWidth = bmpinfo.bmWidth;
                             iImageHeight = bmpinfo.bmHeight;
@@ -1075,7 +1091,7 @@ namespace CALRIVEX.Lib.VIApi
                             try
                             {
                                 UA.BITMAP bmpinfo = new UA.BITMAP();
-                                if (UA.GetObject(MIinternal.DispImage, Marshal.SizeOf(bmpinfo), ref bmpinfo) == 0)
+                                if (UA.GetObject(MIinternal.DispImage, Marshal.SizeOf(bmpinfo), ref bmpinfo) != 0)
                                 {
                                     iImageWidth = bmpinfo.bmWidth;
                                     iImageHeight = bmpinfo.bmHeight;
