@@ -95,6 +95,7 @@ namespace CALRIVEX.Lib.VIApi
 					catch(Exception e)
 					{
 						Trace.WriteLine(e.ToString());
+						setEventError(ErrorType.Exception, e.ToString(), CameraID);
 					}
 				}).ContinueWith(t =>
 				{
@@ -160,11 +161,11 @@ namespace CALRIVEX.Lib.VIApi
 			if (!Directory.Exists(Path.GetDirectoryName(fileName)))
 				return setEventError(ErrorType.DirectoryNotExist, fileName, null);
 
-			if (File.Exists(fileName))
-				File.Delete(fileName);
-
 			if (Path.GetExtension(fileName) != ".avi")
 				fileName = Path.ChangeExtension(fileName, ".avi");
+
+			if (File.Exists(fileName))
+				File.Delete(fileName);
 
 			myStateChange(MyStateType.DOWNLOAD_SEARCHING);
 
@@ -531,7 +532,7 @@ namespace CALRIVEX.Lib.VIApi
 			}
 			catch(Exception ex)
 			{
-				ex.ToString();
+				setEventError(ErrorType.Exception, ex.ToString(), null);
 				return null;
 			}
 
