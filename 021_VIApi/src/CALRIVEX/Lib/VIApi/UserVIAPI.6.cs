@@ -1044,10 +1044,10 @@ namespace CALRIVEX.Lib.VIApi
             }
             catch (Exception e)
             {
-                // Exceptions here are swallowed, so a failure after the null checks returns
-                // whatever retRecList holds, possibly empty, and never null; search then counts
-                // the day as read.
-                e.ToString();
+                // An exception here is traced and null is returned, so search counts the day as
+                // failed.
+                Trace.WriteLine("Lib_VIAPI.UserVIAPI.GetRecordingInfoPerDay  return[null]  " + e.ToString());
+                return null;
             }
             tz = GetServerTimeZone();
             // Both times move back by the offset minutes, undoing the shift that search applied to
