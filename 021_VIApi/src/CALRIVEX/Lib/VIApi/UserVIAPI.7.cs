@@ -313,7 +313,7 @@ namespace CALRIVEX.Lib.VIApi
                         }
                     }
                     // The next motion period starts copying after the last entry this one touched.
-                    startIndex = Eidx + 1;
+                    if (Eidx >= 0) startIndex = Eidx + 1;
                 }
 
                 // After the last motion period, the remaining entries are copied with their own
