@@ -233,16 +233,19 @@ namespace CALRIVEX.Lib.VIApi
             else if (_DispMode == (int)DispModeType.GDIplus)
             {
                 UA.EnterCriticalSection(ref CritDispImage);
+                Graphics gr = null, graph = null;
+                Bitmap Canvas = null, img = null;
+                Font viFont = null;
                 try
                 {
-                    Graphics gr = Graphics.FromHwnd(WindowHandle);
+                    gr = Graphics.FromHwnd(WindowHandle);
                     gr.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.Low;
                     Control pictureBox1 = Control.FromHandle(WindowHandle);
-                    Bitmap Canvas = new Bitmap(pictureBox1.ClientSize.Width, pictureBox1.ClientSize.Height, gr);
-                    Graphics graph = Graphics.FromImage(Canvas);
+                    Canvas = new Bitmap(pictureBox1.ClientSize.Width, pictureBox1.ClientSize.Height, gr);
+                    graph = Graphics.FromImage(Canvas);
                     graph.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.Low;
 
-                    Bitmap img = System.Drawing.Image.FromHbitmap(hBmp);
+                    img = System.Drawing.Image.FromHbitmap(hBmp);
                     int ctrlW = pictureBox1.ClientSize.Width; ;
                     int ctrlH = pictureBox1.ClientSize.Height;
                     int imgPosW = ctrlW;
@@ -255,7 +258,7 @@ namespace CALRIVEX.Lib.VIApi
                     int fontPosX = 0;
                     int fontPosY = 0;
                     string textString = "これはGDI+で描画してます。";
-                    Font viFont = new Font("メイリオ", 20);
+                    viFont = new Font("メイリオ", 20);
 
                     if (_PictureFitMode == (int)PictureFitModeType.FitKeepRatio)
                     {   //リサイズ前かつ中央寄せのテスト
@@ -291,6 +294,11 @@ namespace CALRIVEX.Lib.VIApi
                 }
                 finally
                 {
+                    if (graph != null) graph.Dispose();
+                    if (Canvas != null) Canvas.Dispose();
+                    if (img != null) img.Dispose();
+                    if (viFont != null) viFont.Dispose();
+                    if (gr != null) gr.Dispose();
                     UA.LeaveCriticalSection(ref CritDispImage);
                 }
                 return;
@@ -767,6 +775,7 @@ namespace CALRIVEX.Lib.VIApi
                                                 mi.DispImage = System.IntPtr.Zero;
                                             }
                                             mi.DispImage = toDisp.frame;
+                                            MonitorInfoList[i] = mi;
                                         }
                                         finally
                                         {
@@ -868,12 +877,20 @@ namespace CALRIVEX.Lib.VIApi
                     {
                         for (int i = 0; i < MonitorInfoList.Count; i++)
                         {
-                            UserVIAPI.MonitorInfoInternal mi = MonitorInfoList[i];
-                            if (DispImage_CameraID == mi.BaseInfo.CameraID)
+                            UA.EnterCriticalSection(ref CritDispImage);
+                            try
                             {
-                                IntPtr dc = UA.GetDC(mi.BaseInfo.WindowHandle);
-                                ShowImage(dc, mi.BaseInfo.WindowHandle, ref mi.DispImage);
-                                UA.ReleaseDC(mi.BaseInfo.WindowHandle, dc);
+                                UserVIAPI.MonitorInfoInternal mi = MonitorInfoList[i];
+                                if (DispImage_CameraID == mi.BaseInfo.CameraID)
+                                {
+                                    IntPtr dc = UA.GetDC(mi.BaseInfo.WindowHandle);
+                                    ShowImage(dc, mi.BaseInfo.WindowHandle, ref mi.DispImage);
+                                    UA.ReleaseDC(mi.BaseInfo.WindowHandle, dc);
+                                }
+                            }
+                            finally
+                            {
+                                UA.LeaveCriticalSection(ref CritDispImage);
                             }
                         }
                     }
@@ -917,7 +934,7 @@ namespace CALRIVEX.Lib.VIApi
 
             if ((e.Button & System.Windows.Forms.MouseButtons.Left) != 0x0)
             {
-                if ((System.Windows.Forms.Control.ModifierKeys & System.Windows.Forms.Keys.RButton) != 0x0)
+                if ((System.Windows.Forms.Control.MouseButtons & System.Windows.Forms.MouseButtons.Right) != 0x0)
                 {
                     res = MENU;
                 }
@@ -928,7 +945,7 @@ namespace CALRIVEX.Lib.VIApi
             }
             else if ((e.Button & System.Windows.Forms.MouseButtons.Right) != 0x0)
             {
-                if ((System.Windows.Forms.Control.ModifierKeys & System.Windows.Forms.Keys.LButton) != 0x0)
+                if ((System.Windows.Forms.Control.MouseButtons & System.Windows.Forms.MouseButtons.Left) != 0x0)
                 {
                     res = MENU;
                 }
