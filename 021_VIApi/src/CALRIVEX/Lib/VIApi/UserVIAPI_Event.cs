@@ -120,7 +120,7 @@ namespace CALRIVEX.Lib.VIApi
                                         UA.DeleteObject( info.DispImage );
                                         info.DispImage = IntPtr.Zero;
                                     }
-                                    info.DispImage = newImage;
+                                    info.DispImage = ( hitCount == 1 ) ? newImage : UA.Func.CreateHBITMAP( MyHWND, width, height, frame, length );
                                 }
                                 finally
                                 {
@@ -137,6 +137,10 @@ namespace CALRIVEX.Lib.VIApi
                                 ShowImage( tmpDispImage, info.BaseInfo.WindowHandle, ref info.DispImage );
                                 UA.ReleaseDC( info.BaseInfo.WindowHandle, tmpDispImage );
                             }
+                        }
+                        if( hitCount == 0 )
+                        {
+                            UA.DeleteObject( newImage );
                         }
                     }
                 }
@@ -248,11 +252,11 @@ namespace CALRIVEX.Lib.VIApi
                         MetaDataSearchInfo.endTime = frameTimeUtc.AddSeconds( -1 );
                         if( beforeMyState == MyStateType.PLAY_PAUSE )
                         {
-                            MetaDataSearchInfo.startTime = MetaDataSearchInfo.startTime.AddSeconds( GetSearchInterval( 1, _Speed, true ) );
+                            MetaDataSearchInfo.startTime = MetaDataSearchInfo.endTime.AddSeconds( GetSearchInterval( 1, _Speed, true ) );
                         }
                         else
                         {
-                            MetaDataSearchInfo.startTime = MetaDataSearchInfo.startTime.AddSeconds( GetSearchInterval( 1, _Speed, false ) );
+                            MetaDataSearchInfo.startTime = MetaDataSearchInfo.endTime.AddSeconds( GetSearchInterval( 1, _Speed, false ) );
                         }
                     }
 
