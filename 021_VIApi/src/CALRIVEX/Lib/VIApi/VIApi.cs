@@ -790,6 +790,17 @@ namespace CALRIVEX.Lib.VIApi
             IsPrimary = info.IsPrimary;
             ParentCameraID = info.ParentCameraID;
             IsCropped = info.IsCropped;
+            CameraName = info.CameraName;
+            DeviceID = info.DeviceID;
+            Format = info.Format;
+            WidthResolution = info.WidthResolution;
+            HeightResolution = info.HeightResolution;
+            Quality = info.Quality;
+            PTZ = info.PTZ;
+            Framerate = info.Framerate;
+            Type = info.Type;
+            IsCameraEnabled = info.IsCameraEnabled;
+            Ch = info.Ch;
         }
     }
 
