@@ -178,7 +178,17 @@ namespace CALRIVEX.Lib.Cu950
         /// <returns>hash code</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + this.UnitID;
+                hash = hash * 31 + this.MonitorID;
+                hash = hash * 31 + this.CameraID;
+                hash = hash * 31 + this.AlarmID;
+                hash = hash * 31 + this.OperatorID;
+                hash = hash * 31 + this.DVRID;
+                return hash;
+            }
         }
     }
     /// <summary>
