@@ -2010,13 +2010,10 @@ namespace CALRIVEX.Lib.Cu950
         UpdateDVRPlayState();
       }
       // DVR-DCM状態反映（DVRが操作対象の場合と、DVRが照会対象の場合）
-      if (_mpuSts.DVRID != _mpuPrevSts.DVRID)
+      if (_mpuPrevSts.DVRID > 0)
       {
-        if (_mpuPrevSts.DVRID > 0)
-        {
-          if (_mpuSts.DVRID > 0 && _mpuPrevSts.DVRPlayStatus != _mpuSts.DVRPlayStatus)
-            UpdateDVRPlayState();
-        }
+        if (_mpuSts.DVRID > 0 && _mpuPrevSts.DVRPlayStatus != _mpuSts.DVRPlayStatus)
+          UpdateDVRPlayState();
       }
     }
 
