@@ -656,6 +656,10 @@ namespace CALRIVEX.Lib.Cu950
             {
                 case TcpListenerStatus.EstablishedStart:
                     InitializeFields();
+                    if (_fAnyAlarm)
+                    {
+                        AlarmBuzzerTimerStart();
+                    }
                     _lcdDisplay.Initialize();
                     Display1stLine();
                     Display2ndLine();
@@ -1355,6 +1359,8 @@ namespace CALRIVEX.Lib.Cu950
         /// <param name="mpusts">MPUのSTATUS CHANGE値</param>
         public void RecvMpuStatus(Cu950MpuStatus mpusts)
         {
+            lock (_lockObject)
+            {
             try
             {
                 _mpuStsList.Add(mpusts);
@@ -1367,6 +1373,7 @@ namespace CALRIVEX.Lib.Cu950
             {
                 Trace.WriteLine("Cu950ReadWriteTimer:RecvMpuStatus:Error:" + ex.Message);
             }
+            }
         }
 
         /// <summary>
@@ -1375,6 +1382,8 @@ namespace CALRIVEX.Lib.Cu950
         /// <param name="mpuerr">MPUのエラーデータ</param>
         public void RecvMpuError(Cu950MpuError mpuerr)
         {
+            lock (_lockObject)
+            {
             try
             {
                 _mpuErrList.Add(mpuerr);
@@ -1382,6 +1391,7 @@ namespace CALRIVEX.Lib.Cu950
             catch (Exception ex)
             {
                 Trace.WriteLine("Cu950ReadWriteTimer:RecvMpuError:Error:" + ex.Message);
+            }
             }
         }
         /// <summary>
@@ -1586,6 +1596,8 @@ namespace CALRIVEX.Lib.Cu950
         /// <param name="nAlarmStateList">トリガーされているアラーム</param>
         public void RecvMpuAlarm(int RequestID, Int32[] nAlarmIDList, Int16[] nAlarmStateList)
         {
+            lock (_lockObject)
+            {
             try
             {
                 if (nAlarmIDList.Length == 0 || nAlarmStateList.Length == 0) return;
@@ -1629,6 +1641,7 @@ namespace CALRIVEX.Lib.Cu950
             catch(Exception e)
             {
                 Trace.WriteLine("Cu950ReadWriteTimer:RecvMpuAlarm:Error:" + e.Message);
+            }
             }
         }
 
