@@ -647,12 +647,14 @@ namespace CALRIVEX.Lib.EvApi
 					if( ! System.IO.Directory.Exists( System.IO.Path.GetDirectoryName(DownloadFileName) ) ){
 						setEventError( UA.ErrorType.DirectoryNotExist,
 						                   DownloadFileName, null, null );
+						myStateChange( UA.StateType.NO_OPERATION );
 						return;
 					}
 				}
 				catch(Exception ex){
 						setEventError( UA.ErrorType.Exception,
 						                   ex.ToString(), null, null );
+						myStateChange( UA.StateType.NO_OPERATION );
 						return;
 				}
 				try{
@@ -673,6 +675,7 @@ namespace CALRIVEX.Lib.EvApi
 				catch(Exception ex){
 						setEventError( UA.ErrorType.Exception,
 						                   ex.ToString(), null, null );
+						myStateChange( UA.StateType.NO_OPERATION );
 						return;
 				}
 				myStateChange( UA.StateType.DOWNLOAD_COMPLETE );
