@@ -263,6 +263,8 @@ namespace CALRIVEX.Lib.AlarmLog
                     IEnumerable<XElement> root_alm = XElement.Parse(n.data_alm.XmlData).Descendants("Alarm").Select(k => k);
                     foreach (AlmResult item in data)
                     {
+                        if (count >= 1000)
+                            break;
                         foreach (XElement element in root_alm)
                         {
                             if (item.lalm.Equals((string)element.Attribute("LogicalID")))
@@ -360,6 +362,10 @@ namespace CALRIVEX.Lib.AlarmLog
                         data.Clear();
                         data = null;
                     }
+                }
+                else
+                {
+                    pgsql.Dispose();
                 }
             }
             onAlarmlogSearchEnd.Invoke(new SearchEndArg() { Count = count, Result = apstr });
