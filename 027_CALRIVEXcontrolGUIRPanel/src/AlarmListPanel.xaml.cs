@@ -119,6 +119,11 @@ namespace CALRIVEX.control.GUI.RPanel
         private bool blnPlaySound = false;
 
         /// <summary>
+        /// Guards blnPlaySound and AlmBuzzer between the UI thread and the timer thread.
+        /// </summary>
+        private readonly object buzzerLock = new object();
+
+        /// <summary>
         /// アラーム状態管理
         /// </summary>
         private Dictionary<int, int> AlarmStateDic = null;
@@ -633,7 +638,7 @@ namespace CALRIVEX.control.GUI.RPanel
                         {
                             // A non-zero RequestID adds the item with an empty time. No popup is
                             // raised, and without a time the item never gets a play button or a
-                            // date rewrite. The buzzer call below runs in both branches.
+                            // date rewrite. The buzzer is not started on this path.
                             if (RequestID != 0)
                             {           // 同じアラームが有った為、ブザー音を鳴らさない
                                 this.AddAlarm(iAlarmID, strAlarmName, string.Empty, iSrcType, iSrcDevType, iSrcLID, strDisplay);
@@ -651,12 +656,10 @@ namespace CALRIVEX.control.GUI.RPanel
                                     {
                                         AlarmPopupEvent(this, new AlarmPopupEventArgs(Alarm.AlmDataList[i], time));
                                     }
+                                    opeSoundAlarmBuzzer(mySetAlarm);
                                 }
                             }
-                            // Runs for every state-2 record while below the cap, whether or not an
-                            // item was added. At 1024 items the record is dropped with no item,
-                            // popup or sound.
-                            opeSoundAlarmBuzzer(mySetAlarm);
+                            // At 1024 items the record is dropped with no item, popup or sound.
                         }
                         break;
                     case 3:
@@ -716,10 +719,13 @@ namespace CALRIVEX.control.GUI.RPanel
                 }
                 // PlayLooping is called only when the sound is not already on, so a burst of
                 // alarms doesn't restart it from the beginning.
-                if (AlmBuzzer != null && !blnPlaySound)
+                lock (buzzerLock)
                 {
-                    AlmBuzzer.PlayLooping();
-                    blnPlaySound = true;
+                    if (AlmBuzzer != null && !blnPlaySound)
+                    {
+                        AlmBuzzer.PlayLooping();
+                        blnPlaySound = true;
+                    }
                 }
             }
         }
@@ -1574,10 +1580,13 @@ namespace CALRIVEX.control.GUI.RPanel
         {
             // Reached from the UI thread and from the timer thread. The flag turns repeated calls
             // into no-ops.
-            if (AlmBuzzer != null && blnPlaySound)
+            lock (buzzerLock)
             {
-                AlmBuzzer.Stop();
-                blnPlaySound = false;
+                if (AlmBuzzer != null && blnPlaySound)
+                {
+                    AlmBuzzer.Stop();
+                    blnPlaySound = false;
+                }
             }
         }
 
