@@ -172,7 +172,7 @@ namespace CALRIVEX.control.GUI.RPanel
         {
             if (!_isCleared)
             {
-                if (!blnState)
+                if (blnState)
                 {
                     grd_Text.Background = Brushes.White;
                     ChannelText.Foreground = Brushes.Black;
