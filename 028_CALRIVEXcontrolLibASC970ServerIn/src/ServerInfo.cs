@@ -320,6 +320,7 @@ namespace CALRIVEX.control.Lib.ASC970ServerInfo
                                         while (sum < datalen) {
                                             int count = ns.Read(dataRemsg, 0, RSIZE);
                                             if (count == 0) {
+                                                retcode = (int)RETCODE.networkerr;		// ネットワークでエラー
                                                 break;
                                             }
                                             try {
