@@ -368,7 +368,7 @@ namespace CALRIVEX.monitor {
                                     userview.ConnectFlg = true;
                                 }
                             } else {
-                                if (blnSyncPlay) {
+                                if (blnSyncPlay && !ConnList.Values.Any(v => v > -1)) {
                                     blnSyncPlay = false;
                                 }
                                 if (!string.IsNullOrEmpty(userview.ViewPSAPISet.IPAddress)) {
