@@ -45,7 +45,7 @@ namespace CALRIVEX.monitor
                                 //MultiCast自動開始フラグ設定
                                 if (eventMsg.MultiCastAutoStart != null)
                                 {
-                                    for (int index = 1; index < UserViewCtrls.Count; index++)
+                                    for (int index = 0; index < UserViewCtrls.Count; index++)
                                     {
                                         UserViewCtrls[index].m_MultiCastAutoStart = eventMsg.MultiCastAutoStart;
                                     }
@@ -810,6 +810,7 @@ namespace CALRIVEX.monitor
 
                     if (OnSyncPlayViewList.Count > 0)
                     {
+                        nViewNum = -1;
                         for (int index = 0; index < OnSyncPlayViewList.Count; index++)
                         {
                             getSyncPlayView = OnSyncPlayViewList[index];
