@@ -117,7 +117,7 @@ namespace CALRIVEX.monitor
                                 UserViewCtrls[nViewNum].DispCH = SyncPlaySetList[i].DispCH;
                                 UserViewCtrls[nViewNum].UserName = SyncPlaySetList[i].UserName;
                                 UserViewCtrls[nViewNum].Password = SyncPlaySetList[i].PassWD;
-                                if (nViewNum > 0 && nViewNum < MAX_COUNT_VIEW)
+                                if (nViewNum >= 0 && nViewNum < MAX_COUNT_VIEW)
                                 {
                                     UserViewCtrls[nViewNum].MulticastAutoConf = 1;
                                 }
@@ -567,7 +567,11 @@ namespace CALRIVEX.monitor
 
             //ローカルタイムをUTCタイムに変換する
             DateTime dothat;
-            DateTime.TryParseExact(framTime, DateTimeFormat, null, System.Globalization.DateTimeStyles.None, out dothat);
+            if (!DateTime.TryParseExact(framTime, DateTimeFormat, null, System.Globalization.DateTimeStyles.None, out dothat))
+            {
+                OutputLog.OutputLog("[Error]opeMultiSyncTime framTime parse failed");
+                return null;
+            }
             string strUTCTime = dothat.ToUniversalTime().ToString("yyyy/MM/dd HH:mm:ss");
             string[] time = strUTCTime.Split(' ');
             System.Globalization.DateTimeFormatInfo currentInfo = System.Globalization.DateTimeFormatInfo.CurrentInfo;
