@@ -857,7 +857,7 @@ namespace CALRIVEX.monitor
                                 case ".jpe": break;
                                 case ".jfif": break;
                                 default: //拡張子違うとき
-                                    fileName = fileName.Replace(ext, ".jpg");
+                                    fileName = Path.ChangeExtension(fileName, ".jpg");
                                     break;
                             }
                         }
@@ -873,7 +873,7 @@ namespace CALRIVEX.monitor
                         }
                         else if (ext != ".BMP" && ext != ".bmp")
                         {
-                            fileName = fileName.Replace(ext, ".bmp");
+                            fileName = Path.ChangeExtension(fileName, ".bmp");
                         }
 
                         UserViewCtrls[NowSelectViewNum].SaveBitmapImage(fileName);
