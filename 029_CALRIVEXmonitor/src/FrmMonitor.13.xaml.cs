@@ -27,6 +27,7 @@ namespace CALRIVEX.monitor
         {
             try
             {
+                System.Xml.Linq.XElement root = System.Xml.Linq.XElement.Parse(xmlStr);
                 DataRow[] delRows = _RecRddHistoryTable.Select("UnitID = '" + unitId.ToString() + "'");
                 foreach (DataRow delRow in delRows)
                 {
@@ -35,7 +36,6 @@ namespace CALRIVEX.monitor
                 
                 try
                 {
-                    System.Xml.Linq.XElement root = System.Xml.Linq.XElement.Parse(xmlStr);
                     var els = from n in root.Descendants("RecHistory") select n;
                     foreach (var el in els)
                     {
@@ -120,8 +120,9 @@ namespace CALRIVEX.monitor
                 {
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                OutputLog.OutputLog("RecRdd_UpdateInfo_RecRddHistory: " + ex.Message, CALRIVEX.Lib.WriteLog.LogLevel.INFO);
             }
         }
         
@@ -232,7 +233,7 @@ namespace CALRIVEX.monitor
                 {
                     lSyncPlaySetList[Idx].IPAddress = (string)row["BackupIPA"];
                     int iPortNo = 80;
-                    int.TryParse((string)row["BackupPort"], out iPortNo);
+                    if (!int.TryParse((string)row["BackupPort"], out iPortNo)) iPortNo = 80;
                     lSyncPlaySetList[Idx].PortNum = iPortNo;
                     lSyncPlaySetList[Idx].UserName = (string)row["BackupUsername"];
                     lSyncPlaySetList[Idx].PassWD = (string)row["BackupPassword"];
@@ -268,7 +269,7 @@ namespace CALRIVEX.monitor
                     }
                     lSyncPlaySetList[Idx].IPAddress = (string)row["BackupIPA"];
                     int iPortNo = 80;
-                    int.TryParse((string)row["BackupPort"], out iPortNo);
+                    if (!int.TryParse((string)row["BackupPort"], out iPortNo)) iPortNo = 80;
                     lSyncPlaySetList[Idx].PortNum = iPortNo;
                     break;
                 }
@@ -762,6 +763,15 @@ namespace CALRIVEX.monitor
 
             if (!ASR500MultiLiveCtrls.ContainsKey(IPA))
             {
+                // Hostnameが指定された場合にIPAddrに変換する
+                string ipAddr = "";
+                ClsResolveHostName t_host = new ClsResolveHostName();
+                if (t_host.ResolveHostName(UserViewCtrls[nViewNum].IPAddr, TIMER_RESOLVEHOST_VAL, ref ipAddr) != true)
+                {
+                    OutputLog.OutputLog("ASR500: FrmMonitor, ASR500_PlayLive ResolveHostName: Error:" + false.ToString(), CALRIVEX.Lib.WriteLog.LogLevel.INFO);
+                    return;
+                }
+
                 ASR500MultiLiveCtrls[IPA] = new CALRIVEX.Lib.EvApi.UserEvAPI();
                 if (this.Dispatcher.CheckAccess())
                 {
@@ -780,15 +790,6 @@ namespace CALRIVEX.monitor
                         this.MonitorGrid.Children.Add(host);
                     };
                     this.Dispatcher.Invoke(act);
-                }
-
-                // Hostnameが指定された場合にIPAddrに変換する
-                string ipAddr = "";
-                ClsResolveHostName t_host = new ClsResolveHostName();
-                if (t_host.ResolveHostName(UserViewCtrls[nViewNum].IPAddr, TIMER_RESOLVEHOST_VAL, ref ipAddr) != true)
-                {
-                    OutputLog.OutputLog("ASR500: FrmMonitor, ASR500_PlayLive ResolveHostName: Error:" + false.ToString(), CALRIVEX.Lib.WriteLog.LogLevel.INFO);
-                    return;
                 }
 
                 ASR500MultiLiveCtrls[IPA].IPAddr = ipAddr;
