@@ -158,9 +158,10 @@ namespace CALRIVEX.monitor
 				// 受信コントロールのハンドルが存在するか調べる
 				for (int i = 0; i < ASR500MultiLiveCtrls[ipaddr].GetMonitorInfoNum(); i++)
 				{
-					info = ASR500MultiLiveCtrls[ipaddr].GetMonitorInfo(i);
-					if (info.WindowHandle == userCtrlHandle)
+					UserEvAPI.MonitorInfo mi = ASR500MultiLiveCtrls[ipaddr].GetMonitorInfo(i);
+					if (mi.WindowHandle == userCtrlHandle)
 					{
+						info = mi;
 						break;
 					}
 				}
