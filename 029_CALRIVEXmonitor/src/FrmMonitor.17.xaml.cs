@@ -137,7 +137,11 @@ namespace CALRIVEX.monitor
             String[] arrDttmWithU = dttmWithU.Split(new Char[] { 'U' });
             if (2 == arrDttmWithU.Length)
             {
-                DateTime.TryParse((arrDttmWithU[0] + " " + arrDttmWithU[1]), out dt);
+                DateTime parsed;
+                if (DateTime.TryParse((arrDttmWithU[0] + " " + arrDttmWithU[1]), out parsed))
+                {
+                    dt = parsed;
+                }
             }
             return dt;
         }
