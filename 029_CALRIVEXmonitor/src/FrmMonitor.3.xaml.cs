@@ -477,6 +477,10 @@ namespace CALRIVEX.monitor
                     {
                         if (psapiErrorCode == -2394 || psapiErrorCode == -2395 || psapiErrorCode == -2396)
                         {
+                            if (user.DeviceType == DeviceType_ASR500 || user.DeviceType == DeviceType_VISVR)
+                            {
+                                user.OnErrorEnable = 1;
+                            }
                             return;
                         }
 
