@@ -121,6 +121,12 @@ namespace CALRIVEX.monitor
                         {
                             int UID = LiveHDRManageUID[IP];
                             nConnect = UserViewCtrls[viewNum].Connect(UID);
+                            if (nConnect < 0 && nConnect != -99)
+                            {
+                                //開けないパターン
+                                opePlayLiveFailed(viewNum, nConnect);
+                                return;
+                            }
 
                             if (LiveHDRManageIPA.ContainsKey(IP) == true)
                             {
@@ -208,7 +214,10 @@ namespace CALRIVEX.monitor
                 UserViewCtrls[viewNum].ClearImage();
                 UserViewCtrls[viewNum].SettingBlackDisp = false;
             }
-            UserViewCtrls[viewNum].ConnectFlg = false;
+            if (contRet != -99)
+            {
+                UserViewCtrls[viewNum].ConnectFlg = false;
+            }
             UserViewCtrls[viewNum].ErrorMarkVisible = Visibility.Visible;
             //過負荷時のエラー対応
             if (contRet == -99)
