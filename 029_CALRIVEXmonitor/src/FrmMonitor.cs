@@ -1018,7 +1018,7 @@ namespace CALRIVEX.monitor
                 else
                 {
                     setStreamNum(Now_Div_Id, viewNum, PSAPISet.StreamFormat, PSAPISet.IPAddress, PSAPISet.CHNo);
-                    setQuickSyncVideo(viewNum);
+                    clearQuickSyncVideo(viewNum);
                     //画質
                     setDispMode(viewNum);
                     setH264ColorRangeMode(viewNum);
