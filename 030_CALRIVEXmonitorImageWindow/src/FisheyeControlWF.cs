@@ -111,6 +111,7 @@ namespace CALRIVEX.monitor.ImageWindow {
 			ImageUpdateTimer = new System.Timers.Timer();
 			ImageUpdateTimer.Interval = (double)interval;
 			ImageUpdateTimer.Elapsed += new ElapsedEventHandler(ImageUpdateTimer_Elapsed);
+			ImageUpdateTimer.SynchronizingObject = this;
 			ImageUpdateTimer.AutoReset = false;
 			//タイマスタート 
 			ImageUpdateTimer.Start();
@@ -155,6 +156,9 @@ namespace CALRIVEX.monitor.ImageWindow {
 		/// 画像更新タイマ発火イベントハンドラ
 		/// </summary>
 		private void ImageUpdateTimer_Elapsed(Object sender, ElapsedEventArgs ea) {
+			if (ImageUpdateTimer == null || this.IsDisposed) {
+				return;
+			}
 			ImageUpdateTimer.Stop();
 
 			//画像更新 
@@ -192,6 +196,8 @@ namespace CALRIVEX.monitor.ImageWindow {
 				}
 			} catch (Exception ex) {
 				Trace.WriteLine("[ERROR]### ImageUpdate : " + ex.ToString());
+				iRetPlayLive = -1;
+				ErrorOccurredProcessing();
 			}
 			return iRetPlayLive;
 		}
@@ -251,6 +257,7 @@ namespace CALRIVEX.monitor.ImageWindow {
 			userPSAPI.Password = setInfo.Password;
 			userPSAPI.StreamFormat = setInfo.StreamFormat;
 			userPSAPI.StreamNumber = setInfo.StreamNumber;
+			userPSAPI.InternetMode = setInfo.InternetMode;
 			userPSAPI.JPEGResolution = setInfo.JPEGResolution;
 			userPSAPI.MPEG4Resolution = setInfo.MPEG4Resolution;
 			userPSAPI.H264Resolution = setInfo.H264Resolution;
