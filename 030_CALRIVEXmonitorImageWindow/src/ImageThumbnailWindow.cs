@@ -148,6 +148,11 @@ namespace CALRIVEX.monitor.ImageWindow
                 }
             }
 
+            if (num >= imageAndCheck.Count)
+            {
+                return;
+            }
+
             // ウインドウを閉じる
             this.Close();
 
@@ -168,6 +173,11 @@ namespace CALRIVEX.monitor.ImageWindow
                 {
                     break;
                 }
+            }
+
+            if (num >= imageAndCheck.Count)
+            {
+                return;
             }
 
             // ウインドウを閉じる
@@ -192,6 +202,11 @@ namespace CALRIVEX.monitor.ImageWindow
                 }
             }
 
+            if (num >= imageAndCheck.Count)
+            {
+                return;
+            }
+
             // ウインドウを閉じる
             this.Close();
 
@@ -213,6 +228,11 @@ namespace CALRIVEX.monitor.ImageWindow
                 }
             }
 
+            if (num >= imageAndCheck.Count)
+            {
+                return;
+            }
+
             // ウインドウを閉じる
             this.Close();
 
@@ -228,6 +248,11 @@ namespace CALRIVEX.monitor.ImageWindow
                 {
                     break;
                 }
+            }
+
+            if (num >= imageAndCheck.Count)
+            {
+                return;
             }
 
             // ウインドウを閉じる
@@ -250,6 +275,11 @@ namespace CALRIVEX.monitor.ImageWindow
                 }
             }
 
+            if (num >= imageAndCheck.Count)
+            {
+                return;
+            }
+
             // ウインドウを閉じる
             this.Close();
 
@@ -269,6 +299,11 @@ namespace CALRIVEX.monitor.ImageWindow
                 {
                     break;
                 }
+            }
+
+            if (num >= imageAndCheck.Count)
+            {
+                return;
             }
 
             // ウインドウを閉じる
