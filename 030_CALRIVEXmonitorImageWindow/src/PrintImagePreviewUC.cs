@@ -115,6 +115,9 @@ namespace CALRIVEX.monitor.ImageWindow
     /// <returns>なし。<returns>
     private void MakePrintImage(PrintPageEventArgs e)
     {
+      Font fontFrame = null;
+      StringFormat strFmt = null;
+      Pen border_pen = null;
       // Any exception while drawing is traced, and the page keeps whatever was drawn before it.
       try
       {
@@ -145,10 +148,10 @@ namespace CALRIVEX.monitor.ImageWindow
         }
 
         // Draws the header text in a copy of the control's font.
-        Font fontFrame = (Font)this.Font.Clone();
-        StringFormat strFmt = new StringFormat();
+        fontFrame = (Font)this.Font.Clone();
+        strFmt = new StringFormat();
         strFmt.LineAlignment = StringAlignment.Center;
-        Pen border_pen = new Pen(Color.Black,border_width);
+        border_pen = new Pen(Color.Black,border_width);
 
         //すべてのイメージエリアの座標と与えられた印刷エリアをロードする。
         RectangleF tmpMArea = e.PageSettings.PrintableArea;
@@ -290,6 +293,21 @@ namespace CALRIVEX.monitor.ImageWindow
       catch(Exception exc)
       {
         Trace.WriteLine(exc.ToString());
+      }
+      finally
+      {
+        if(fontFrame != null)
+        {
+          fontFrame.Dispose();
+        }
+        if(strFmt != null)
+        {
+          strFmt.Dispose();
+        }
+        if(border_pen != null)
+        {
+          border_pen.Dispose();
+        }
       }
     }
 
