@@ -100,6 +100,7 @@ namespace CALRIVEX.monitor.ImageWindow
       // The child is detached before the host is disposed.
       PreviewArea.Child = null;
       PreviewArea.Dispose();
+      previewUC.Dispose();
     }
 
     /// <summary>
