@@ -160,7 +160,7 @@ namespace CALRIVEX.monitor.ImageWindow
 			{
 				if (DeviceType == DeviceType_VISVR)
 				{
-					if (windowsFormsHost3 != null)
+					if (windowsFormsHost3.Child != null)
 						return userViAPI.BufferNum;
 					return 0;
 				}
@@ -184,11 +184,14 @@ namespace CALRIVEX.monitor.ImageWindow
 					lOutLog.OutputLog("$$$ m_EnableRecvFrmBuffering: " + EnableRecvFrmBuffering, LogLevel.Debug);
 
 					double BufferNumRate = double.Parse(oClsRegAcce.getRegData("SOFTWARE\\Lorvolin\\ASM970\\Monitor", "BufferNumRate", "2.0"));
-					userViAPI.EnableRecvFrmBuffering = (EnableRecvFrmBuffering == 1) ? true : false;
-					if (EnableRecvFrmBuffering == 1)
-						userViAPI.BufferNum = (Int32)(value * BufferNumRate);
+					if (windowsFormsHost3.Child != null)
+					{
+						userViAPI.EnableRecvFrmBuffering = (EnableRecvFrmBuffering == 1) ? true : false;
+						if (EnableRecvFrmBuffering == 1)
+							userViAPI.BufferNum = (Int32)(value * BufferNumRate);
 
-					lOutLog.OutputLog("$$$ m_BufferNumRate: " + BufferNumRate + ", userViAPI.BufferNum: " + userViAPI.BufferNum, LogLevel.Debug);
+						lOutLog.OutputLog("$$$ m_BufferNumRate: " + BufferNumRate + ", userViAPI.BufferNum: " + userViAPI.BufferNum, LogLevel.Debug);
+					}
 				}
 
 				if (windowsFormsHost1.Child != null)
