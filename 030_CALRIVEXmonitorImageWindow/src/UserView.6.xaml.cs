@@ -468,7 +468,7 @@ namespace CALRIVEX.monitor.ImageWindow
                 else
                 {
                     // 横を基準に拡大
-                    newFCropZoomVal = areaX * MIN_TIMER_INTERVAL / areaWDif;
+                    newFCropZoomVal = (0 < areaWDif) ? areaX * MIN_TIMER_INTERVAL / areaWDif : MIN_TIMER_INTERVAL;
                 }
             }
             else    // ワイド画面用
@@ -482,7 +482,7 @@ namespace CALRIVEX.monitor.ImageWindow
                 else
                 {
                     // 横を基準に拡大
-                    newFCropZoomVal = areaX * MIN_TIMER_INTERVAL / areaWDif;
+                    newFCropZoomVal = (0 < areaWDif) ? areaX * MIN_TIMER_INTERVAL / areaWDif : MIN_TIMER_INTERVAL;
                 }
             }
 
@@ -727,6 +727,7 @@ namespace CALRIVEX.monitor.ImageWindow
                         System.Drawing.Rectangle rect = new System.Drawing.Rectangle(0, 0, userpsapi.Width, userpsapi.Height);
                         System.Drawing.Font font = new System.Drawing.Font(fontName, this.osdFontSize);
                         System.Drawing.Size size = System.Windows.Forms.TextRenderer.MeasureText(textData, font);
+                        font.Dispose();
                         if (dispPos == 1)   // 表示位置２(右上)
                         {
                             posX = rect.Width - size.Width;
