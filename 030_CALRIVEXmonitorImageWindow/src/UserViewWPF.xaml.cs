@@ -278,7 +278,7 @@ namespace CALRIVEX.monitor.ImageWindow
 			
 			if ( GetSelectedFaceInfo(ref result) )
 			{
-				for ( int ii = num; ii < MCT_MAX_DETECT_NUM; ii++ )
+				for ( int ii = Math.Min(num, _faceSelectFrameNumber); ii < MCT_MAX_DETECT_NUM; ii++ )
 				{
 					detectResult[ii].Dispose();
 				}
@@ -298,7 +298,7 @@ namespace CALRIVEX.monitor.ImageWindow
 			}
 			else
 			{
-				for ( int ii = num; ii < MCT_MAX_DETECT_NUM; ii++ )
+				for ( int ii = Math.Min(num, _faceSelectFrameNumber); ii < MCT_MAX_DETECT_NUM; ii++ )
 				{
 					detectResult[ii].Dispose();
 				}
@@ -424,6 +424,7 @@ namespace CALRIVEX.monitor.ImageWindow
 					detectScore = DetectResultAsm.GetDetectScore(result);
 					if(detectScore < _faceImageThreshold)
 					{
+						result.Dispose();
 						continue;
 					}
 
