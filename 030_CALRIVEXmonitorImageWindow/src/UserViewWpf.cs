@@ -727,7 +727,7 @@ namespace CALRIVEX.monitor.ImageWindow
                             _colDetectResult.Add(result[n]);
                         }
                         //rect以外は解放
-                        for (int n = detectNumber; n < MCT_MAX_DETECT_NUM; n++)
+                        for (int n = Math.Min(detectNumber, _faceSelectFrameNumber); n < MCT_MAX_DETECT_NUM; n++)
                         {
                             result[n].Dispose();
                         }
