@@ -1241,12 +1241,22 @@ namespace CALRIVEX.monitor.ImageWindow
         {
             if (before != null)
             {
+                System.Drawing.Bitmap oldBefore = this.BeforeImageBitmap;
                 this.BeforeImageBitmap = new System.Drawing.Bitmap(before);
+                if (oldBefore != null)
+                {
+                    oldBefore.Dispose();
+                }
             }
 
             if (after != null)
             {
+                System.Drawing.Bitmap oldAfter = this.AfterImageBitmap;
                 this.AfterImageBitmap = new System.Drawing.Bitmap(after);
+                if (oldAfter != null)
+                {
+                    oldAfter.Dispose();
+                }
             }
 
             // 画像表示
