@@ -4105,7 +4105,7 @@ namespace CALRIVEX.control.GUI.CPanel
             {
                 if (this.BackFocusEvent != null)
                 {
-                    this.BackFocusEvent(this._sender, new CameraBackFocusCtlElemEventArg() { ControlType = this._controlType, ControlCode = this._controlCode });
+                    this.BackFocusEvent(this._senderBackFocus, new CameraBackFocusCtlElemEventArg() { ControlType = this._controlType, ControlCode = this._controlCode });
                     System.Threading.Thread.Sleep(100);
                 }
             }
