@@ -137,6 +137,10 @@ namespace CALRIVEX.control.GUI.CPanel
         /// <remarks></remarks>
         private volatile bool _threadStop;
         /// <summary>
+        /// 現在有効な方向パッド送信スレッド
+        /// </summary>
+        private volatile Thread _panTiltThread;
+        /// <summary>
         /// 直近での送信時間(直近で送信を行った時間でイベント発行から指定時間経ったら強制的にイベントを発行
         /// </summary>
         private DateTime _sendTime = System.DateTime.Now.Subtract(TimeSpan.FromSeconds(5000));
@@ -572,7 +576,7 @@ namespace CALRIVEX.control.GUI.CPanel
         {
             // The loop stops on _threadStop, which release, leave and any move over the centre
             // area set. It sends the same pair every round without a change check.
-            while (!_threadStop) //マウスが押されている間はループさせる
+            while (!_threadStop && _panTiltThread == Thread.CurrentThread) //マウスが押されている間はループさせる
             {
                 if (onPointEvent != null)
                 {
@@ -603,6 +607,7 @@ namespace CALRIVEX.control.GUI.CPanel
             m_ClickTimer.Start();
 
             System.Threading.Thread thread = new Thread(new ThreadStart(PanTiltSend));
+            _panTiltThread = thread;
             thread.Start();
 
             ClsOutputCtrLog objLog = new ClsOutputCtrLog();
