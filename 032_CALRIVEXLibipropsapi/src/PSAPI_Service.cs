@@ -26,6 +26,7 @@ namespace CALRIVEX.Lib.ipropsapi
         private const int DEVICE_TYPE_ASR500 = 500;
         private const int DEVICE_TYPE_VISVR = 600;
         private ArrayList m_BGW_List = new ArrayList();
+        private readonly object m_EndLock = new object();
 
         public string GlobalCamNumbering { get; set; }
 
@@ -208,6 +209,12 @@ namespace CALRIVEX.Lib.ipropsapi
             }
             catch
             {
+                TargetInfo.ConnctingFlg = false;
+                if (TargetInfo.SearchFlg)
+                {
+                    TargetInfo.SearchFlg = false;
+                    TargetInfo.eventcall(TargetInfo);
+                }
             }
         }
 
@@ -392,6 +399,7 @@ namespace CALRIVEX.Lib.ipropsapi
             }
             catch
             {
+                tgt.ConnctingFlg = false;
                 if (tgt.SearchFlg)
                 {
                     tgt.SearchFlg = false;
@@ -505,6 +513,12 @@ namespace CALRIVEX.Lib.ipropsapi
             }
             catch
             {
+                tgt.ConnctingFlg = false;
+                if (tgt.ASR500Control != null)
+                {
+                    try { tgt.ASR500Control.Close(); }
+                    catch { }
+                }
                 if (tgt.SearchFlg)
                 {
                     tgt.SearchFlg = false;
@@ -603,6 +617,7 @@ namespace CALRIVEX.Lib.ipropsapi
             }
             catch
             {
+                tgt.ConnctingFlg = false;
                 if (tgt.SearchFlg)
                 {
                     tgt.SearchFlg = false;
@@ -1010,7 +1025,7 @@ namespace CALRIVEX.Lib.ipropsapi
 
         private void chk_EndThread()
         {
-            if(!IsSearchTH)
+            if(!IsSearchTH && m_BGW_List.Count > 0)
             {
                 foreach (Search_BGW item in m_BGW_List)
                 {
@@ -1030,7 +1045,10 @@ namespace CALRIVEX.Lib.ipropsapi
                 if (tgt != null)
                 {
                     Thread.Sleep(0);
-                    chk_EndThread();
+                    lock (m_EndLock)
+                    {
+                        chk_EndThread();
+                    }
                 }
             }
             catch { }
