@@ -79,8 +79,8 @@ namespace CALRIVEX.Lib.ipropsapi
             PORT = src.PORT;                     // ポート番号
             USERNAME = src.USERNAME;             // ユーザネーム
             PASSWORD = src.PASSWORD;             // パスワード
-            chnl = src.chnl;                     // 検索を行うチャネル
-            id = src.id;                         // 端子情報
+            chnl = src.chnl == null ? null : new List<int>(src.chnl);                     // 検索を行うチャネル
+            id = src.id == null ? null : new Dictionary<string, int>(src.id);                         // 端子情報
             DeviceType = src.DeviceType;         // デバイスタイプ
             SearchType = src.SearchType;         // 検索方法(日時 or イベント)
             StartTime = src.StartTime;           // 検索開始日時
