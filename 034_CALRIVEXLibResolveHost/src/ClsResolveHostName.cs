@@ -18,6 +18,7 @@ namespace CALRIVEX.Lib.ResolveHost
         {
             ResolveState rs = (ResolveState)ar.AsyncState;
 
+            lock (rs)
             try
             {
                 if (!rs.fTimeout)
@@ -113,7 +114,18 @@ namespace CALRIVEX.Lib.ResolveHost
                 else
                 {
                     DbgPrint("Timeout.");
-                    rs.fTimeout = true;
+                    lock (rs)
+                    {
+                        if (rs.FinishedEvent.WaitOne(0, false))
+                        {
+                            rs.FinishedEvent.Close();
+                            rs.DeleteEvent();
+                        }
+                        else
+                        {
+                            rs.fTimeout = true;
+                        }
+                    }
                 }
             }
             catch (Exception)
