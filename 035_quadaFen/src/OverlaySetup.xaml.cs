@@ -485,7 +485,6 @@ namespace quadaFen
                 }
                 catch
                 {
-                    return;
                 }
             }
             if(mes != null)
