@@ -110,6 +110,22 @@ namespace quadaFen
                             regLogWriter.output(exc.Message, exc.StackTrace);
                         }
                     }
+                    catch (FormatException exc)
+                    {
+                        Trace.WriteLine(exc.Message);
+                        if (null != regLogWriter)
+                        {
+                            regLogWriter.output(exc.Message, exc.StackTrace);
+                        }
+                    }
+                    catch (OverflowException exc)
+                    {
+                        Trace.WriteLine(exc.Message);
+                        if (null != regLogWriter)
+                        {
+                            regLogWriter.output(exc.Message, exc.StackTrace);
+                        }
+                    }
                     finally
                     {
                         // Closing in finally releases the handle whichever read path was taken.
