@@ -909,7 +909,7 @@ namespace PersonRegist
 
             // 背景差分実行要求にて、レスポンスヘッダ 'X-Mddb-Session-Id' にユニークなIDをセットして返信
             // それ以外ではセットされない
-            faceSearchSessionID = header.XMddbSessionId[0];
+            faceSearchSessionID = header.XMddbSessionId != null ? header.XMddbSessionId[0] : null;
 
             return post_json;
           }
@@ -963,9 +963,17 @@ namespace PersonRegist
                     webClient.Abort();
                     webClient = null;
                 }
-                catch (WebException)
+                catch (WebException we)
                 {
                     header.XStatus = new string[]{ FaceMatchingConst.RES_NG };
+                    if (we.Response != null)
+                    {
+                        we.Response.Close();
+                    }
+                    if (webClient != null)
+                    {
+                        webClient.Abort();
+                    }
                     if (webStream != null)
                     {
                         webStream.Close();
@@ -1317,6 +1325,7 @@ namespace PersonRegist
         /// <returns>画像情報</returns>
         public BitmapImage GetImageFromBroker(string imgId)
         {
+            WebResponse wRes = null;
             try
             {
                 dynamic json = new DynamicJson();
@@ -1336,7 +1345,7 @@ namespace PersonRegist
                 webStream.Close();
 
                 // 通信
-                WebResponse wRes = webClient.GetResponse();
+                wRes = webClient.GetResponse();
                 Stream webResStream = wRes.GetResponseStream();
 
                 // ヘッダ読込
@@ -1390,6 +1399,10 @@ namespace PersonRegist
             catch (Exception e)
             {
                 Trace.WriteLine("Exception :JsonUtil GetImageFromBroker");
+                if (wRes != null)
+                {
+                    wRes.Close();
+                }
                 throw new FaceMatchingException(e);
             }
         }
@@ -1403,6 +1416,7 @@ namespace PersonRegist
         /// <returns>画像情報</returns>
         public BitmapImage GetImageFromFMNodeById(string imgId, int kind, string serverAddr)
         {
+            WebResponse wRes = null;
             try
             {
                 dynamic json = new DynamicJson();
@@ -1422,7 +1436,7 @@ namespace PersonRegist
                 webStream.Close();
 
                 // 通信
-                WebResponse wRes = webClient.GetResponse();
+                wRes = webClient.GetResponse();
                 Stream webResStream = wRes.GetResponseStream();
 
                 // ヘッダ読込
@@ -1476,6 +1490,10 @@ namespace PersonRegist
             catch (Exception e)
             {
                 Trace.WriteLine("Exception :JsonUtil GetImageFromFMNodeById");
+                if (wRes != null)
+                {
+                    wRes.Close();
+                }
                 throw new FaceMatchingException(e);
             }
         }
