@@ -17,6 +17,7 @@ namespace PersonRegist
         public UCRegistFaceImageDialog()
         {
             InitializeComponent();
+            iBtnVal = 1;// NG
         }
         // 0=OKボタン 1=NGボタン
         public int iBtnVal { get; set; }
