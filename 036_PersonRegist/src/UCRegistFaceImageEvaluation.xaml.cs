@@ -125,11 +125,13 @@ namespace PersonRegist
                     {
                         // サーバーから顔画像をロード
                         
-                        WebClient wc = new WebClient();
-                        Stream stream = wc.OpenRead(uri);
-                        m_Bmp = new System.Drawing.Bitmap(stream);
-                        previewImage.Source = ToBitmapSource(m_Bmp);
-                        stream.Close();
+                        using (WebClient wc = new WebClient())
+                        using (Stream stream = wc.OpenRead(uri))
+                        {
+                            m_Bmp = new System.Drawing.Bitmap(stream);
+                            previewImage.Source = ToBitmapSource(m_Bmp);
+                            stream.Close();
+                        }
                         
                     }
                     else
