@@ -322,7 +322,7 @@ namespace CALRIVEX.control.GUI.CPanel
         private void CircleClickSend()
         {
             //マウスを離されるまで送信状態を続ける。
-            while (_mouseDownFlg)
+            while (_mouseDownFlg && _panTiltThread == Thread.CurrentThread)
             {
                 // Each field is read twice. If a UI handler changed _pan or _tilt between the
                 // reads, this round sends nothing and the next round sends. The event is raised on
@@ -369,6 +369,7 @@ namespace CALRIVEX.control.GUI.CPanel
             // A new thread is foreground unless IsBackground is set, so a loop still running keeps
             // the process alive until its flag is cleared.
             System.Threading.Thread thread = new Thread(new ThreadStart(CircleClickSend));
+            _panTiltThread = thread;
             thread.Start();
 
             ClsOutputCtrLog objLog = new ClsOutputCtrLog();
