@@ -2829,9 +2829,9 @@ namespace CALRIVEX.control.GUI.PBPanel
                 //SyncModeでは、再生と停止の場合で挙動を起こす
                 if (syncmode == SYNC_MODE)
                 {
-                    // Only notice value 2 is handled in Sync mode; other values leave the Sync
-                    // timeline unchanged.
-                    if(PlayStatusNotice == 2)
+                    // Only notice value 2 is handled in Sync mode, and only while the Sync timeline
+                    // has rows; otherwise the Sync timeline stays unchanged.
+                    if(PlayStatusNotice == 2 && MonitorIDArray.Length > 0)
                     {
                         //スライダーロック
                         this.SliderLock(this.PLAYSTATUS_PLAY, SYNC_MODE);
