@@ -42,6 +42,12 @@ namespace CALRIVEX.Tests
             client.Start();
             Assert.Single(states);
             Assert.Equal(0, client.AlarmCount);
+
+            // a fault is acknowledged neither while stopped nor once the client is released
+            client.AckFault(null);
+            Assert.Contains(logs, l => l.Contains("Ignore AckFault"));
+            client.Terminate();
+            client.AckFault(null);
         }
 
         [Fact]
