@@ -31,5 +31,13 @@ namespace CALRIVEX.Tests
         {
             Assert.Equal(-1, Recorder("wrong").Search(1, "2026/12/01 00:00:00", "2026/12/01 23:59:59", 1 << 2, 0));
         }
+
+        [Fact]
+        public void EachRecorderKeepsItsOwnSettings()
+        {
+            RT416Control rt416 = Recorder("rt416");
+            Recorder("wrong");
+            Assert.Equal(0, rt416.Search(1, "2026/12/01 00:00:00", "2026/12/01 23:59:59", 1 << 2, 0));
+        }
     }
 }
