@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using CALRIVEX.Lib.WriteLog;
 using Xunit;
 
@@ -56,6 +57,22 @@ namespace CALRIVEX.Tests
             SetLevel("Level:0");
             new LogWriteClass(name).OutputLog("silent line", LogLevel.ERROR);
             Assert.DoesNotContain("silent line", Written(name));
+        }
+
+        [Fact]
+        public void ALineLostOnALockedFileLeavesTheNextLineFromAnotherThreadWritten()
+        {
+            string name = "lib_" + Guid.NewGuid().ToString("N");
+            SetLevel("Level:1");
+            new LogWriteClass(name).OutputLog("first line", LogLevel.ERROR);
+            using (new FileStream(LogFile(name), FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+                new LogWriteClass(name).OutputLog("locked line", LogLevel.ERROR);
+            }
+            var next = new Thread(() => new LogWriteClass(name).OutputLog("next line", LogLevel.ERROR));
+            next.Start();
+            next.Join();
+            Assert.Contains("next line", Written(name));
         }
 
         [Fact]
