@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 using CALRIVEX.control.Lib.ASC970ServerInfo;
 using CALRIVEX.Lib.Alarm;
@@ -64,6 +66,31 @@ namespace CALRIVEX.Tests
             Assert.Null(none.XmlData);
             // a unit outside 0..64 is refused before any request
             Assert.Equal(-2, si.getStructureList(4, 65).ErrorCode);
+        }
+
+        [Fact]
+        public void MapImageCutShortByTheServerIsANetworkError()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Task serve = Task.Run(() =>
+            {
+                using (TcpClient client = listener.AcceptTcpClient())
+                {
+                    var reader = new BinaryReader(client.GetStream());
+                    reader.ReadBytes(8);
+                    reader.ReadBytes(Convert.ToInt32(Encoding.ASCII.GetString(reader.ReadBytes(8)), 16));
+                    // status 0, then a map image of 0x64 bytes of which only 10 come
+                    byte[] reply = Encoding.ASCII.GetBytes("CL00004R00000085P0000000000000010P000000300000064" + new string('x', 10));
+                    client.GetStream().Write(reply, 0, reply.Length);
+                }
+            });
+            var si = new ServerInfo();
+            si.SetIpAddress("127.0.0.1");
+            si.setPortNo((uint)((IPEndPoint)listener.LocalEndpoint).Port);
+            Assert.Equal(-11, si.getMapImage(1, Path.GetTempFileName()));
+            serve.Wait();
+            listener.Stop();
         }
 
         [Fact]
