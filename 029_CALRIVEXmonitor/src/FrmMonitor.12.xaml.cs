@@ -1023,6 +1023,7 @@ namespace CALRIVEX.monitor
         {
             try
             {
+                var xmlRoot = XElement.Parse(xmlStr);
                 DataRow[] findrows;
                 findrows = _RecRddStatusTable.Select("UnitID = " + "\'" + unitId.ToString() + "\'");
                 foreach (DataRow row in findrows)
@@ -1030,8 +1031,6 @@ namespace CALRIVEX.monitor
                     _RecRddStatusTable.Rows.Remove(row);
                 }
                 
-                var xmlRoot = XElement.Parse(xmlStr);
-
                 var recorders = from n in xmlRoot.Descendants("MainRecorder")
                                 select n;
 
