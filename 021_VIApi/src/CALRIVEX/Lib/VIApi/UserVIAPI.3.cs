@@ -232,7 +232,8 @@ namespace CALRIVEX.Lib.VIApi
             info.ServerName = viServer.Metadata.ServerName;
             info.ServerSerial = viServer.Metadata.Cameras.RegistrationInformation.MACAddress;
             info.Version = viServer.Metadata.Version;
-            info.TimeZone = viServerInfo.TimeZoneInfo;
+            if (viServerInfo != null)
+                info.TimeZone = viServerInfo.TimeZoneInfo;
 
             return info;
         }
