@@ -826,7 +826,7 @@ namespace CALRIVEX.Lib.VIApi
                         // The offset minutes are rounded to an int and formatted as hours and
                         // minutes, so 540 becomes 09:00. A failed conversion writes 00:00 instead.
                         TimeSpan ts = new System.TimeSpan(0, Convert.ToInt32(GetServerTimeZone()), 0);
-                        ret += ts.ToString("hh\\:mm");
+                        ret += (ts < TimeSpan.Zero ? "-" : "") + ts.ToString("hh\\:mm");
                     }
                     catch (Exception ex)
                     {
