@@ -136,15 +136,15 @@ namespace CALRIVEX.Lib.VIApi
             // pass below sees forward order again.
             recList.Reverse();
             // A file whose start equals its end forces the last minute entry to end at the current
-            // clock time and flags it, whatever its previous flag. Because fAdjustEnd is then
-            // true, later end corrections of that entry keep DateTime.Now.
+            // server time and flags it, whatever its previous flag. Because fAdjustEnd is then
+            // true, later end corrections of that entry keep that time.
             foreach (StartEndDateTimeAndRecType rHr in recList)
             {
                 //開始終了が同じ場合は実タイム少し時間進んだとき
                 if(rHr.start == rHr.end)
                 {
                     //最終レコードの終了日時を強制的に現在時刻に置き換え
-                    minuteList[minuteList.Count - 1].end = System.DateTime.Now;
+                    minuteList[minuteList.Count - 1].end = System.DateTime.UtcNow.AddMinutes(GetServerTimeZone());
                     minuteList[minuteList.Count - 1].fAdjustEnd = true;
                 }
                 else
