@@ -228,7 +228,7 @@ namespace CALRIVEX.Lib.VIApi
                     if (Sidx >= 0 && Eidx >= 0)
                     {
                         // Entries from startIndex up to, but not including, Sidx have no overlap
-                        // with this motion period and are copied whole, also marked rectype 1.
+                        // with this motion period and are copied whole, with their own rectype.
                         for (int i = 0; i < minuteList.Count; i++)
                         {
                             if (Sidx == i) break;
@@ -238,7 +238,7 @@ namespace CALRIVEX.Lib.VIApi
                                 StartEndDateTimeAndRecType dttm = new StartEndDateTimeAndRecType();
                                 dttm.start = minuteList[i].start;
                                 dttm.end = minuteList[i].end;
-                                dttm.rectype = 1;
+                                dttm.rectype = minuteList[i].rectype;
                                 dttm.fAdjustStart = minuteList[i].fAdjustStart;
                                 dttm.fAdjustEnd = minuteList[i].fAdjustEnd;
                                 resultList.Add(dttm);
