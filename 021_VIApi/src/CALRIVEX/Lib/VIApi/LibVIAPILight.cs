@@ -1605,7 +1605,7 @@ namespace CALRIVEX.Lib.VIApi
 			}
 			catch (Exception e)
 			{
-				e.ToString();
+				this.setEventError(ErrorType.Exception, e.ToString());
 				return null;
 			}
 		}
