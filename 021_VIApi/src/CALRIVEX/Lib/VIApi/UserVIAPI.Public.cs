@@ -761,11 +761,13 @@ namespace CALRIVEX.Lib.VIApi
                             }
                             else
                             {
+                                int hitCount = 0;
                                 for (int i = 0; i < MonitorInfoList.Count; i++)
                                 {
                                     UserVIAPI.MonitorInfoInternal mi = MonitorInfoList[i];
                                     if (toDisp.cameraID == mi.BaseInfo.CameraID)
                                     {
+                                        ++hitCount;
                                         UA.EnterCriticalSection(ref CritDispImage);
                                         try
                                         {
@@ -774,7 +776,7 @@ namespace CALRIVEX.Lib.VIApi
                                                 UA.DeleteObject(mi.DispImage);
                                                 mi.DispImage = System.IntPtr.Zero;
                                             }
-                                            mi.DispImage = toDisp.frame;
+                                            mi.DispImage = (hitCount == 1) ? toDisp.frame : UA.CopyImage(toDisp.frame, UA.IMAGE_BITMAP, 0, 0, UA.LR_CREATEDIBSECTION);
                                             MonitorInfoList[i] = mi;
                                         }
                                         finally
@@ -787,6 +789,10 @@ namespace CALRIVEX.Lib.VIApi
                                         mi.BaseInfo.ResolutionWidth = toDisp.width;
                                         MonitorInfoList[i] = mi;
                                     }
+                                }
+                                if (hitCount == 0)
+                                {
+                                    UA.DeleteObject(toDisp.frame);
                                 }
                                 DispImage_CameraID = toDisp.cameraID;
                             }
