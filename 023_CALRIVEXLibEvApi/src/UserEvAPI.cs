@@ -44,18 +44,17 @@ namespace CALRIVEX.Lib.EvApi
                     return setEventError(ErrorType.DirectoryNotExist, "[" + path + "]", null, null);
                 }
 
-                if (System.IO.File.Exists(FileName))
-                {
-                    // If the file already exists, delete it beforehand.
-                    System.IO.File.Delete(FileName);
-                }
-
                 if (string.Compare(ext, ".bmp", true) == 0)
                 {
                     // Save BMP format.
                     if (MonitorInfoList.Count < 1)
                     {
                         // Not Multi-Image Mode.
+                        if (System.IO.File.Exists(FileName))
+                        {
+                            // If the file already exists, delete it beforehand.
+                            System.IO.File.Delete(FileName);
+                        }
                         ret = Library.EVAPI_SaveDib(evHandle, FileName);
                         if (ret == 1)
                         {
