@@ -73,6 +73,18 @@ namespace CALRIVEX.Tests
         }
 
         [Fact]
+        public void SearchKeepsRecordingsWithoutMotionAsScheduleAndOnce()
+        {
+            LibVIAPILight vi = Connect();
+            vi.Open();
+            // server time: 10:00 has no motion, 11:00 and 12:00 have some, and one motion lies between them
+            Assert.Equal(0, vi.Search(new uint[] { 12 }, "2024/03/03 00:00:00U", "2024/03/03 23:59:59U", (uint)LibVIAPILight.SearchType.MASK, 0));
+            Assert.Equal("12,2024/03/03 01:00:00,2024/03/03 01:09:59,SCH,0,09:00,0\r\n" +
+                         "12,2024/03/03 02:05:00,2024/03/03 02:07:00,VMD,0,09:00,0\r\n" +
+                         "12,2024/03/03 03:05:00,2024/03/03 03:06:00,VMD,0,09:00,0\r\n", vi.SearchResult);
+        }
+
+        [Fact]
         public void SearchPerMinuteMarksTheRecordedMinutesOfTheDay()
         {
             LibVIAPILight vi = Connect();
@@ -136,6 +148,21 @@ namespace CALRIVEX.Tests
             string none = Path.Combine(dir, "none.avi");
             Assert.Equal(0, vi.Download(11, "2024/03/01 05:00:00U", "2024/03/01 05:10:00U", (uint)LibVIAPILight.SearchType.SCH, none));
             Assert.Equal(0, new FileInfo(none).Length);
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void DownloadToAnotherExtensionWritesTheAviBesideThatFile()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "viapi_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string mine = Path.Combine(dir, "clip.mp4");
+            File.WriteAllText(mine, "mine");
+            LibVIAPILight vi = Connect();
+            vi.Open();
+            Assert.Equal(0, vi.Download(11, "2024/03/01 05:00:00U", "2024/03/01 05:10:00U", (uint)LibVIAPILight.SearchType.SCH, mine));
+            Assert.Equal("mine", File.ReadAllText(mine));
+            Assert.True(File.Exists(Path.Combine(dir, "clip.avi")));
             Directory.Delete(dir, true);
         }
     }
