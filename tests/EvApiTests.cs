@@ -138,6 +138,21 @@ namespace CALRIVEX.Tests
         }
 
         [Fact]
+        public void SaveImageInAnotherFormatLeavesAnExistingFileAlone()
+        {
+            Directory.CreateDirectory(work);
+            string mine = Path.Combine(work, "live.png");
+            File.WriteAllText(mine, "mine");
+            using (UserEvAPI evApi = Recorder())
+            {
+                evApi.Open();
+                evApi.StartLive(0);
+                evApi.SaveImage(mine);
+                Assert.Equal("mine", File.ReadAllText(mine));
+            }
+        }
+
+        [Fact]
         public void PlayStopsTheLiveAndSearchesFromItsStart()
         {
             using (UserEvAPI evApi = Recorder())
