@@ -165,6 +165,30 @@ namespace CALRIVEX.Tests
         }
 
         [Fact]
+        public void PlayKeySendsPlayOrPauseAfterTheRecordersReportedPlayState()
+        {
+            using (var kb = new Keyboard(false))
+            {
+                const short play = (short)ASVcrPlayState.PLAY_STATE, stop = play + 1;
+                Action<int, short> status = (dvr, state) =>
+                {
+                    kb.Driver.RecvMpuStatus(new Cu950MpuStatus { MonitorID = 3, DVRID = dvr, DVRPlayStatus = state });
+                    Thread.Sleep(200);
+                };
+                // the same recorder stops
+                status(5, play);
+                status(5, stop);
+                kb.Send("AK+", "AK-");
+                Assert.Equal(Cu950Function.Play, Next(kb.Keys).Code);
+                // another recorder is chosen, stopped
+                status(5, play);
+                status(6, stop);
+                kb.Send("AK+", "AK-");
+                Assert.Equal(Cu950Function.Play, Next(kb.Keys).Code);
+            }
+        }
+
+        [Fact]
         public void StartFailsWithPortRepeatErrorWhenThePortIsTaken()
         {
             var other = new TcpListener(IPAddress.Loopback, Port);
