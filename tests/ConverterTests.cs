@@ -126,6 +126,36 @@ namespace CALRIVEX.Tests
         }
 
         [Fact]
+        public void LanguageIsReadFromTheProductsSettingAndTextThereReadsAsUnset()
+        {
+            const string system = @"SOFTWARE\Lorvolin\ASM970\System";
+            // the first key of the path that is missing is removed again at the end
+            string created = null;
+            for (string p = system; p.Contains(@"\"); p = p.Substring(0, p.LastIndexOf('\\')))
+            {
+                using (RegistryKey k = Registry.CurrentUser.OpenSubKey(p))
+                    if (k == null) created = p;
+            }
+            try
+            {
+                using (RegistryKey k = Registry.CurrentUser.CreateSubKey(system))
+                    k.SetValue("Language", "1");
+                Assert.Equal(2, new RegAccessASM().Language);
+                using (RegistryKey k = Registry.CurrentUser.CreateSubKey(system))
+                    k.SetValue("Language", "English");
+                Assert.Equal(-1, new RegAccessASM().Language);
+            }
+            finally
+            {
+                if (created != null)
+                    Registry.CurrentUser.DeleteSubKeyTree(created);
+                else
+                    using (RegistryKey k = Registry.CurrentUser.OpenSubKey(system, true))
+                        k.DeleteValue("Language", false);
+            }
+        }
+
+        [Fact]
         public void OverlayBitmapNeedsALegalNameAndMustFitTheVideo()
         {
             Assert.True(Utils.CheckFileName("logo_1"));
