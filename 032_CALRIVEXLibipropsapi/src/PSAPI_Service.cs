@@ -618,6 +618,11 @@ namespace CALRIVEX.Lib.ipropsapi
             catch
             {
                 tgt.ConnctingFlg = false;
+                if (tgt.VISVRControl != null)
+                {
+                    try { tgt.VISVRControl.Close(); }
+                    catch { }
+                }
                 if (tgt.SearchFlg)
                 {
                     tgt.SearchFlg = false;
