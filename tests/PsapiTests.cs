@@ -132,6 +132,13 @@ namespace CALRIVEX.Tests
             }, lines);
             Assert.Empty(errors);
         }
+
+        [Fact]
+        public void SearchEndsWhenADevicesPortCannotBeRead()
+        {
+            List<string> errors;
+            Assert.Empty(Search(out errors, Device("port", "", "rt416", 0, new DateTime(2026, 12, 1), null, 201)));
+        }
     }
 
     // UserPsapi as the screens use it, on the stand-in of the camera SDK's ActiveX control (stubs/DrareRix);
