@@ -1131,7 +1131,7 @@ namespace CALRIVEX.control.GUI.FRPanel
             Storyboard sbZoom = new Storyboard();
             Duration duration = new Duration(TimeSpan.FromMilliseconds(ani_time));
             DoubleAnimation WidthAnimation = new DoubleAnimation(
-                (double)m_dblSelectedWidth,
+                m_dblSelectedWidth,
                 duration);
 
             Storyboard.SetTargetProperty(WidthAnimation, new PropertyPath(FrameworkElement.WidthProperty));

@@ -37,10 +37,10 @@ namespace CALRIVEX.control.GUI.FRPanel
         private enum SortFlags { SORTTIME = 0, SORTWEBSVR, SORTZONE, SORTTEXT, SORTSTATE, SORTLAST };
         private bool[] _isSortAsc;
         private int _selectedSortFlag;
-        private const double ani_time = (double)100;
-        private const double val_base = (double)0;
-        private const double val_width = (double)1270;
-        private const double val_height = (double)880;
+        private const double ani_time = 100;
+        private const double val_base = 0;
+        private const double val_width = 1270;
+        private const double val_height = 880;
         private string _dayFormat = "dd/MMM/yyyy    HH:mm:ss";
 
         public event EventHandler onLogOutput;
@@ -315,7 +315,7 @@ namespace CALRIVEX.control.GUI.FRPanel
 							PEW.FSTE.IMsgDev.IFault ifault = e.Faults[i];
 							if (ifault.ZoneAddresses != null && ifault.ZoneAddresses.Length > 0 && ifault.ZoneAddresses[0] != null)
 							{
-								UpdateFault(e.UnitID, ifault.TimeStamp, (int)ifault.ZoneAddresses[0].Zone, (int)ifault.ZoneAddresses[0].Address, ifault.Description, ifault.State, ifault, true);
+								UpdateFault(e.UnitID, ifault.TimeStamp, ifault.ZoneAddresses[0].Zone, ifault.ZoneAddresses[0].Address, ifault.Description, ifault.State, ifault, true);
 							}
 							else
 							{
@@ -330,7 +330,7 @@ namespace CALRIVEX.control.GUI.FRPanel
                             PEW.FSTE.IMsgDev.IFault ifault = e.Faults[e.list_NewIndex];
                             if (ifault.ZoneAddresses != null && ifault.ZoneAddresses.Length > 0 && ifault.ZoneAddresses[0] != null)
                             {
-                                UpdateFault(e.UnitID, ifault.TimeStamp, (int)ifault.ZoneAddresses[0].Zone, (int)ifault.ZoneAddresses[0].Address, ifault.Description, ifault.State, ifault, true);
+                                UpdateFault(e.UnitID, ifault.TimeStamp, ifault.ZoneAddresses[0].Zone, ifault.ZoneAddresses[0].Address, ifault.Description, ifault.State, ifault, true);
                             }
                             else
                             {
@@ -344,7 +344,7 @@ namespace CALRIVEX.control.GUI.FRPanel
                             PEW.FSTE.IMsgDev.IFault ifault = e.Faults[e.list_NewIndex];
                             if (ifault.ZoneAddresses != null && ifault.ZoneAddresses.Length > 0 && ifault.ZoneAddresses[0] != null)
                             {
-                                UpdateFault(e.UnitID, ifault.TimeStamp, (int)ifault.ZoneAddresses[0].Zone, (int)ifault.ZoneAddresses[0].Address, ifault.Description, ifault.State, ifault, false);
+                                UpdateFault(e.UnitID, ifault.TimeStamp, ifault.ZoneAddresses[0].Zone, ifault.ZoneAddresses[0].Address, ifault.Description, ifault.State, ifault, false);
                             }
                             else
                             {

@@ -332,7 +332,7 @@ namespace CALRIVEX.control.GUI.FRPanel
             dsFireAlm.Tables.Add(dtFireCameras);
             dsFireAlm.Relations.Add(new DataRelation("FireAlmToCam", dsFireAlm.Tables["FireAlarm"].Columns["RelationKey"], dsFireAlm.Tables["FireCameras"].Columns["RelationKey"], false));
             dsFireAlm.Tables["FireAlarm"].DefaultView.Sort = GetSortString();
-            this.dataGrid1.DataContext = (DataTable)dsFireAlm.Tables["FireAlarm"];
+            this.dataGrid1.DataContext = dsFireAlm.Tables["FireAlarm"];
 
             dtZoneAddrName.Locale = CultureInfo.InvariantCulture;
             dtZoneAddrName.Columns.Add("RelationKey", typeof(string));
@@ -398,7 +398,7 @@ namespace CALRIVEX.control.GUI.FRPanel
             else
             {
 
-                this.Dispatcher.Invoke((System.Windows.Threading.DispatcherPriority)(System.Windows.Threading.DispatcherPriority.Render),
+                this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Render,
                          new Action(
                              () =>
                              {
@@ -413,11 +413,11 @@ namespace CALRIVEX.control.GUI.FRPanel
         {
             if (fBind)
             {
-                this.dataGrid1.DataContext = (DataTable)dtFireAlm;
+                this.dataGrid1.DataContext = dtFireAlm;
             }
             else
             {
-                this.dataGrid1.DataContext = (DataTable)null;
+                this.dataGrid1.DataContext = null;
             }
         }
 
@@ -547,7 +547,7 @@ namespace CALRIVEX.control.GUI.FRPanel
                 {
                     foreach (DataRow row in rows)
                     {
-                        if (row["iAlm"] == (object)ialm)
+                        if (row["iAlm"] == ialm)
                         {
                             if (desc.Length > 0)
                             {
@@ -957,7 +957,7 @@ namespace CALRIVEX.control.GUI.FRPanel
                 SetSortFlag(SortFlagType, true);    //uparrow
             }
             dView.Sort = GetSortString();
-            this.dataGrid1.DataContext = (DataTable)dsFireAlm.Tables["FireAlarm"];
+            this.dataGrid1.DataContext = dsFireAlm.Tables["FireAlarm"];
             DisplayBorderLine(SortFlagType);
         }
 

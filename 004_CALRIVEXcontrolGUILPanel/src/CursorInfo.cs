@@ -17,14 +17,14 @@ namespace CALRIVEX.control.GUI.LPanel
             GetCursorPos(out retPoint);
             ScreenToClient((PresentationSource.FromVisual(visual) as HwndSource).Handle, ref retPoint);
 
-            return new Point((double)retPoint.X, (double)retPoint.Y);
+            return new Point(retPoint.X, retPoint.Y);
         }
 
         public static Point GetNowScreenPos()
         {
             POINT retPoint;
             GetCursorPos(out retPoint);
-            return new Point((double)retPoint.X, (double)retPoint.Y);
+            return new Point(retPoint.X, retPoint.Y);
         }
 
         [DllImport("user32.dll")]

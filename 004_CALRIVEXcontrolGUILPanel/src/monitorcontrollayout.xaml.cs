@@ -914,7 +914,7 @@ namespace CALRIVEX.control.GUI.LPanel
             try
             {
                 int w = width;
-                int h = (int)(src.Height * ((double)width / (double)src.Width));
+                int h = (int)(src.Height * (width / (double)src.Width));
                 Image img_out = new Bitmap(w, h);
                 using (Graphics g = Graphics.FromImage(img_out))
                 {

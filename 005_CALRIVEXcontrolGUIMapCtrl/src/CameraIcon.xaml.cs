@@ -346,7 +346,7 @@ namespace CALRIVEX.control.GUI.MapCtrl
 			try
 			{
 				int wid = width;
-				int hei = (int)((double)src.Height * ((double)width / (double)src.Width));
+				int hei = (int)(src.Height * (width / (double)src.Width));
 
 				Image dst = new Bitmap(wid, hei);
 

@@ -633,7 +633,7 @@ namespace CALRIVEX.control.GUI.MapCtrl
             ResultDat outres = new ResultDat();
             outres = m_info.getStructureList(2 //cDefine.CL_STRUCTURE_TYPE_MAP
                 , 0
-                , (int)lUnitID);
+                , lUnitID);
 
             // Both lists were cleared above, so a failed request leaves the combo box with no
             // maps.
@@ -769,7 +769,7 @@ namespace CALRIVEX.control.GUI.MapCtrl
             ResultDat outres = new ResultDat();
             outres = m_info.getStructureList(7 //cDefine.CL_STRUCTURE_TYPE_ALARM
                 , 0
-                , (int)m_info.UnitID);
+                , m_info.UnitID);
 
             if (outres.ErrorCode == -1)
             {

@@ -1183,7 +1183,7 @@ namespace CALRIVEX.Lib.ClsPostgreSQL
         {
             if (disposing && m_psql != null)
             {
-                ((IDisposable)m_psql).Dispose();
+                m_psql.Dispose();
                 m_psql = null;
             }
         }

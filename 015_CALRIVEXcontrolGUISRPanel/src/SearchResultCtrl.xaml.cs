@@ -659,7 +659,7 @@ namespace CALRIVEX.control.GUI.SRPanel
         {
             // Each button release restarts the timer. If no double click stops it within the
             // system double-click time, m_ClickTimer_Tick handles the click as a single selection.
-            m_ClickTimer.Interval = TimeSpan.FromMilliseconds((double)System.Windows.Forms.SystemInformation.DoubleClickTime);
+            m_ClickTimer.Interval = TimeSpan.FromMilliseconds(System.Windows.Forms.SystemInformation.DoubleClickTime);
             m_ClickTimer.Start();
         }
         #endregion
@@ -1610,7 +1610,7 @@ namespace CALRIVEX.control.GUI.SRPanel
             DoubleAnimation da = new DoubleAnimation();
             da.From = val_base;                          // アニメーション開始前の値
             da.To = val_width;                            // 変更値
-            da.Duration = TimeSpan.FromMilliseconds((double)ani_time);            // 実行時間
+            da.Duration = TimeSpan.FromMilliseconds(ani_time);            // 実行時間
 
             Storyboard.SetTargetProperty(da, new PropertyPath("Width"));
             story.Children.Add(da);
@@ -1620,7 +1620,7 @@ namespace CALRIVEX.control.GUI.SRPanel
             DoubleAnimation add_y = new DoubleAnimation();
             add_y.From = val_base;                          // アニメーション開始前の値
             add_y.To = val_height;                            // 変更値
-            add_y.Duration = TimeSpan.FromMilliseconds((double)ani_time);            // 実行時間
+            add_y.Duration = TimeSpan.FromMilliseconds(ani_time);            // 実行時間
 
             Storyboard.SetTargetProperty(add_y, new PropertyPath("Height"));
             story.Children.Add(add_y);
@@ -1649,7 +1649,7 @@ namespace CALRIVEX.control.GUI.SRPanel
             DoubleAnimation da = new DoubleAnimation();
             da.From = val_width;                          // アニメーション開始前の値
             da.To = val_base;                            // 変更値
-            da.Duration = TimeSpan.FromMilliseconds((double)ani_time);            // 実行時間
+            da.Duration = TimeSpan.FromMilliseconds(ani_time);            // 実行時間
 
             Storyboard.SetTargetProperty(da, new PropertyPath("Width"));
             story.Children.Add(da);
@@ -1658,7 +1658,7 @@ namespace CALRIVEX.control.GUI.SRPanel
             DoubleAnimation add_y = new DoubleAnimation();
             add_y.From = val_height;                          // アニメーション開始前の値
             add_y.To = val_base;                            // 変更値
-            add_y.Duration = TimeSpan.FromMilliseconds((double)ani_time);            // 実行時間
+            add_y.Duration = TimeSpan.FromMilliseconds(ani_time);            // 実行時間
 
             Storyboard.SetTargetProperty(add_y, new PropertyPath("Height"));
             story.Children.Add(add_y);
@@ -3288,7 +3288,7 @@ namespace CALRIVEX.control.GUI.SRPanel
             // The mouse args are passed on as plain EventArgs; closing is left to the subscriber.
             if (onCloseWindow != null)
             {
-                onCloseWindow(this, (EventArgs)e);
+                onCloseWindow(this, e);
             }
         }
         #endregion
@@ -3341,7 +3341,7 @@ namespace CALRIVEX.control.GUI.SRPanel
                 bool isSupported = true;
                 // IMAPI2 reports through IsSupportedEnvironment whether disc burning is available;
                 // if not, no drive is chosen.
-                dm = (MsftDiscMaster2)new MsftDiscMaster2Class();
+                dm = new MsftDiscMaster2Class();
                 if (!dm.IsSupportedEnvironment)
                 {
                     isSupported = false;
@@ -3352,7 +3352,7 @@ namespace CALRIVEX.control.GUI.SRPanel
                     // writable is kept.
                     foreach (String uniqueRecorderId in dm)
                     {
-                        MsftDiscRecorder2 discRecorder = (MsftDiscRecorder2)new MsftDiscRecorder2Class();
+                        MsftDiscRecorder2 discRecorder = new MsftDiscRecorder2Class();
                         try
                         {
                             // A single pass: an exception from InitializeDiscRecorder or
@@ -3453,7 +3453,7 @@ namespace CALRIVEX.control.GUI.SRPanel
             MsftDiscFormat2Data discFormatData = null;
             try
             {
-                discFormatData = (MsftDiscFormat2Data)new MsftDiscFormat2DataClass();
+                discFormatData = new MsftDiscFormat2DataClass();
                 // The format object is created only for this query and released in finally.
                 if (!discFormatData.IsCurrentMediaSupported(discRecorder))
                 {
@@ -3503,11 +3503,11 @@ namespace CALRIVEX.control.GUI.SRPanel
             MsftDiscFormat2Data discFormatData = null;
             try
             {
-                discRecorder = (MsftDiscRecorder2)new MsftDiscRecorder2Class();
+                discRecorder = new MsftDiscRecorder2Class();
                 BurnData burnData = (BurnData)e.Argument;
                 // The drive is opened again by the id ExecuteBurnCDDVD stored.
                 discRecorder.InitializeDiscRecorder(burnData.uniqueRecorderId);
-                discFormatData = (MsftDiscFormat2Data)new MsftDiscFormat2DataClass();
+                discFormatData = new MsftDiscFormat2DataClass();
                 discFormatData.Recorder = discRecorder;
                 discFormatData.ClientName = ClientName;
                 // The media is closed after writing according to _closeMedia, which is true in the
@@ -3729,7 +3729,7 @@ namespace CALRIVEX.control.GUI.SRPanel
             MsftFileSystemImage fsi = null;
             try
             {
-                fsi = (MsftFileSystemImage)new MsftFileSystemImageClass();
+                fsi = new MsftFileSystemImageClass();
                 // The recorder's media decides the default image settings, such as capacity,
                 // before the file systems are chosen.
                 fsi.ChooseImageDefaults(discRecorder);

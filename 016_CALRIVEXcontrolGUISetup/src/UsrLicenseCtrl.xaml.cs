@@ -657,7 +657,7 @@ namespace CALRIVEX.control.GUI.Setup
                 return;
             }
 
-            int StartErrStatus = (int)0x00;
+            int StartErrStatus = 0x00;
             string regCO1 = string.Empty;
             string regCO2 = string.Empty;
             string regCO3 = string.Empty;

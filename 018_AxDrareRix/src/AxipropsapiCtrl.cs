@@ -1728,7 +1728,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("BoxOperation", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.BoxOperation(id, command, color, size, xTopLeft, yTopLeft, xBottomRight, yBottomRight)));
+            int returnValue = this.ocx.BoxOperation(id, command, color, size, xTopLeft, yTopLeft, xBottomRight, yBottomRight);
             return returnValue;
         }
 
@@ -1756,7 +1756,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("Connect", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.Connect(uid)));
+            int returnValue = this.ocx.Connect(uid);
             return returnValue;
         }
 
@@ -1766,7 +1766,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("DeleteVEMaskArea", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.DeleteVEMaskArea(id)));
+            int returnValue = this.ocx.DeleteVEMaskArea(id);
             return returnValue;
         }
 
@@ -1785,7 +1785,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("FtpCancel", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.FtpCancel()));
+            int returnValue = this.ocx.FtpCancel();
             return returnValue;
         }
 
@@ -1795,7 +1795,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("FtpGet", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.FtpGet(channel, startTimeDate, endTimeDate, dataType, eventType, FileName, mode)));
+            int returnValue = this.ocx.FtpGet(channel, startTimeDate, endTimeDate, dataType, eventType, FileName, mode);
             return returnValue;
         }
 
@@ -1805,7 +1805,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("GetCroppingDrawEnabled", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.GetCroppingDrawEnabled(id)));
+            int returnValue = this.ocx.GetCroppingDrawEnabled(id);
             return returnValue;
         }
 
@@ -1815,7 +1815,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("GetCroppingDrawRect", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.GetCroppingDrawRect(id)));
+            int returnValue = this.ocx.GetCroppingDrawRect(id);
             return returnValue;
         }
 
@@ -1825,7 +1825,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("GetCroppingRect", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.GetCroppingRect(id)));
+            int returnValue = this.ocx.GetCroppingRect(id);
             return returnValue;
         }
 
@@ -1835,7 +1835,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("GetFCropPos", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.GetFCropPos(cropID)));
+            int returnValue = this.ocx.GetFCropPos(cropID);
             return returnValue;
         }
 
@@ -1845,7 +1845,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("GetFCropSize", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.GetFCropSize()));
+            int returnValue = this.ocx.GetFCropSize();
             return returnValue;
         }
 
@@ -1855,7 +1855,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("GetFCropZoom", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.GetFCropZoom(cropID)));
+            int returnValue = this.ocx.GetFCropZoom(cropID);
             return returnValue;
         }
 
@@ -1865,7 +1865,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("GetInfoString", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            string returnValue = ((string)(this.ocx.GetInfoString(info)));
+            string returnValue = this.ocx.GetInfoString(info);
             return returnValue;
         }
 
@@ -1875,7 +1875,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("GetVEDtccParameter", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.GetVEDtccParameter()));
+            int returnValue = this.ocx.GetVEDtccParameter();
             return returnValue;
         }
 
@@ -1885,7 +1885,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("GetVEFrmsynParameter", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.GetVEFrmsynParameter()));
+            int returnValue = this.ocx.GetVEFrmsynParameter();
             return returnValue;
         }
 
@@ -1895,7 +1895,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("GetVEMaskArea", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.GetVEMaskArea(id)));
+            int returnValue = this.ocx.GetVEMaskArea(id);
             return returnValue;
         }
 
@@ -1905,7 +1905,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("GetVESnowParameter", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.GetVESnowParameter()));
+            int returnValue = this.ocx.GetVESnowParameter();
             return returnValue;
         }
 
@@ -1915,7 +1915,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("GetVEStatus", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.GetVEStatus()));
+            int returnValue = this.ocx.GetVEStatus();
             return returnValue;
         }
 
@@ -1925,7 +1925,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("Open", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.Open()));
+            int returnValue = this.ocx.Open();
             return returnValue;
         }
 
@@ -1935,7 +1935,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("PlayControl", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.PlayControl(CommandB, speed, mode)));
+            int returnValue = this.ocx.PlayControl(CommandB, speed, mode);
             return returnValue;
         }
 
@@ -1945,7 +1945,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("PlayLive", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.PlayLive(channel, mode)));
+            int returnValue = this.ocx.PlayLive(channel, mode);
             return returnValue;
         }
 
@@ -1955,7 +1955,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("QueryFunction", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.QueryFunction(type)));
+            int returnValue = this.ocx.QueryFunction(type);
             return returnValue;
         }
 
@@ -1965,7 +1965,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("RecCtrl", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.RecCtrl(channel, Command, mode)));
+            int returnValue = this.ocx.RecCtrl(channel, Command, mode);
             return returnValue;
         }
 
@@ -1975,7 +1975,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("SaveBitmapImage", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.SaveBitmapImage(fileName)));
+            int returnValue = this.ocx.SaveBitmapImage(fileName);
             return returnValue;
         }
 
@@ -1985,7 +1985,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("SaveJpegImage", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.SaveJpegImage(fileName)));
+            int returnValue = this.ocx.SaveJpegImage(fileName);
             return returnValue;
         }
 
@@ -1995,7 +1995,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("SetCroppingDrawEnabled", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.SetCroppingDrawEnabled(id, mode)));
+            int returnValue = this.ocx.SetCroppingDrawEnabled(id, mode);
             return returnValue;
         }
 
@@ -2005,7 +2005,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("SetCroppingDrawRect", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.SetCroppingDrawRect(id, ltX, ltY, rbX, rbY)));
+            int returnValue = this.ocx.SetCroppingDrawRect(id, ltX, ltY, rbX, rbY);
             return returnValue;
         }
 
@@ -2015,7 +2015,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("SetCroppingRect", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.SetCroppingRect(id, ltX, ltY, rbX, rbY)));
+            int returnValue = this.ocx.SetCroppingRect(id, ltX, ltY, rbX, rbY);
             return returnValue;
         }
 
@@ -2025,7 +2025,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("SetFCropPos", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.SetFCropPos(cropID, xPos, yPos, imageWidth, imageHeight)));
+            int returnValue = this.ocx.SetFCropPos(cropID, xPos, yPos, imageWidth, imageHeight);
             return returnValue;
         }
 
@@ -2035,7 +2035,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("SetFCropSize", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.SetFCropSize(cropWidth, cropHeight, imageWidth, imageHeight)));
+            int returnValue = this.ocx.SetFCropSize(cropWidth, cropHeight, imageWidth, imageHeight);
             return returnValue;
         }
 
@@ -2045,7 +2045,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("SetFCropZoom", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.SetFCropZoom(cropID, zoom)));
+            int returnValue = this.ocx.SetFCropZoom(cropID, zoom);
             return returnValue;
         }
 
@@ -2055,7 +2055,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("SetH264DecMaxRate", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.SetH264DecMaxRate(id, resolution, maxframe)));
+            int returnValue = this.ocx.SetH264DecMaxRate(id, resolution, maxframe);
             return returnValue;
         }
 
@@ -2065,7 +2065,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("SetVEDtccParameter", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.SetVEDtccParameter(mode, level, brightness, colorLevel, cSize)));
+            int returnValue = this.ocx.SetVEDtccParameter(mode, level, brightness, colorLevel, cSize);
             return returnValue;
         }
 
@@ -2075,7 +2075,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("SetVEFrmsynParameter", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.SetVEFrmsynParameter(type, precision, range, detectMode, detectLevel, noiseLevel)));
+            int returnValue = this.ocx.SetVEFrmsynParameter(type, precision, range, detectMode, detectLevel, noiseLevel);
             return returnValue;
         }
 
@@ -2085,7 +2085,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("SetVEMaskArea", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.SetVEMaskArea(id, xPos, yPos, width, height, imageWidth, imageHeight)));
+            int returnValue = this.ocx.SetVEMaskArea(id, xPos, yPos, width, height, imageWidth, imageHeight);
             return returnValue;
         }
 
@@ -2095,7 +2095,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("SetVESnowParameter", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.SetVESnowParameter(mode, level)));
+            int returnValue = this.ocx.SetVESnowParameter(mode, level);
             return returnValue;
         }
 
@@ -2105,7 +2105,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("VEStart", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.VEStart()));
+            int returnValue = this.ocx.VEStart();
             return returnValue;
         }
 
@@ -2115,7 +2115,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("VEStop", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.VEStop()));
+            int returnValue = this.ocx.VEStop();
             return returnValue;
         }
 
@@ -2136,7 +2136,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("ConvertFile", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.ConvertFile(command, fileName, fileList, format, width, height, audio)));
+            int returnValue = this.ocx.ConvertFile(command, fileName, fileList, format, width, height, audio);
             return returnValue;
         }
 
@@ -2146,7 +2146,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("BitmapOperationEx", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.BitmapOperationEx(id, command, fileName, xPosition, yPosition, maskColor, transparency)));
+            int returnValue = this.ocx.BitmapOperationEx(id, command, fileName, xPosition, yPosition, maskColor, transparency);
             return returnValue;
         }
 
@@ -2156,7 +2156,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("Play", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.Play(channel, timedate, mode)));
+            int returnValue = this.ocx.Play(channel, timedate, mode);
             return returnValue;
         }
 
@@ -2166,7 +2166,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("PlayControlByTime", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.PlayControlByTime(TimeDate, isDst, mode)));
+            int returnValue = this.ocx.PlayControlByTime(TimeDate, isDst, mode);
             return returnValue;
         }
 
@@ -2176,7 +2176,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("AudioSend", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.AudioSend(command)));
+            int returnValue = this.ocx.AudioSend(command);
             return returnValue;
         }
 
@@ -2186,7 +2186,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("DigitalZoomMove", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.DigitalZoomMove(x, y)));
+            int returnValue = this.ocx.DigitalZoomMove(x, y);
             return returnValue;
         }
 
@@ -2196,7 +2196,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("MultiSyncTime", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.MultiSyncTime(syncTime, isDst)));
+            int returnValue = this.ocx.MultiSyncTime(syncTime, isDst);
             return returnValue;
         }
 
@@ -2206,7 +2206,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("MultiSyncPause", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.MultiSyncPause()));
+            int returnValue = this.ocx.MultiSyncPause();
             return returnValue;
         }
 
@@ -2216,7 +2216,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("SetIntelligentView", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.SetIntelligentView(type, command)));
+            int returnValue = this.ocx.SetIntelligentView(type, command);
             return returnValue;
         }
 
@@ -2226,7 +2226,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("SetMultiAutoStMode", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.SetMultiAutoStMode(channel, command, streamType, streamNo)));
+            int returnValue = this.ocx.SetMultiAutoStMode(channel, command, streamType, streamNo);
             return returnValue;
         }
 
@@ -2236,7 +2236,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("TitleOperation", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.TitleOperation(id, command, text, xPosition, yPosition, align, font, fontSize, foreColor, borderColor, style)));
+            int returnValue = this.ocx.TitleOperation(id, command, text, xPosition, yPosition, align, font, fontSize, foreColor, borderColor, style);
             return returnValue;
         }
 
@@ -2246,7 +2246,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("GetTitle", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            string returnValue = ((string)(this.ocx.GetTitle(id)));
+            string returnValue = this.ocx.GetTitle(id);
             return returnValue;
         }
 
@@ -2256,7 +2256,7 @@ namespace AxDrareRix
             {
                 throw new AxHost.InvalidActiveXStateException("GetPicturePosition", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int returnValue = ((int)(this.ocx.GetPicturePosition()));
+            int returnValue = this.ocx.GetPicturePosition();
             return returnValue;
         }
 

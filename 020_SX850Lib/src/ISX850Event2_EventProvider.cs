@@ -46,7 +46,7 @@ internal sealed partial class ISX850Event2_EventProvider :
 		// throws. The assignments below are not reached, so m_ConnectionPoint stays null and a
 		// later add retries.
 		m_ConnectionPointContainer.FindConnectionPoint( ref IID_ISX850Event2, out pConnectionPoint);
-		m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint) pConnectionPoint;
+		m_ConnectionPoint = pConnectionPoint;
 		m_aEventSinkHelpers = new ArrayList();
 	}
 

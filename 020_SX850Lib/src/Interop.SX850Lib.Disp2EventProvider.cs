@@ -111,7 +111,7 @@ namespace SX850Lib
                             // and are skipped. Delegate Equals matches the same method on the same
                             // target, so a handler added twice loses one entry per remove, the
                             // first match first.
-                            if ((tmpSinkHelper.m_AlarmStatusDelegate != null) && ((object)tmpSinkHelper.m_AlarmStatusDelegate).Equals(value))
+                            if ((tmpSinkHelper.m_AlarmStatusDelegate != null) && tmpSinkHelper.m_AlarmStatusDelegate.Equals(value))
                             {
                                 // The helper leaves the list before Unadvise runs. If Unadvise
                                 // throws, the list no longer holds the helper and the loop does
@@ -173,7 +173,7 @@ namespace SX850Lib
                         {
                             tmpSinkHelper = (_ICOSX850Disp2Events_SinkHelper)this.m_aEventSinkHelpers[delIndex];
 
-                            if ((tmpSinkHelper.m_DBChangedDelegate != null) && ((object)tmpSinkHelper.m_DBChangedDelegate).Equals(value))
+                            if ((tmpSinkHelper.m_DBChangedDelegate != null) && tmpSinkHelper.m_DBChangedDelegate.Equals(value))
                             {
                                 this.m_aEventSinkHelpers.RemoveAt(delIndex);
                                 this.m_ConnectionPoint.Unadvise(tmpSinkHelper.m_dwCookie);
@@ -228,7 +228,7 @@ namespace SX850Lib
                         {
                             tmpSinkHelper = (_ICOSX850Disp2Events_SinkHelper)this.m_aEventSinkHelpers[delIndex];
 
-                            if ((tmpSinkHelper.m_DInputStatusDelegate != null) && ((object)tmpSinkHelper.m_DInputStatusDelegate).Equals(value))
+                            if ((tmpSinkHelper.m_DInputStatusDelegate != null) && tmpSinkHelper.m_DInputStatusDelegate.Equals(value))
                             {
                                 this.m_aEventSinkHelpers.RemoveAt(delIndex);
                                 this.m_ConnectionPoint.Unadvise(tmpSinkHelper.m_dwCookie);
@@ -282,7 +282,7 @@ namespace SX850Lib
                         {
                             tmpSinkHelper = (_ICOSX850Disp2Events_SinkHelper)this.m_aEventSinkHelpers[delIndex];
 
-                            if ((tmpSinkHelper.m_ErrorStateDelegate != null) && ((object)tmpSinkHelper.m_ErrorStateDelegate).Equals(value))
+                            if ((tmpSinkHelper.m_ErrorStateDelegate != null) && tmpSinkHelper.m_ErrorStateDelegate.Equals(value))
                             {
                                 this.m_aEventSinkHelpers.RemoveAt(delIndex);
                                 // The cookie saved at add time tells the COM object which single
@@ -336,7 +336,7 @@ namespace SX850Lib
                         {
                             tmpSinkHelper = (_ICOSX850Disp2Events_SinkHelper)this.m_aEventSinkHelpers[delIndex];
 
-                            if ((tmpSinkHelper.m_NumberOfPFWDelegate != null) && ((object)tmpSinkHelper.m_NumberOfPFWDelegate).Equals(value))
+                            if ((tmpSinkHelper.m_NumberOfPFWDelegate != null) && tmpSinkHelper.m_NumberOfPFWDelegate.Equals(value))
                             {
                                 this.m_aEventSinkHelpers.RemoveAt(delIndex);
                                 this.m_ConnectionPoint.Unadvise(tmpSinkHelper.m_dwCookie);
@@ -390,7 +390,7 @@ namespace SX850Lib
                         {
                             tmpSinkHelper = (_ICOSX850Disp2Events_SinkHelper)this.m_aEventSinkHelpers[delIndex];
 
-                            if ((tmpSinkHelper.m_SequenceStatusDelegate != null) && ((object)tmpSinkHelper.m_SequenceStatusDelegate).Equals(value))
+                            if ((tmpSinkHelper.m_SequenceStatusDelegate != null) && tmpSinkHelper.m_SequenceStatusDelegate.Equals(value))
                             {
                                 this.m_aEventSinkHelpers.RemoveAt(delIndex);
                                 this.m_ConnectionPoint.Unadvise(tmpSinkHelper.m_dwCookie);
@@ -442,7 +442,7 @@ namespace SX850Lib
                         {
                             tmpSinkHelper = (_ICOSX850Disp2Events_SinkHelper)this.m_aEventSinkHelpers[delIndex];
 
-                            if ((tmpSinkHelper.m_SystemStatusDelegate != null) && ((object)tmpSinkHelper.m_SystemStatusDelegate).Equals(value))
+                            if ((tmpSinkHelper.m_SystemStatusDelegate != null) && tmpSinkHelper.m_SystemStatusDelegate.Equals(value))
                             {
                                 this.m_aEventSinkHelpers.RemoveAt(delIndex);
                                 this.m_ConnectionPoint.Unadvise(tmpSinkHelper.m_dwCookie);
@@ -494,7 +494,7 @@ namespace SX850Lib
                         {
                             tmpSinkHelper = (_ICOSX850Disp2Events_SinkHelper)this.m_aEventSinkHelpers[delIndex];
 
-                            if ((tmpSinkHelper.m_TerminationDelegate != null) && ((object)tmpSinkHelper.m_TerminationDelegate).Equals(value))
+                            if ((tmpSinkHelper.m_TerminationDelegate != null) && tmpSinkHelper.m_TerminationDelegate.Equals(value))
                             {
                                 this.m_aEventSinkHelpers.RemoveAt(delIndex);
                                 this.m_ConnectionPoint.Unadvise(tmpSinkHelper.m_dwCookie);
@@ -548,7 +548,7 @@ namespace SX850Lib
                         {
                             tmpSinkHelper = (_ICOSX850Disp2Events_SinkHelper)this.m_aEventSinkHelpers[delIndex];
 
-                            if ((tmpSinkHelper.m_VLossStatusDelegate != null) && ((object)tmpSinkHelper.m_VLossStatusDelegate).Equals(value))
+                            if ((tmpSinkHelper.m_VLossStatusDelegate != null) && tmpSinkHelper.m_VLossStatusDelegate.Equals(value))
                             {
                                 this.m_aEventSinkHelpers.RemoveAt(delIndex);
                                 this.m_ConnectionPoint.Unadvise(tmpSinkHelper.m_dwCookie);

@@ -42,7 +42,7 @@ namespace SX850Lib
             // up by. It is passed by ref because FindConnectionPoint takes it that way.
             System.Guid iid = new System.Guid(new byte[] { 7, 0, 18, 128, 71, 144, 63, 64, 136, 121, 79, 59, 120, 3, 255, 88 });
             m_ConnectionPointContainer.FindConnectionPoint(ref iid, out pOut);
-            m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)pOut;
+            m_ConnectionPoint = pOut;
             // A new, empty list, so sinks from an earlier connection that was already released are
             // not carried over.
             m_aEventSinkHelpers = new System.Collections.ArrayList();

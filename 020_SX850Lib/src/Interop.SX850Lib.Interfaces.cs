@@ -30,7 +30,7 @@ namespace SX850Lib
         void Clone([MarshalAs(UnmanagedType.Interface)] out IEnumConnections ppEnum);
     }
 
-    [ComImport, TypeLibType((short) 0x1040), Guid("B43F2BEB-A163-4869-ABAB-3F576F78FC02")]
+    [ComImport, TypeLibType(0x1040), Guid("B43F2BEB-A163-4869-ABAB-3F576F78FC02")]
     public interface ISEQ_STATUS2
     {
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(7)]

@@ -11,37 +11,37 @@ using System.Runtime.InteropServices;
 
 namespace SX850Lib
 {
-    [ComEventInterface(typeof(ISX850Event), typeof(ISX850Event_EventProvider)), ComVisible(false), TypeLibType((short)16)]
+    [ComEventInterface(typeof(ISX850Event), typeof(ISX850Event_EventProvider)), ComVisible(false), TypeLibType(16)]
     public interface ISX850Event_Event
     {
     }
 
-    [ComEventInterface(typeof(ISX850Event2), typeof(ISX850Event2_EventProvider)), ComVisible(false), TypeLibType((short)16)]
+    [ComEventInterface(typeof(ISX850Event2), typeof(ISX850Event2_EventProvider)), ComVisible(false), TypeLibType(16)]
     public interface ISX850Event2_Event
     {
     }
 
-    [ComEventInterface(typeof(ISX850Event2a), typeof(ISX850Event2a_EventProvider)), ComVisible(false), TypeLibType((short)16)]
+    [ComEventInterface(typeof(ISX850Event2a), typeof(ISX850Event2a_EventProvider)), ComVisible(false), TypeLibType(16)]
     public interface ISX850Event2a_Event
     {
     }
 
-    [ComEventInterface(typeof(ISX850Event3), typeof(ISX850Event3_EventProvider)), ComVisible(false), TypeLibType((short)16)]
+    [ComEventInterface(typeof(ISX850Event3), typeof(ISX850Event3_EventProvider)), ComVisible(false), TypeLibType(16)]
     public interface ISX850Event3_Event
     {
     }
 
-    [ComEventInterface(typeof(_ICOSX850DispEvents), typeof(_ICOSX850DispEvents_EventProvider)), ComVisible(false), TypeLibType((short)16)]
+    [ComEventInterface(typeof(_ICOSX850DispEvents), typeof(_ICOSX850DispEvents_EventProvider)), ComVisible(false), TypeLibType(16)]
     public interface _ICOSX850DispEvents_Event
     {
     }
 
-    [ComEventInterface(typeof(_ICOSX850Disp2Events), typeof(_ICOSX850Disp2Events_EventProvider)), ComVisible(false), TypeLibType((short)16)]
+    [ComEventInterface(typeof(_ICOSX850Disp2Events), typeof(_ICOSX850Disp2Events_EventProvider)), ComVisible(false), TypeLibType(16)]
     public interface _ICOSX850Disp2Events_Event
     {
     }
 
-    [ComEventInterface(typeof(_ICOSX850Disp3Events), typeof(_ICOSX850Disp3Events_EventProvider)), ComVisible(false), TypeLibType((short)16)]
+    [ComEventInterface(typeof(_ICOSX850Disp3Events), typeof(_ICOSX850Disp3Events_EventProvider)), ComVisible(false), TypeLibType(16)]
     public interface _ICOSX850Disp3Events_Event
     {
         event _ICOSX850Disp3Events_AlarmStatusEventHandler AlarmStatus;

@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 
 namespace SX850Lib
 {
-    [ComImport, ComSourceInterfaces("SX850Lib._ICOSX850DispEvents\0\0"), TypeLibType((short)2), ClassInterface((short)0), Guid("71E2042E-17A4-11D4-BD73-0008C70A81C1")]
+    [ComImport, ComSourceInterfaces("SX850Lib._ICOSX850DispEvents\0\0"), TypeLibType(2), ClassInterface((short)0), Guid("71E2042E-17A4-11D4-BD73-0008C70A81C1")]
     public class COSX850DispClass : ICOSX850Disp, COSX850Disp, _ICOSX850DispEvents_Event
     {
         // Methods
@@ -77,14 +77,14 @@ namespace SX850Lib
         [MethodImpl(MethodImplOptions.InternalCall), DispId(0x30)]
         public virtual extern int MonitorMultiScreenSelect([In] short bScreen, [In] short bLayout);
     }
-    [ComImport, Guid("45A893AD-74FD-4E68-98A9-50071C45DA98"), TypeLibType((short)2), ClassInterface((short)0)]
+    [ComImport, Guid("45A893AD-74FD-4E68-98A9-50071C45DA98"), TypeLibType(2), ClassInterface((short)0)]
     public class COSYS_STATUS2Class : ISYS_STATUS2, COSYS_STATUS2
     {
         // Methods
         [MethodImpl(MethodImplOptions.InternalCall), DispId(0x47)]
         public virtual extern void Reset();
     }
-    [ComImport, Guid("2EABDC2E-C792-43F7-94EC-94D52A81C7F8"), ClassInterface((short)0), TypeLibType((short)2)]
+    [ComImport, Guid("2EABDC2E-C792-43F7-94EC-94D52A81C7F8"), ClassInterface((short)0), TypeLibType(2)]
     public class COSYS_STATUS3Class : ISYS_STATUS3, COSYS_STATUS3
     {
         // The status record's getters of ISYS_STATUS3
@@ -184,14 +184,14 @@ namespace SX850Lib
         [MethodImpl(MethodImplOptions.InternalCall), DispId(0x4c)]
         public virtual extern void Reset();
     }
-    [ComImport, Guid("444277C4-183F-11D4-BD73-0008C70A81C1"), TypeLibType((short)2), ClassInterface((short)0)]
+    [ComImport, Guid("444277C4-183F-11D4-BD73-0008C70A81C1"), TypeLibType(2), ClassInterface((short)0)]
     public class COSYS_STATUSClass : ISYS_STATUS, COSYS_STATUS
     {
         // Methods
         [DispId(0x3d), MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern void Reset();
     }
-    [ComImport, Guid("71E2042D-17A4-11D4-BD73-0008C70A81C1"), TypeLibType((short)0x1040)]
+    [ComImport, Guid("71E2042D-17A4-11D4-BD73-0008C70A81C1"), TypeLibType(0x1040)]
     public interface ICOSX850Disp
     {
         // Methods

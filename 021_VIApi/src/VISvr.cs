@@ -543,7 +543,7 @@ public class VISvr
                 if (e is SocketException)
                 {
                     SocketException se = (SocketException)e;
-                    SocketError err = (SocketError)se.SocketErrorCode;
+                    SocketError err = se.SocketErrorCode;
                     if (err == SocketError.HostNotFound)
                     {
                         LogMessage(string.Format("DNS failed to resolve: {0}", m_serverURL));
@@ -625,7 +625,7 @@ public class VISvr
                 if (e is SocketException)
                 {
                     SocketException se = (SocketException)e;
-                    SocketError err = (SocketError)se.SocketErrorCode;
+                    SocketError err = se.SocketErrorCode;
                     if (err == SocketError.HostNotFound)
                     {
                         LogMessage(string.Format("DNS failed to resolve: {0}", m_serverURL));
@@ -706,7 +706,7 @@ public class VISvr
                 if (e is SocketException)
                 {
                     SocketException se = (SocketException)e;
-                    SocketError err = (SocketError)se.SocketErrorCode;
+                    SocketError err = se.SocketErrorCode;
                     if (err == SocketError.HostNotFound)
                     {
                         LogMessage(string.Format("DNS failed to resolve: {0}", m_serverURL));
@@ -1269,7 +1269,7 @@ public class VISvr
 
         byte[] req = VI.SetRequestHeaderObj(VITypes.ClientType.VI_USER, VITypes.CommandCodes.VI_CMD_SETTING,
                                                 m_user, m_pass, m_connToken,
-                                                (object)cmdHeader);
+                                                cmdHeader);
 
 
         ServerRequest(m_port, req, m_cancellationToken, null, TaskCreationOptions.None);
@@ -1288,7 +1288,7 @@ public class VISvr
 
         byte[] req = VI.SetRequestHeaderObj(VITypes.ClientType.VI_USER, VITypes.CommandCodes.VI_CMD_SETTING,
                                                 m_user, m_pass, m_connToken,
-                                                (object)cmdHeader);
+                                                cmdHeader);
 
         Task<object> rTask = ServerRequest(m_port, req, m_cancellationToken);
         try
@@ -1510,7 +1510,7 @@ public class VISvr
         object returnObj = VISerialization.DeserializeObject(resp, 0, resp.Length);
         if (returnObj.GetType() == typeof(GeneralResponse))
         {
-            if ((int)((GeneralResponse)returnObj).ResponseCode == 401)
+            if (((GeneralResponse)returnObj).ResponseCode == 401)
             {
                 LogMessage(string.Format("User does not have playback rights"));
             }
@@ -2020,7 +2020,7 @@ public class VISvr
 
                         byte[] req = VI.SetRequestHeaderObj(VITypes.ClientType.VI_USER, VITypes.CommandCodes.VI_CMD_SETTING,
                             m_user, m_pass, m_connToken,
-                            (object)cmdHeader);
+                            cmdHeader);
 
                         ServerRequest(m_port, req, m_cancellationToken, null, TaskCreationOptions.None);
                         return;
@@ -2042,7 +2042,7 @@ public class VISvr
 
         byte[] req = VI.SetRequestHeaderObj(VITypes.ClientType.VI_USER, VITypes.CommandCodes.VI_CMD_SETTING,
             m_user, m_pass, m_connToken,
-            (object)cmdHeader);
+            cmdHeader);
 
         ServerRequest(m_port, req, m_cancellationToken, null, TaskCreationOptions.None);
     }
@@ -2064,7 +2064,7 @@ public class VISvr
 
         byte[] req = VI.SetRequestHeaderObj(VITypes.ClientType.VI_USER, VITypes.CommandCodes.VI_CMD_SETTING,
             m_user, m_pass, m_connToken,
-            (object)cmdHeader);
+            cmdHeader);
 
         ServerRequest(m_port, req, m_cancellationToken, null, TaskCreationOptions.None);
     }
@@ -2081,7 +2081,7 @@ public class VISvr
 
         byte[] req = VI.SetRequestHeaderObj(VITypes.ClientType.VI_USER, VITypes.CommandCodes.VI_CMD_SETTING,
             m_user, m_pass, m_connToken,
-            (object)cmdHeader);
+            cmdHeader);
 
         ServerRequest(m_port, req, m_cancellationToken, null, TaskCreationOptions.None);
     }
@@ -2210,7 +2210,7 @@ public class VISvr
                 if (e is SocketException)
                 {
                     SocketException se = (SocketException)e;
-                    SocketError err = (SocketError)se.SocketErrorCode;
+                    SocketError err = se.SocketErrorCode;
                     if (err == SocketError.HostNotFound)
                     {
                         LogMessage(string.Format("DNS failed to resolve: {0}", m_serverURL));
@@ -2293,7 +2293,7 @@ public class VISvr
                 if (e is SocketException)
                 {
                     SocketException se = (SocketException)e;
-                    SocketError err = (SocketError)se.SocketErrorCode;
+                    SocketError err = se.SocketErrorCode;
                     if (err == SocketError.HostNotFound)
                     {
                         LogMessage(string.Format("DNS failed to resolve: {0}", m_serverURL));

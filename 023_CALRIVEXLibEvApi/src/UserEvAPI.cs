@@ -294,14 +294,14 @@ namespace CALRIVEX.Lib.EvApi
                     realImageWidth = dib_header.width;
                     realImageHeight = Math.Abs(dib_header.height);
                 }
-                double imageAspect = (double)realImageWidth / (double)realImageHeight;
+                double imageAspect = realImageWidth / (double)realImageHeight;
                 int tmpRectWidth = rc.right - rc.left;
                 int tmpRectHeight = rc.bottom - rc.top;
-                double screenAspect = (double)tmpRectWidth / (double)tmpRectHeight;
+                double screenAspect = tmpRectWidth / (double)tmpRectHeight;
                 if (imageAspect < screenAspect)
                 {
                     // 縦合わせ
-                    double tmpWidth = (double)tmpRectWidth - ((double)tmpRectHeight * imageAspect);
+                    double tmpWidth = tmpRectWidth - (tmpRectHeight * imageAspect);
                     DispArea_TopX = Convert.ToInt32(tmpWidth / 2.0);
                     DispArea_TopY = 0;
                     DispArea_BottomX = tmpRectWidth - 1 - Convert.ToInt32(tmpWidth / 2.0);
@@ -310,7 +310,7 @@ namespace CALRIVEX.Lib.EvApi
                 else if (imageAspect > screenAspect)
                 {
                     // 横合わせ
-                    double tmpHeight = (double)tmpRectHeight - ((double)realImageHeight * ((double)tmpRectWidth / (double)realImageWidth));
+                    double tmpHeight = tmpRectHeight - (realImageHeight * (tmpRectWidth / (double)realImageWidth));
                     DispArea_TopX = 0;
                     DispArea_TopY = Convert.ToInt32(tmpHeight / 2.0);
                     DispArea_BottomX = tmpRectWidth - 1;
@@ -704,7 +704,7 @@ namespace CALRIVEX.Lib.EvApi
                 }
 
                 // Get Audios
-                ret = (int)Library.EVAPI_NumAudios(evHandle, (int)deviceId);
+                ret = Library.EVAPI_NumAudios(evHandle, (int)deviceId);
 
             }
             catch (Exception e)
@@ -784,7 +784,7 @@ namespace CALRIVEX.Lib.EvApi
                 AudioInfo AudioInfo = new AudioInfo();
                 AudioInfo.DeviceID = (int)deviceId;
                 AudioInfo.AudioID = (int)audioId;
-                AudioInfo.Name = (string)(Marshal.PtrToStringAnsi(astr.name));
+                AudioInfo.Name = Marshal.PtrToStringAnsi(astr.name);
                 AudioInfo.Type = (int)(astr.type);
                 AudioInfo.Format = (int)(astr.format);
                 AudioInfo.SamplesPerSecond = (int)(astr.hz);
@@ -816,7 +816,7 @@ namespace CALRIVEX.Lib.EvApi
             int changeindex = -1;
             for (int i = 0; i < MonitorInfoList.Count; i++)
             {
-                if((IntPtr)MonitorInfoList[i].BaseInfo.WindowHandle == WindowHandle)
+                if(MonitorInfoList[i].BaseInfo.WindowHandle == WindowHandle)
                 {
                     changeindex = i;
                     break;
@@ -830,7 +830,7 @@ namespace CALRIVEX.Lib.EvApi
             for (int i = 0; i < MonitorInfoList.Count; i++)
             {
                 MonitorInfoInternal MonitorInfo = MonitorInfoList[i];
-                if ((IntPtr)MonitorInfo.BaseInfo.WindowHandle == WindowHandle)
+                if (MonitorInfo.BaseInfo.WindowHandle == WindowHandle)
                 {
                     // Change Audio.
                     MonitorInfo.BaseInfo.AudioRcvEnable = 1;

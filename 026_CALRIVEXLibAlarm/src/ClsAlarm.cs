@@ -58,7 +58,7 @@ namespace CALRIVEX.Lib.Alarm
             }
 
             ResultDat strResult = new ResultDat();
-            strResult = info.getStructureList(7, 0, (int)info.UnitID);
+            strResult = info.getStructureList(7, 0, info.UnitID);
 
             if (strResult.ErrorCode == -1)
             {
@@ -95,7 +95,7 @@ namespace CALRIVEX.Lib.Alarm
                                             item.nSrcType = int.Parse(XR.Value);
                                             break;
                                         case "SrcName":
-                                            item.strSrcName = (string)XR.Value;
+                                            item.strSrcName = XR.Value;
                                             break;
                                         case "SrcDevType":
                                             item.nSrcDevType = int.Parse(XR.Value);
@@ -104,7 +104,7 @@ namespace CALRIVEX.Lib.Alarm
                                             item.nSrcLID = int.Parse(XR.Value);
                                             break;
                                         case "Display":
-                                            item.strDisplay = (string)XR.Value;
+                                            item.strDisplay = XR.Value;
                                             break;
                                     }
                                 }
@@ -122,11 +122,11 @@ namespace CALRIVEX.Lib.Alarm
                         item.strDisplay += "C";
                         if (info.isGlobal)
                         {
-                            item.strDisplay += item.nSrcLID.ToString((string)"D7");
+                            item.strDisplay += item.nSrcLID.ToString("D7");
                         }
                         else
                         {
-                            item.strDisplay += (info.UnitID.ToString((string)"D2") + item.nSrcLID.ToString((string)"D5"));
+                            item.strDisplay += (info.UnitID.ToString("D2") + item.nSrcLID.ToString("D5"));
                         }
                         
                     }
@@ -135,7 +135,7 @@ namespace CALRIVEX.Lib.Alarm
                         item.strDisplay = item.strDisplay.Trim();
                         item.strDisplay += " ";
                         item.strDisplay += "R";
-                        item.strDisplay += (info.UnitID.ToString((string)"D2") + item.nSrcLID.ToString((string)"D5"));
+                        item.strDisplay += (info.UnitID.ToString("D2") + item.nSrcLID.ToString("D5"));
                     }
                     this._AlmDataXMLList.Add(item);
                 }

@@ -3146,7 +3146,7 @@ namespace CALRIVEX.control.GUI.RPanel
 			CamTable.Columns.Add("Chnl", typeof(string));
 
 			// Structure list 0 supplies the Unit elements that are walked.
-			ResultDat resXML = info.getStructureList(0, 0, (int)info.UnitID);
+			ResultDat resXML = info.getStructureList(0, 0, info.UnitID);
 			if (resXML.ErrorCode != -1)
 			{
 				foreach (XElement elm in XElement.Parse(resXML.XmlData).Descendants("Unit").Select(n => n))

@@ -50,7 +50,7 @@ namespace CALRIVEX.control.GUI.RPanel
 
 
             //データ情報取得
-            Result = XML_INFO.getStructureList(6, 2, (int)XML_INFO.UnitID);
+            Result = XML_INFO.getStructureList(6, 2, XML_INFO.UnitID);
             if (Result.ErrorCode == -1)
             {
                 return (-1);

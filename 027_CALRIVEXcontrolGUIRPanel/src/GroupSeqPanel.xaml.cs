@@ -58,7 +58,7 @@ namespace CALRIVEX.control.GUI.RPanel
 
 
             //データ情報取得
-            Result = XML_INFO.getStructureList(6, 1, (int)XML_INFO.UnitID);
+            Result = XML_INFO.getStructureList(6, 1, XML_INFO.UnitID);
             if (Result.ErrorCode == -1)
             {
                 return(-1);

@@ -170,7 +170,7 @@ namespace CALRIVEX.control.GUI.RPanel
                     TourSeqList.Children.Remove(U);
 
             ResultDat xml_data = new ResultDat();
-            xml_data = XML_INFO.getStructureList(6, 0, (int)XML_INFO.UnitID);
+            xml_data = XML_INFO.getStructureList(6, 0, XML_INFO.UnitID);
             if (xml_data.ErrorCode == -1)
                 return;
 

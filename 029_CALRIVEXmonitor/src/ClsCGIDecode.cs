@@ -516,7 +516,7 @@ namespace CALRIVEX.monitor
                                         int type = getDeviceType(modelWk);
                                         if (type != -1)
                                         {
-                                            psapis[monitorNo].DeviceType = (int)type;
+                                            psapis[monitorNo].DeviceType = type;
                                         }
                                         else if (existed)
                                         {
@@ -937,7 +937,7 @@ namespace CALRIVEX.monitor
                                         int type = getDeviceType(modelWk);
                                         if (type == 4 || type == 1 || type == 0 || type == 6 || type == DEVICE_TYPE_ASR500 || type == DEVICE_TYPE_VISVR)
                                         {
-                                            psapis[monitorNo].DeviceType = (int)type;
+                                            psapis[monitorNo].DeviceType = type;
                                         }
                                         break;
                                     case 18:

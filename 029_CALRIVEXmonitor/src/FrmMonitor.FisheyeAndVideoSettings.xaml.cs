@@ -89,7 +89,7 @@ namespace CALRIVEX.monitor
                         double scaleX = 1;
                         if (0 < cropInfo.ImageWidth)
                         {
-                            scaleX = ((double)tmpW) / ((double)cropInfo.ImageWidth);
+                            scaleX = tmpW / ((double)cropInfo.ImageWidth);
                         }
                         cropInfo.Area1.xPos = (int)(cropInfo.Area1.xPos * scaleX);
                         cropInfo.Area2.xPos = (int)(cropInfo.Area2.xPos * scaleX);
@@ -103,7 +103,7 @@ namespace CALRIVEX.monitor
                         double scaleY = 1;
                         if (0 < cropInfo.ImageHeight)
                         {
-                            scaleY = ((double)tmpH) / ((double)cropInfo.ImageHeight);
+                            scaleY = tmpH / ((double)cropInfo.ImageHeight);
                         }
                         cropInfo.Area1.yPos = (int)(cropInfo.Area1.yPos * scaleY);
                         cropInfo.Area2.yPos = (int)(cropInfo.Area2.yPos * scaleY);

@@ -467,8 +467,8 @@ namespace CALRIVEX.monitor
                         m_H264Resolution[0] = RegAccess.getRegData(@"SOFTWARE\Lorvolin\ASM970\Performance\H264 Resolution",
                                                                    "split_1",
                                                                    0,
-                                                                   (int)CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MIN"],
-                                                                   (int)CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MAX"]);
+                                                                   CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MIN"],
+                                                                   CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MAX"]);
 
                         if (CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions.ContainsValue(m_H264Resolution[0]) == false)
                         {
@@ -484,8 +484,8 @@ namespace CALRIVEX.monitor
                         m_H264Resolution[1] = RegAccess.getRegData(@"SOFTWARE\Lorvolin\ASM970\Performance\H264 Resolution",
                                                                    "split_4",
                                                                    0,
-                                                                   (int)CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MIN"],
-                                                                   (int)CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MAX"]);
+                                                                   CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MIN"],
+                                                                   CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MAX"]);
                         if (CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions.ContainsValue(m_H264Resolution[1]) == false)
                         {
                             m_H264Resolution[1] = 0;
@@ -507,8 +507,8 @@ namespace CALRIVEX.monitor
                         m_H264Resolution[2]  = RegAccess.getRegData(@"SOFTWARE\Lorvolin\ASM970\Performance\H264 Resolution",
                                                                     "split_9",
                                                                     640,
-                                                                    (int)CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MIN"],
-                                                                    (int)CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MAX"]);
+                                                                    CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MIN"],
+                                                                    CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MAX"]);
 
                         if (CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions.ContainsValue(m_H264Resolution[2]) == false)
                         {
@@ -524,8 +524,8 @@ namespace CALRIVEX.monitor
                         m_H264Resolution[3] = RegAccess.getRegData(@"SOFTWARE\Lorvolin\ASM970\Performance\H264 Resolution",
                                                                    "split_16",
                                                                    640,
-                                                                   (int)CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MIN"],
-                                                                   (int)CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MAX"]);
+                                                                   CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MIN"],
+                                                                   CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MAX"]);
 
                         if (CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions.ContainsValue(m_H264Resolution[3]) == false)
                         {
@@ -801,25 +801,25 @@ namespace CALRIVEX.monitor
             m_Mpeg4Resolution[1] = RegAccess.getRegData(@"SOFTWARE\Lorvolin\ASM970\Performance\MPEG4 Resolution", "split_4", 1, 1, 2);
             m_Mpeg4Resolution[2] = RegAccess.getRegData(@"SOFTWARE\Lorvolin\ASM970\Performance\MPEG4 Resolution", "split_9", 2, 1, 2);
             m_Mpeg4Resolution[3] = RegAccess.getRegData(@"SOFTWARE\Lorvolin\ASM970\Performance\MPEG4 Resolution", "split_16", 2, 1, 2);
-            m_H264Resolution[0] = RegAccess.getRegData(@"SOFTWARE\Lorvolin\ASM970\Performance\H264 Resolution", "split_1", 0, (int)CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MIN"], (int)CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MAX"]);
+            m_H264Resolution[0] = RegAccess.getRegData(@"SOFTWARE\Lorvolin\ASM970\Performance\H264 Resolution", "split_1", 0, CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MIN"], CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MAX"]);
             if (CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions.ContainsValue(m_H264Resolution[0]) == false)
             {
                 m_H264Resolution[0] = 0;
                 RegAccess.setRegData(@"SOFTWARE\Lorvolin\ASM970\Performance\H264 Resolution", "split_1", m_H264Resolution[0]);
             }
-            m_H264Resolution[1] = RegAccess.getRegData(@"SOFTWARE\Lorvolin\ASM970\Performance\H264 Resolution", "split_4", 0, (int)CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MIN"], (int)CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MAX"]);
+            m_H264Resolution[1] = RegAccess.getRegData(@"SOFTWARE\Lorvolin\ASM970\Performance\H264 Resolution", "split_4", 0, CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MIN"], CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MAX"]);
             if (CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions.ContainsValue(m_H264Resolution[1]) == false)
             {
                 m_H264Resolution[1] = 0;
                 RegAccess.setRegData(@"SOFTWARE\Lorvolin\ASM970\Performance\H264 Resolution", "split_4", m_H264Resolution[1]);
             }
-            m_H264Resolution[2] = RegAccess.getRegData(@"SOFTWARE\Lorvolin\ASM970\Performance\H264 Resolution", "split_9", 640, (int)CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MIN"], (int)CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MAX"]);
+            m_H264Resolution[2] = RegAccess.getRegData(@"SOFTWARE\Lorvolin\ASM970\Performance\H264 Resolution", "split_9", 640, CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MIN"], CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MAX"]);
             if (CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions.ContainsValue(m_H264Resolution[2]) == false)
             {
                 m_H264Resolution[2] = 640;
                 RegAccess.setRegData(@"SOFTWARE\Lorvolin\ASM970\Performance\H264 Resolution", "split_9", m_H264Resolution[2]);
             }
-            m_H264Resolution[3] = RegAccess.getRegData(@"SOFTWARE\Lorvolin\ASM970\Performance\H264 Resolution", "split_16", 640, (int)CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MIN"], (int)CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MAX"]);
+            m_H264Resolution[3] = RegAccess.getRegData(@"SOFTWARE\Lorvolin\ASM970\Performance\H264 Resolution", "split_16", 640, CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MIN"], CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions["MAX"]);
             if (CALRIVEX.Lib.RegistryAccess.ClsRegAccess.SupposedResolutions.ContainsValue(m_H264Resolution[3]) == false)
             {
                 m_H264Resolution[3] = 640;

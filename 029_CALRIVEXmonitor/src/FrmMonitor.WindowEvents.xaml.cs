@@ -589,7 +589,7 @@ namespace CALRIVEX.monitor
 								// 魚眼モードになっている映像が選択された場合
 								if (IsFisheyeCropImageDisplay(clickedView))
 								{
-									clickedView.FCropClickCentering((int)dragX, (int)dragY, 640/*横サイズ*/, Y_resolutionValue/*縦サイズ*/);
+									clickedView.FCropClickCentering(dragX, dragY, 640/*横サイズ*/, Y_resolutionValue/*縦サイズ*/);
 									// 魚眼映像をパン・チルトさせた場合の処理
 									FisheyeCropInfoUpdateAfterPanTilt(clickedView);
 								}

@@ -128,13 +128,13 @@ namespace CALRIVEX.monitor
     {
         public enum ICON_MODE
         {
-            STATE_DEF = (int)InformationBar.PlayState.Live,
+            STATE_DEF = InformationBar.PlayState.Live,
         }
     }
 
     public enum ST
     {
-        UsrViewState = (int)InformationBar.PlayState.Live,
+        UsrViewState = InformationBar.PlayState.Live,
     }
 
     /// <summary>Index of ClsCGIDecode.CGIPLAYStatus</summary>

@@ -67,7 +67,7 @@ namespace CALRIVEX.monitor.ImageWindow
                     {
                         UsrViewTitle.AudioSndMark_Visible = value;
                     };
-                    this.Dispatcher.Invoke(DispatcherPriority.Render, (Delegate)act);
+                    this.Dispatcher.Invoke(DispatcherPriority.Render, act);
 
                 }
             }
@@ -97,7 +97,7 @@ namespace CALRIVEX.monitor.ImageWindow
                     {
                         UsrViewTitle.AudioRcvErrorMark_Visible = value;
                     };
-                    this.Dispatcher.Invoke(DispatcherPriority.Render, (Delegate)act);
+                    this.Dispatcher.Invoke(DispatcherPriority.Render, act);
                 }
             }
         }
@@ -125,7 +125,7 @@ namespace CALRIVEX.monitor.ImageWindow
                     {
                         UsrViewTitle.AudioSndErrorMark_Visible = value;
                     };
-                    this.Dispatcher.Invoke(DispatcherPriority.Render, (Delegate)act);
+                    this.Dispatcher.Invoke(DispatcherPriority.Render, act);
                 }
             }
         }
@@ -161,7 +161,7 @@ namespace CALRIVEX.monitor.ImageWindow
                             UsrViewTitle.ConnectingMark_Visible = value;
                         }
                     };
-                    this.Dispatcher.Invoke(DispatcherPriority.Render, (Delegate)act);
+                    this.Dispatcher.Invoke(DispatcherPriority.Render, act);
                 }
             }
         }

@@ -70,11 +70,11 @@ namespace CALRIVEX.monitor.ImageWindow
                         lOutLog.OutputLog(
                                             "[EVENT]" +
                                             "[UserView]" +
-                                            "viewNum:" + this.viewNum.ToString((IFormatProvider)CultureInfo.InvariantCulture) +
-                                            " UserView_MouseMove Button[" + e.button.ToString((IFormatProvider)CultureInfo.InvariantCulture) +
-                                            "] Shift[" + e.shift.ToString((IFormatProvider)CultureInfo.InvariantCulture) +
-                                            "] x[" + e.x.ToString((IFormatProvider)CultureInfo.InvariantCulture) +
-                                            "] y[" + e.y.ToString((IFormatProvider)CultureInfo.InvariantCulture) + "]",
+                                            "viewNum:" + this.viewNum.ToString(CultureInfo.InvariantCulture) +
+                                            " UserView_MouseMove Button[" + e.button.ToString(CultureInfo.InvariantCulture) +
+                                            "] Shift[" + e.shift.ToString(CultureInfo.InvariantCulture) +
+                                            "] x[" + e.x.ToString(CultureInfo.InvariantCulture) +
+                                            "] y[" + e.y.ToString(CultureInfo.InvariantCulture) + "]",
                                             LogLevel.TRACE
                         );
 
@@ -267,12 +267,12 @@ namespace CALRIVEX.monitor.ImageWindow
         {
             lOutLog.OutputLog("[EVENT]" +
                                 "[UserView]" +
-                                "viewNum:" + this.viewNum.ToString((IFormatProvider)CultureInfo.InvariantCulture) +
-                                " UserView_MouseWheel Button[" + e.button.ToString((IFormatProvider)CultureInfo.InvariantCulture) +
-                                "] Shift[" + e.shift.ToString((IFormatProvider)CultureInfo.InvariantCulture) +
-                                "] wheel[" + e.wheel.ToString((IFormatProvider)CultureInfo.InvariantCulture) +
-                                "] x[" + e.x.ToString((IFormatProvider)CultureInfo.InvariantCulture) +
-                                "] y[" + e.y.ToString((IFormatProvider)CultureInfo.InvariantCulture) + "]",
+                                "viewNum:" + this.viewNum.ToString(CultureInfo.InvariantCulture) +
+                                " UserView_MouseWheel Button[" + e.button.ToString(CultureInfo.InvariantCulture) +
+                                "] Shift[" + e.shift.ToString(CultureInfo.InvariantCulture) +
+                                "] wheel[" + e.wheel.ToString(CultureInfo.InvariantCulture) +
+                                "] x[" + e.x.ToString(CultureInfo.InvariantCulture) +
+                                "] y[" + e.y.ToString(CultureInfo.InvariantCulture) + "]",
                                 LogLevel.TRACE
             );
 
@@ -410,7 +410,7 @@ namespace CALRIVEX.monitor.ImageWindow
             this.AlarmBorder.Height = e.NewSize.Height - 4;
             this.AlarmBorder.Width = e.NewSize.Width - 4;
 
-            ((FrameworkElement)this.UsrViewTitle).Width = e.NewSize.Width - 4 - 4;
+            UsrViewTitle.Width = e.NewSize.Width - 4 - 4;
             this.windowsFormsHost1.Height = e.NewSize.Height - 21 - 4;
             this.windowsFormsHost1.Width = e.NewSize.Width - 8;
             // ASV-2158 START
@@ -869,9 +869,9 @@ namespace CALRIVEX.monitor.ImageWindow
             }
             set
             {
-                if ((object)this.userEvAPI != null)
+                if (userEvAPI != null)
                     return;
-                if ((object)this.userViAPI != null)
+                if (userViAPI != null)
                     return;
 
                 if (this.windowsFormsHost1.Child != null)

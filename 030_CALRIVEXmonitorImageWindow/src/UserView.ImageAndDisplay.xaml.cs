@@ -374,7 +374,7 @@ namespace CALRIVEX.monitor.ImageWindow
                     if (getPlayIconState == 0)
                     {
                         MonitorInfoUpdate();
-                        if (ASR500MonitorInfo.WindowHandle == ((System.Windows.Forms.Control)userEvAPI).Handle)
+                        if (ASR500MonitorInfo.WindowHandle == userEvAPI.Handle)
                         {
                             frameTime = ASR500MonitorInfo.FrameTime;
                         }
@@ -395,7 +395,7 @@ namespace CALRIVEX.monitor.ImageWindow
                 {
                     if (getPlayIconState == 0)
                     {
-                        if (VISVRMonitorInfo.WindowHandle == ((System.Windows.Forms.Control)userViAPI).Handle)
+                        if (VISVRMonitorInfo.WindowHandle == userViAPI.Handle)
                         {
                             frameTime = VISVRMonitorInfo.FrameTime;
                         }
@@ -481,7 +481,7 @@ namespace CALRIVEX.monitor.ImageWindow
                     if (getPlayIconState == 0)
                     {
                         MonitorInfoUpdate();
-                        if (ASR500MonitorInfo.WindowHandle == ((System.Windows.Forms.Control)userEvAPI).Handle)
+                        if (ASR500MonitorInfo.WindowHandle == userEvAPI.Handle)
                         {
                             frameTime = ASR500MonitorInfo.FrameTime;
                         }
@@ -502,7 +502,7 @@ namespace CALRIVEX.monitor.ImageWindow
                 {
                     if (getPlayIconState == 0)
                     {
-                        if (VISVRMonitorInfo.WindowHandle == ((System.Windows.Forms.Control)userViAPI).Handle)
+                        if (VISVRMonitorInfo.WindowHandle == userViAPI.Handle)
                         {
                             frameTime = VISVRMonitorInfo.FrameTime;
                         }

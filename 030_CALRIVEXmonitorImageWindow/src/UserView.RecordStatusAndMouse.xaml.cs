@@ -806,12 +806,12 @@ namespace CALRIVEX.monitor.ImageWindow
 
 			int stdResY = StdResYNormal;
 
-			int nImgWidth = (int)(PicturePosBottomX - PicturePosTopX);
+			int nImgWidth = PicturePosBottomX - PicturePosTopX;
 			if (nImgWidth == 0)
 			{
 				nImgWidth = (int)ImageWidth;
 			}
-			int nImgHeight = (int)(PicturePosBottomY - PicturePosTopY);
+			int nImgHeight = PicturePosBottomY - PicturePosTopY;
 			if (nImgHeight == 0)
 			{
 				nImgHeight = (int)ImageHeight;

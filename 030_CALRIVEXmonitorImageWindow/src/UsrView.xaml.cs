@@ -172,7 +172,7 @@ namespace CALRIVEX.monitor.ImageWindow
                 if(userpsapi.CroppingEnabled != 1) {
                     userpsapi.CroppingEnabled = 1;
                     lOutLog.OutputLog("[CALL][usrViewWpf]viewNum:" + viewNum.ToString() +
-                    " CroppingStart UserPsapi.CroppingEnabled:[" + ((int)1).ToString() + "]", LogLevel.LogLevel_Middle);
+                    " CroppingStart UserPsapi.CroppingEnabled:[" + 1.ToString() + "]", LogLevel.LogLevel_Middle);
                 }
             }
             lOutLog.OutputLog("[CALL][usrViewWpf]viewNum:" + viewNum.ToString() + " CroppingStart() end", LogLevel.LogLevel_Middle);

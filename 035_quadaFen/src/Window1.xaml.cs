@@ -1602,7 +1602,7 @@ namespace quadaFen
             if (item != null && item.Tag is IConvertible)
             {
                 var selected = ((IConvertible)item.Tag).ToInt32(null);
-                if (this.lngValue == (int)selected)
+                if (this.lngValue == selected)
                 {
                     item.IsChecked = true;
                 }
@@ -1633,7 +1633,7 @@ namespace quadaFen
                         if (dlg.isPushButton == yesValue)
                         {
                             //多国語情報の保存
-                            this.lngValue = (int)selected;
+                            this.lngValue = selected;
                             this.opeWriteConfig();
                             if (this.norlalioMainLogWriter != null)
                                 this.norlalioMainLogWriter.output(2, @"quadaFen lang_Menu_Click");

@@ -626,15 +626,15 @@ namespace PersonRegist
             try
             {
                 if (strVersion.Contains(CommonUtil.FMVER_STR_VER4_00)) {
-                    return (int)CommonUtil.FMVER_INT_VER4_00;
+                    return FMVER_INT_VER4_00;
                 }
                 else if (strVersion.Contains(CommonUtil.FMVER_STR_VER3_00))
                 {
-                    return (int)CommonUtil.FMVER_INT_VER3_00;
+                    return FMVER_INT_VER3_00;
                 }
                 else if (strVersion.Contains(CommonUtil.FMVER_STR_VER2_02))
                 {
-                    return (int)CommonUtil.FMVER_INT_VER2_02;
+                    return FMVER_INT_VER2_02;
                 }
             }
             catch
@@ -642,7 +642,7 @@ namespace PersonRegist
 
             }
             //２．２のバージョンにはバーション情報がないので、取得できなかったらこちら
-            return (int)CommonUtil.FMVER_INT_VER3_00;
+            return FMVER_INT_VER3_00;
         }
 
         public const string FMVER_STR_VER2_00 = "";
@@ -656,8 +656,8 @@ namespace PersonRegist
         public const int FMVER_INT_VER3_00 = 300;
         public const int FMVER_INT_VER4_00 = 400;
 
-        public const int FMVER_INT_PREVIOUS_VER = (int)CommonUtil.FMVER_INT_VER3_00;
-        public const int FMVER_INT_CURRENT_VER = (int)CommonUtil.FMVER_INT_VER4_00;
+        public const int FMVER_INT_PREVIOUS_VER = FMVER_INT_VER3_00;
+        public const int FMVER_INT_CURRENT_VER = FMVER_INT_VER4_00;
 
         public static int FMUnitVersion { get; set; }
 

@@ -43,7 +43,7 @@ namespace PersonRegist
 		/// <summary>プロパティ：ContentType</summary>
 		public String[] ContentType
 		{
-			set { contentType = (String[])value; }
+			set { contentType = value; }
 			get { return contentType; }
 		}
 
@@ -51,7 +51,7 @@ namespace PersonRegist
 		/// <summary>プロパティ：Connection</summary>
 		public String[] Connection
 		{
-			set { connection = (String[])value; }
+			set { connection = value; }
 			get { return connection; }
 		}
 
@@ -59,7 +59,7 @@ namespace PersonRegist
 		/// <summary>プロパティ：ContentLengh</summary>
 		public String[] ContentLength
 		{
-			set { contentLength = (String[])value; }
+			set { contentLength = value; }
 			get { return contentLength; }
 		}
 
@@ -67,7 +67,7 @@ namespace PersonRegist
 		/// <summary>プロパティ：XMddbSessionId</summary>
 		public String[] XMddbSessionId
 		{
-			set { xMddbSessionId = (String[])value; }
+			set { xMddbSessionId = value; }
 			get { return xMddbSessionId; }
 		}
 
@@ -79,7 +79,7 @@ namespace PersonRegist
 		/// <summary>プロパティ：XStatus</summary>
 		public String[] XStatus
 		{
-			set { xStatus = (String[])value; }
+			set { xStatus = value; }
 			get { return xStatus; }
 		}
 
@@ -87,7 +87,7 @@ namespace PersonRegist
 		/// <summary>プロパティ：XErrorCode</summary>
 		public String[] XErrorCode
 		{
-			set { xErrorCode = (String[])value; }
+			set { xErrorCode = value; }
 			get { return xErrorCode; }
 		}
 
@@ -95,7 +95,7 @@ namespace PersonRegist
 		/// <summary>プロパティ：XIFVersion</summary>
 		public String[] XIFVersion
 		{
-			set { xIFVersion = (String[])value; }
+			set { xIFVersion = value; }
 			get { return xIFVersion; }
 		}
 	}

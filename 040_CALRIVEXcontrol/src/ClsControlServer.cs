@@ -63,7 +63,7 @@ namespace CALRIVEX.control
             AlarmList = alarmList;
             using (RegistryKey key = Registry.ClassesRoot.OpenSubKey(SERVER_CLASS_KEY))
             {
-                Server = key != null ? (COSX850Disp3)new COSX850Disp3Class() : new SX850Disp3();
+                Server = key != null ? new COSX850Disp3Class() : new SX850Disp3();
             }
             Server.AlarmStatus += Server_AlarmStatus;
             Server.SystemStatus += Server_SystemStatus;
