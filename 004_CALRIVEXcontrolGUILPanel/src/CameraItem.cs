@@ -541,7 +541,7 @@ namespace CALRIVEX.control.GUI.LPanel
             try
             {
                 int newWidth = width;
-                int newHeight = (int)(src.Height * ((double)width / (double)src.Width));
+                int newHeight = (int)(src.Height * (width / (double)src.Width));
                 System.Drawing.Image dst = new System.Drawing.Bitmap(newWidth, newHeight);
 
                 using (System.Drawing.Graphics graph = System.Drawing.Graphics.FromImage(dst))

@@ -1047,7 +1047,7 @@ namespace CALRIVEX.control.GUI.LPanel
             }
             else
             {
-                calcPos = (int)((SourcePos * ActualSize) / SourceSize);
+                calcPos = (SourcePos * ActualSize) / SourceSize;
             }
             return calcPos;
         }
@@ -1068,7 +1068,7 @@ namespace CALRIVEX.control.GUI.LPanel
                 unitList.Clear();
 
                 ResultDat dat;
-                dat = XML_INFO.getStructureList((int)CTRL_CAMERA_INFO_XML.UNIT, 0, (int)XML_INFO.UnitID);
+                dat = XML_INFO.getStructureList((int)CTRL_CAMERA_INFO_XML.UNIT, 0, XML_INFO.UnitID);
                 if (dat.ErrorCode != -1)
                 {
                     IEnumerable<XElement> unitlist = from n in XElement.Parse(dat.XmlData).Descendants("Unit")

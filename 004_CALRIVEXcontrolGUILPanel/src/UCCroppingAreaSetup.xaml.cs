@@ -688,7 +688,7 @@ namespace CALRIVEX.control.GUI.LPanel {
                 int height_original = this.mon_Cropping.OriginalImageHeight;
 
                 // くり抜き情報を初期化する
-                cropping.CroppingInfoInitialize((int)width_original, (int)height_original);
+                cropping.CroppingInfoInitialize(width_original, height_original);
 
                 // 初期化したくり抜き情報を格納
                 this._CroppingInfos[key] = cropping;

@@ -583,7 +583,7 @@ namespace CALRIVEX.control.GUI.PBPanel
                         TLClockTimerSync.Enabled = Enable;
                     }
                 };
-                this.Dispatcher.Invoke((System.Delegate)operation, new object[] { });
+                this.Dispatcher.Invoke(operation, new object[] { });
                 operation = null;
             }
         }
@@ -1680,7 +1680,7 @@ namespace CALRIVEX.control.GUI.PBPanel
                     };
                 }
                 // Dispatcher.Invoke blocks the calling thread until the redraw has run.
-                this.Dispatcher.Invoke((System.Delegate)operation, new object[] { });
+                this.Dispatcher.Invoke(operation, new object[] { });
                 operation = null;
             }
         }
@@ -2083,7 +2083,7 @@ namespace CALRIVEX.control.GUI.PBPanel
                             break;
                     }
                 };
-                this.Dispatcher.Invoke((System.Delegate)operation, new object[] { });
+                this.Dispatcher.Invoke(operation, new object[] { });
                 operation = null;
             }
         }
@@ -2152,7 +2152,7 @@ namespace CALRIVEX.control.GUI.PBPanel
                             for (int innerLoop = 0; innerLoop < view.Count; innerLoop++)
                             {
                                 int addIndex = ((int)view[innerLoop]["time"]) - startDiv;
-                                tmObj.AddLine((int)(addIndex / sizeCount),
+                                tmObj.AddLine(addIndex / sizeCount,
                                     (RECCOLOR)view[innerLoop]["type"]);
                             }
                             tmObj.ShowLine();
@@ -2449,7 +2449,7 @@ namespace CALRIVEX.control.GUI.PBPanel
                     Trace.WriteLine(DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss.fffff") + " getDataTimeAction");
                     dRet = this.getDateTime(syncmode);
                 };
-                this.Dispatcher.Invoke((System.Delegate)operation, new object[] { });
+                this.Dispatcher.Invoke(operation, new object[] { });
                 operation = null;
             }
             return dRet;
@@ -2472,7 +2472,7 @@ namespace CALRIVEX.control.GUI.PBPanel
                     Trace.WriteLine(DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss.fffff") + " getProcTimeOnTLLabelAction");
                     dRet = this._getProcTimeOnTLLabel(syncmode);
                 };
-                this.Dispatcher.Invoke((System.Delegate)operation, new object[] { });
+                this.Dispatcher.Invoke(operation, new object[] { });
                 operation = null;
             }
             return dRet;
@@ -2564,7 +2564,7 @@ namespace CALRIVEX.control.GUI.PBPanel
                     Trace.WriteLine(DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss.fffff") + " setProcTimeAction");
                     this._setProcTime(syncmode, UpdateTime);
                 };
-                this.Dispatcher.Invoke((System.Delegate)operation, new object[] { });
+                this.Dispatcher.Invoke(operation, new object[] { });
                 operation = null;
             }
         }
@@ -2715,7 +2715,7 @@ namespace CALRIVEX.control.GUI.PBPanel
             {
                 if (objOne.MonitorID == id)
                 {
-                    ret = (int)objOne.CameraID;
+                    ret = objOne.CameraID;
                     break;
                 }
             }
@@ -3053,7 +3053,7 @@ namespace CALRIVEX.control.GUI.PBPanel
                         TLClockTimer.Start();
                     }
                 };
-                this.Dispatcher.Invoke((System.Delegate)elapsed, new object[] { });
+                this.Dispatcher.Invoke(elapsed, new object[] { });
                 elapsed = null;
             }
         }
@@ -3073,7 +3073,7 @@ namespace CALRIVEX.control.GUI.PBPanel
                         TLClockTimerSync.Start();
                     }
                 };
-                this.Dispatcher.Invoke((System.Delegate)elapsed, new object[] { });
+                this.Dispatcher.Invoke(elapsed, new object[] { });
                 elapsed = null;
             }
         }

@@ -184,9 +184,9 @@ namespace CALRIVEX.control.GUI.Setup
                     strAlarmID = ((UsrSuspendCtrlItem)listView1.Children[iIndexOfAlm1]).AlarmID;
                     tempAlmAckState.nAlarmID = Int32.Parse(strAlarmID);
                     if (((UsrSuspendCtrlItem)listView1.Children[iIndexOfAlm1]).IsChecked == true)
-                        tempAlmAckState.nAlarmState = (short)3;
+                        tempAlmAckState.nAlarmState = 3;
                     else
-                        tempAlmAckState.nAlarmState = (short)2;
+                        tempAlmAckState.nAlarmState = 2;
                     iIndexOfAlm1++;
                 }
                 else
@@ -194,9 +194,9 @@ namespace CALRIVEX.control.GUI.Setup
                     strAlarmID = ((UsrSuspendCtrlItem)listView2.Children[iIndexOfAlm2]).AlarmID;
                     tempAlmAckState.nAlarmID = Int32.Parse(strAlarmID);
                     if (((UsrSuspendCtrlItem)listView2.Children[iIndexOfAlm2]).IsChecked == true)
-                        tempAlmAckState.nAlarmState = (short)3;
+                        tempAlmAckState.nAlarmState = 3;
                     else
-                        tempAlmAckState.nAlarmState = (short)2;
+                        tempAlmAckState.nAlarmState = 2;
                     iIndexOfAlm2++;
                 }
                 _listAlmAckState.Add(tempAlmAckState);

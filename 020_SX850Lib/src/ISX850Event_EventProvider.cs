@@ -49,7 +49,7 @@ namespace SX850Lib
             ComTypes.IConnectionPoint connectionPoint = null;
             Guid iID_ISX850Event = new Guid("{A2C12840-DB0A-11D3-BD73-0008C70A81C1}");
             m_ConnectionPointContainer.FindConnectionPoint(ref iID_ISX850Event, out connectionPoint);
-            m_ConnectionPoint = (ComTypes.IConnectionPoint)connectionPoint;
+            m_ConnectionPoint = connectionPoint;
             m_aEventSinkHelpers = new ArrayList();
         }
 

@@ -216,7 +216,7 @@ namespace CALRIVEX.control.GUI.RPanel
             if (XML_INFO.GlobalCamNumbering.Equals("1"))
             {
                 ResultDat iRet = new ResultDat();
-                iRet = XML_INFO.getStructureList(5, 0, (int)XML_INFO.UnitID);
+                iRet = XML_INFO.getStructureList(5, 0, XML_INFO.UnitID);
                 if (iRet.ErrorCode == -1)
                 {
                     // XML情報取得に失敗した場合
@@ -280,7 +280,7 @@ namespace CALRIVEX.control.GUI.RPanel
                 // Here the unit list is queried first and then each unit's structure. A failure on
                 // the first query returns -1 without a log message, while a failure for one unit
                 // just skips that unit.
-                ResultDat iXmlRet = XML_INFO.getStructureList(0, 0, (int)XML_INFO.UnitID);
+                ResultDat iXmlRet = XML_INFO.getStructureList(0, 0, XML_INFO.UnitID);
                 if (iXmlRet.ErrorCode != -1)
                 {
                     foreach (var node in from n in XElement.Parse(iXmlRet.XmlData).Descendants("Unit")

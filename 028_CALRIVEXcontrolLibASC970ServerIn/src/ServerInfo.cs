@@ -428,10 +428,10 @@ namespace CALRIVEX.control.Lib.ASC970ServerInfo
                         toDESStr(ref passbuff, keyData);
                         toDESStr(ref aumuserbuff, keyData);
                         toDESStr(ref aumpassbuff, keyData);
-                        element.SetAttributeValue("OperatorID", (object)userbuff);
-                        element.SetAttributeValue("OperatorPswd", (object)passbuff);
-                        element.SetAttributeValue("ASMUser", (object)aumuserbuff);
-                        element.SetAttributeValue("ASMPswd", (object)aumpassbuff);
+                        element.SetAttributeValue("OperatorID", userbuff);
+                        element.SetAttributeValue("OperatorPswd", passbuff);
+                        element.SetAttributeValue("ASMUser", aumuserbuff);
+                        element.SetAttributeValue("ASMPswd", aumpassbuff);
                     }
                     catch {
                     }
@@ -464,10 +464,10 @@ namespace CALRIVEX.control.Lib.ASC970ServerInfo
                         fromDESStr(ref passbuff, keyData);
                         fromDESStr(ref aumuserbuff, keyData);
                         fromDESStr(ref aumpassbuff, keyData);
-                        element.SetAttributeValue("OperatorID", (object)userbuff);
-                        element.SetAttributeValue("OperatorPswd", (object)passbuff);
-                        element.SetAttributeValue("ASMUser", (object)aumuserbuff);
-                        element.SetAttributeValue("ASMPswd", (object)aumpassbuff);
+                        element.SetAttributeValue("OperatorID", userbuff);
+                        element.SetAttributeValue("OperatorPswd", passbuff);
+                        element.SetAttributeValue("ASMUser", aumuserbuff);
+                        element.SetAttributeValue("ASMPswd", aumpassbuff);
                     }
                     catch {
                     }
@@ -496,8 +496,8 @@ namespace CALRIVEX.control.Lib.ASC970ServerInfo
                         byte[] keyData = System.Text.Encoding.UTF8.GetBytes("CHANGEME");
                         toDESStr(ref userbuff, keyData);
                         toDESStr(ref passbuff, keyData);
-                        element.SetAttributeValue("Username", (object)userbuff);
-                        element.SetAttributeValue("Password", (object)passbuff);
+                        element.SetAttributeValue("Username", userbuff);
+                        element.SetAttributeValue("Password", passbuff);
                     }
                     catch {
                     }
@@ -526,8 +526,8 @@ namespace CALRIVEX.control.Lib.ASC970ServerInfo
                         byte[] keyData = System.Text.Encoding.UTF8.GetBytes("CHANGEME");
                         fromDESStr(ref userbuff, keyData);
                         fromDESStr(ref passbuff, keyData);
-                        element.SetAttributeValue("Username", (object)userbuff);
-                        element.SetAttributeValue("Password", (object)passbuff);
+                        element.SetAttributeValue("Username", userbuff);
+                        element.SetAttributeValue("Password", passbuff);
                     }
                     catch {
                     }

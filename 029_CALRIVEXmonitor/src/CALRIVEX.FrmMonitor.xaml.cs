@@ -132,7 +132,7 @@ namespace CALRIVEX.monitor {
                     pattern = 0;
                 }
 
-                if ((Now_Div_Id != div) || ((div == DIV.DIV_4) && ((int)pattern / 4 != (int)Now_Disp_Pattern / 4))) {
+                if ((Now_Div_Id != div) || ((div == DIV.DIV_4) && (pattern / 4 != Now_Disp_Pattern / 4))) {
                     //分割changeが発生した場合のみ未接続部のみ接続State
                     DivChanged = true;
                     //画面分割show

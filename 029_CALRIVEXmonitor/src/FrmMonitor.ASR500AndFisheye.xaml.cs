@@ -602,7 +602,7 @@ namespace CALRIVEX.monitor
 						double ratioX = 1.0;
 						if (0 < imgCorrectCropInfo.ImageWidth)
 						{
-							ratioX = (double)nowWidth / (double)imgCorrectCropInfo.ImageWidth;
+							ratioX = nowWidth / (double)imgCorrectCropInfo.ImageWidth;
 						}
 						imgCorrectCropInfo.Area1.xPos = (int)(imgCorrectCropInfo.Area1.xPos * ratioX);
 						imgCorrectCropInfo.Area2.xPos = (int)(imgCorrectCropInfo.Area2.xPos * ratioX);
@@ -616,7 +616,7 @@ namespace CALRIVEX.monitor
 						double ratioY = 1.0;
 						if (0 < imgCorrectCropInfo.ImageHeight)
 						{
-							ratioY = (double)nowHeight / (double)imgCorrectCropInfo.ImageHeight;
+							ratioY = nowHeight / (double)imgCorrectCropInfo.ImageHeight;
 						}
 						imgCorrectCropInfo.Area1.yPos = (int)(imgCorrectCropInfo.Area1.yPos * ratioY);
 						imgCorrectCropInfo.Area2.yPos = (int)(imgCorrectCropInfo.Area2.yPos * ratioY);

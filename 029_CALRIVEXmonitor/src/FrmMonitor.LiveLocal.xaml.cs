@@ -162,16 +162,16 @@ namespace CALRIVEX.monitor
                     }
                     //EV-9002ここまで
 
-                    int ret = UserViewCtrls[viewNum].PlayLive((int)UserViewCtrls[viewNum].DispCH, 1);
+                    int ret = UserViewCtrls[viewNum].PlayLive(UserViewCtrls[viewNum].DispCH, 1);
                     if (ret == 0)
                     {//カメラ再生成功時
-                        UserViewCtrls[viewNum].setPlayIconState((byte)ST.UsrViewState, (byte)PlayState.LIVE_S);
+                        UserViewCtrls[viewNum].setPlayIconState((byte)ST.UsrViewState, PlayState.LIVE_S);
                         UserViewCtrls[viewNum].ConnectFlg = true;
                         if (UserViewCtrls[viewNum].ErrorMarkVisible == Visibility.Visible)
                         {
                             UserViewCtrls[viewNum].ErrorMarkVisible = Visibility.Hidden;
                         }
-                        CgiDecoeder.setPlayState(viewNum, CgiDecoeder.CGIPLAYStatus[(int)PlayState.LIVE_S]);
+                        CgiDecoeder.setPlayState(viewNum, CgiDecoeder.CGIPLAYStatus[PlayState.LIVE_S]);
                         UserViewCtrls[viewNum].SettingBlackDisp = false;
                         //共有指示
                         if (nesProcSend == true)
@@ -247,7 +247,7 @@ namespace CALRIVEX.monitor
                     tmpCtrl.opeClearDragzoom();
                     //PLAY状態判定
                     int nowPlaystate = tmpCtrl.getPlayIconState;
-                    if (nowPlaystate == (int)PlayState.LIVE_S)
+                    if (nowPlaystate == PlayState.LIVE_S)
                     {
                         tmpCtrl.ErrorMarkVisible = Visibility.Visible;
                         OutputLog.OutputLog("lView.ConnectFlg[" + tmpCtrl.ConnectFlg + "]");
@@ -296,7 +296,7 @@ namespace CALRIVEX.monitor
                                             if (tmpCtrl.Equals(oldCtrls) == false)
                                             {
                                                 int checknowPlaystate = oldCtrls.getPlayIconState;
-                                                if (oldCtrls.IPAddr.Equals(tmpCtrl.IPAddr) && oldCtrls.IsVisible == true && checknowPlaystate == (int)PlayState.LIVE_S)
+                                                if (oldCtrls.IPAddr.Equals(tmpCtrl.IPAddr) && oldCtrls.IsVisible == true && checknowPlaystate == PlayState.LIVE_S)
                                                 {
                                                     if (LiveHDRManageIPA[tmpCtrl.IPAddr] == 0)
                                                     {
@@ -377,7 +377,7 @@ namespace CALRIVEX.monitor
                             tmpCtrl.AudioRcvMarkVisible = Visibility.Hidden;
                             tmpCtrl.AudioRcvErrorMarkVisible = Visibility.Visible;
                         }
-                        tmpCtrl.setPlayIconState((byte)ST.UsrViewState, (byte)PlayState.LIVE_S);
+                        tmpCtrl.setPlayIconState((byte)ST.UsrViewState, PlayState.LIVE_S);
                         CgiDecoeder.setPlayState(tmpCtrl.viewNum, CgiDecoeder.CGIPLAYStatus[(int)CgiCtrl.Stop]);
 
                         //SDKバグ対策
@@ -420,7 +420,7 @@ namespace CALRIVEX.monitor
                         tmpCtrl.PlayControl((int)APICtrl.Stop, (int)BTN.Init, 0);
                         tmpCtrl.ClearImage();
                         tmpCtrl.ConnectFlg = false;
-                        tmpCtrl.setPlayIconState((byte)ST.UsrViewState, (byte)PlayState.LIVE_S);
+                        tmpCtrl.setPlayIconState((byte)ST.UsrViewState, PlayState.LIVE_S);
                         CgiDecoeder.setPlayState(tmpCtrl.viewNum, CgiDecoeder.CGIPLAYStatus[(int)CgiCtrl.Stop]);
                         //share同期再生
                         string checkIP = tmpCtrl.IPAddr;

@@ -986,9 +986,9 @@ namespace CALRIVEX.monitor
                         {
                         }
 
-                        if (((int)LogicalID / 100000) != unitId)
+                        if ((LogicalID / 100000) != unitId)
                         {
-                            LogicalID = ((int)unitId * 100000) + LogicalID;
+                            LogicalID = (unitId * 100000) + LogicalID;
                         }
                         //dic格納
                         try

@@ -476,7 +476,7 @@ namespace CALRIVEX.monitor
 
                                     int iRc = UserViewCtrls[i].PlayControl(3, 1, 0);
                                     if ((iRc == 0) &&
-                                        ((UIElement)UserViewCtrls[i]).IsVisible)
+                                        UserViewCtrls[i].IsVisible)
                                     {
                                         UserViewCtrls[i].setPlayIconState(3, 0); //アイコン変更
                                         CgiDecoeder.setPlayState(i, CgiDecoeder.CGIPLAYStatus[3]);

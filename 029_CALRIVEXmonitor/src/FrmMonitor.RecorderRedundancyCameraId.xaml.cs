@@ -69,7 +69,7 @@ namespace CALRIVEX.monitor
         /// <returns></returns>
         private int RecRdd_GetVISVRCamID(string strIPA, int iPort, int channel, DateTime searchDateTime)
         {
-            int iRetCamID = (int)0;
+            int iRetCamID = 0;
             string strIPAToDVR = strIPA;
             try
             {

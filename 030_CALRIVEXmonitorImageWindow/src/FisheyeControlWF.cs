@@ -109,7 +109,7 @@ namespace CALRIVEX.monitor.ImageWindow {
 
 			//背景更新タイマ設定
 			ImageUpdateTimer = new System.Timers.Timer();
-			ImageUpdateTimer.Interval = (double)interval;
+			ImageUpdateTimer.Interval = interval;
 			ImageUpdateTimer.Elapsed += new ElapsedEventHandler(ImageUpdateTimer_Elapsed);
 			ImageUpdateTimer.SynchronizingObject = this;
 			ImageUpdateTimer.AutoReset = false;
@@ -685,7 +685,7 @@ namespace CALRIVEX.monitor.ImageWindow {
 			// 
 			this.label4.BackColor = System.Drawing.Color.Transparent;
 			this.label4.Cursor = System.Windows.Forms.Cursors.Cross;
-			this.label4.Font = new System.Drawing.Font("MS UI Gothic", 18F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(128)));
+			this.label4.Font = new System.Drawing.Font("MS UI Gothic", 18F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 128);
 			this.label4.ForeColor = System.Drawing.Color.Aqua;
 			this.label4.Location = new System.Drawing.Point(158, 222);
 			this.label4.Name = "label4";
@@ -698,7 +698,7 @@ namespace CALRIVEX.monitor.ImageWindow {
 			// 
 			this.label3.BackColor = System.Drawing.Color.Transparent;
 			this.label3.Cursor = System.Windows.Forms.Cursors.Cross;
-			this.label3.Font = new System.Drawing.Font("MS UI Gothic", 18F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(128)));
+			this.label3.Font = new System.Drawing.Font("MS UI Gothic", 18F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 128);
 			this.label3.ForeColor = System.Drawing.Color.Aqua;
 			this.label3.Location = new System.Drawing.Point(302, 366);
 			this.label3.Name = "label3";
@@ -711,7 +711,7 @@ namespace CALRIVEX.monitor.ImageWindow {
 			// 
 			this.label2.BackColor = System.Drawing.Color.Transparent;
 			this.label2.Cursor = System.Windows.Forms.Cursors.Cross;
-			this.label2.Font = new System.Drawing.Font("MS UI Gothic", 18F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(128)));
+			this.label2.Font = new System.Drawing.Font("MS UI Gothic", 18F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 128);
 			this.label2.ForeColor = System.Drawing.Color.Aqua;
 			this.label2.Location = new System.Drawing.Point(446, 222);
 			this.label2.Name = "label2";
@@ -724,7 +724,7 @@ namespace CALRIVEX.monitor.ImageWindow {
 			// 
 			this.label1.BackColor = System.Drawing.Color.Transparent;
 			this.label1.Cursor = System.Windows.Forms.Cursors.Cross;
-			this.label1.Font = new System.Drawing.Font("MS UI Gothic", 18F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(128)));
+			this.label1.Font = new System.Drawing.Font("MS UI Gothic", 18F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 128);
 			this.label1.ForeColor = System.Drawing.Color.Aqua;
 			this.label1.Location = new System.Drawing.Point(302, 78);
 			this.label1.Name = "label1";

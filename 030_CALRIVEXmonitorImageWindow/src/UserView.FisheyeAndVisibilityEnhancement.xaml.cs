@@ -593,7 +593,7 @@ namespace CALRIVEX.monitor.ImageWindow
                     return false;
                 }
 
-                switch ((int)FisheyeImageMode)
+                switch (FisheyeImageMode)
                 {
                     case 0: // フルビュー
                         result = false;
@@ -626,13 +626,13 @@ namespace CALRIVEX.monitor.ImageWindow
                         }
                         else if (2 == DeviceType)
                         {
-                            if ((int)FisheyeImageMode == 16
-                                || (int)FisheyeImageMode == 25
-                                || (int)FisheyeImageMode == 26
-                                || (int)FisheyeImageMode == 27
-                                || (int)FisheyeImageMode == 28
-                                || (int)FisheyeImageMode == 29
-                                || (int)FisheyeImageMode == 30)
+                            if (FisheyeImageMode == 16
+                                || FisheyeImageMode == 25
+                                || FisheyeImageMode == 26
+                                || FisheyeImageMode == 27
+                                || FisheyeImageMode == 28
+                                || FisheyeImageMode == 29
+                                || FisheyeImageMode == 30)
                             {
                                 if (1 == StreamNumber)
                                 { result = true; }
@@ -777,9 +777,9 @@ namespace CALRIVEX.monitor.ImageWindow
                 int ret = 0;
                 int actRet = 0;
 
-                if (param.SnowEnable == (int)ClsVisibilityEnhancementSettings.Snow.OFF
-                    && param.DtccEnable == (int)ClsVisibilityEnhancementSettings.Dtcc.OFF
-                    && param.FrmEnable == (int)ClsVisibilityEnhancementSettings.Frmsyn.OFF)
+                if (param.SnowEnable == ClsVisibilityEnhancementSettings.Snow.OFF
+                    && param.DtccEnable == ClsVisibilityEnhancementSettings.Dtcc.OFF
+                    && param.FrmEnable == ClsVisibilityEnhancementSettings.Frmsyn.OFF)
                 {
                     VEStop();
                     return; // 雪かき以外の処理機能を使っていない場合、ここで処理終了

@@ -951,7 +951,7 @@ namespace CALRIVEX.monitor.ImageWindow
 
 				if (windowsFormsHost3.Child != null)
 				{
-					((UserVIAPI)windowsFormsHost3.Child).HardwareDecoding = ((int)value == 1) ? true : false;
+					((UserVIAPI)windowsFormsHost3.Child).HardwareDecoding = (value == 1) ? true : false;
 				}
 			}
 		}
@@ -983,7 +983,7 @@ namespace CALRIVEX.monitor.ImageWindow
 					((UserPsapi)windowsFormsHost1.Child).DispMode = value;
 
 				if (windowsFormsHost3.Child != null)
-					userViAPI.DispMode = (int)value;
+					userViAPI.DispMode = value;
 			}
 		}
 

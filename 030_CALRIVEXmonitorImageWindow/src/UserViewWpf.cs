@@ -495,7 +495,7 @@ namespace CALRIVEX.monitor.ImageWindow
         {
             //使用するパラメタの初期化
             _faceSelectFrameNumber = Convert.ToInt32(8);
-            if (_faceSelectFrameNumber < 1 || _faceSelectFrameNumber > (int)MAX_SELECT_FRAME_NUMBER)
+            if (_faceSelectFrameNumber < 1 || _faceSelectFrameNumber > MAX_SELECT_FRAME_NUMBER)
             {
                 _faceSelectFrameNumber = 8;
             }
@@ -591,7 +591,7 @@ namespace CALRIVEX.monitor.ImageWindow
                 {
                     if (_colTrackResult[0].trackingID == result[i].trackingID)
                     {
-                        detectedSelectedIndex = (int)i;
+                        detectedSelectedIndex = i;
                         _colTrackResult.Add(result[i]);
                     }
                     else

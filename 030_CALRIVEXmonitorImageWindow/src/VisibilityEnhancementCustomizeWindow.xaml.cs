@@ -1515,7 +1515,7 @@ namespace CALRIVEX.monitor.ImageWindow
             VETemplateParams.Level = this.ParamsUser.TemplateLevel;
 
             // ユーザー設定にテンプレートの各種パラメータをコピー
-            ((ClsVisibilityEnhancementSettings.VEParams)this.ParamsUser).Copy(VETemplateParams);
+            ParamsUser.Copy(VETemplateParams);
 
             // 表示初期化
             this.InitialDisp();

@@ -756,7 +756,7 @@ namespace CALRIVEX.control.GUI.CPanel
 
             // Code 0 with the server's own UnitID yields the Unit elements iterated below. A
             // failure is logged and leaves C_CamList empty.
-            ResultDat obj_Import_Data = this._info.getStructureList(0, 0, (int)this._info.UnitID);
+            ResultDat obj_Import_Data = this._info.getStructureList(0, 0, _info.UnitID);
             if (obj_Import_Data.ErrorCode == -1)
             {
                 cLog.OutputLog("[Error][Cpanel]InitCameraList Global: UnitData Read Error");

@@ -577,7 +577,7 @@ namespace CALRIVEX.Lib.ipropsapi
                         {
                             VISVRCamID = UInt32.MaxValue;
                         }
-                        ch[datCnt] = (uint)VISVRCamID;
+                        ch[datCnt] = VISVRCamID;
                         Trace.WriteLine("### SearchVISVR: VISVRCamID=" + VISVRCamID.ToString()
                             + " IPAddr=" + tgt.TargetInfo.ResolvedIPA
                             + " CH=" + tgt.TargetInfo.chnl[datCnt]

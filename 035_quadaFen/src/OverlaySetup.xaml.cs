@@ -106,7 +106,7 @@ namespace quadaFen
         {
             if (!String.IsNullOrEmpty(strReso))
             {
-                String[] listReso = strReso.Split(new Char[] { (Char)' ', (Char)'*' });
+                String[] listReso = strReso.Split(new Char[] { ' ', '*' });
                 if (listReso.Length == 2)
                 {
                     m_strResoWidth = listReso[0];

@@ -220,7 +220,7 @@ namespace PersonRegist
                 for (int x = 0; x < bmp.Width; ++x)
                 {
                     System.Drawing.Color srcColor = bmp.GetPixel(x, y);
-                    double luminance = 0.299d * (double)srcColor.R + 0.587d * (double)srcColor.G + 0.114d * (double)srcColor.B;
+                    double luminance = 0.299d * srcColor.R + 0.587d * srcColor.G + 0.114d * srcColor.B;
                     imageBuffer[y * dataImage.Stride + x] = (byte)luminance;
                 }
             }

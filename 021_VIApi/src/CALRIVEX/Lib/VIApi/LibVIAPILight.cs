@@ -1980,12 +1980,12 @@ namespace CALRIVEX.Lib.VIApi
 
 		private int HIWORD(int w)
 		{
-			return (int)((w >> 16) & 0xFFFF);
+			return (w >> 16) & 0xFFFF;
 		}
 
 		private int LOWORD(int w)
 		{
-			return (int)(w & 0xFFFF);
+			return w & 0xFFFF;
 		}
 
 		#region 時刻変換系
@@ -3096,7 +3096,7 @@ namespace CALRIVEX.Lib.VIApi
 			start = start.AddMinutes(offset);
 			end = end.AddMinutes(offset);
 
-			if (false == viServer.StartDownload((int)camera, UserName, Password, IPAddr, Port, start, end, filepath, 0, false, false))
+			if (false == viServer.StartDownload(camera, UserName, Password, IPAddr, Port, start, end, filepath, 0, false, false))
 			{
 				ret = this.setEventError(ErrorType.DownloadError, "[VISvr.StartDownload]");
 			}

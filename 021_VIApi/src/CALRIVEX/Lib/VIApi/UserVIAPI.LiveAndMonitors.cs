@@ -205,7 +205,7 @@ namespace CALRIVEX.Lib.VIApi
                     i++;
                 }
 
-                return (int)numCamera;
+                return numCamera;
             }
 
             return setEventError(ErrorType.NotOpenedYet, "[GetNumCamera]", null);
@@ -226,7 +226,7 @@ namespace CALRIVEX.Lib.VIApi
             Trace.WriteLine("CALRIVEX.Lib.VIApi.UserVIAPI.GetServerInfo()");
 
             if (viServer == null)
-                return (ServerInfo)null;
+                return null;
 
             ServerInfo info = new ServerInfo();
             info.ServerName = viServer.Metadata.ServerName;
@@ -354,7 +354,7 @@ namespace CALRIVEX.Lib.VIApi
 
             Trace.WriteLine("CALRIVEX.Lib.VIApi.UserVIAPI.GetMutliStreamCameraInfo(" + index + ")");
 
-            return (MultiStreamCameraInfo)null;
+            return null;
         }
 
         /// <summary>
@@ -572,7 +572,7 @@ namespace CALRIVEX.Lib.VIApi
 
             for (int i = 0; i < MonitorInfoList.Count; i++)
             {
-                if ((IntPtr)MonitorInfoList[i].BaseInfo.WindowHandle == WindowHandle)
+                if (MonitorInfoList[i].BaseInfo.WindowHandle == WindowHandle)
                 {
                     MonitorInfoInternal minfo = MonitorInfoList[i];
                     bool cameraChanged = minfo.BaseInfo.CameraID != CameraID;
@@ -761,7 +761,7 @@ namespace CALRIVEX.Lib.VIApi
             int index = -1;
             for (int i = 0; i < MonitorInfoList.Count; i++)
             {
-                if ((IntPtr)MonitorInfoList[i].BaseInfo.WindowHandle == WindowHandle)
+                if (MonitorInfoList[i].BaseInfo.WindowHandle == WindowHandle)
                 {
                     index = i;
                     break;
@@ -773,7 +773,7 @@ namespace CALRIVEX.Lib.VIApi
             for (int i = 0; i < MonitorInfoList.Count; i++)
             {
                 MonitorInfoInternal mInfo = MonitorInfoList[i];
-                if ((IntPtr)mInfo.BaseInfo.WindowHandle == WindowHandle)
+                if (mInfo.BaseInfo.WindowHandle == WindowHandle)
                 {
                     mInfo.BaseInfo.Current = true;
                 }

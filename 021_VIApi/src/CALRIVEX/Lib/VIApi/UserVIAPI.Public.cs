@@ -98,7 +98,7 @@ namespace CALRIVEX.Lib.VIApi
         /// </summary>
         /// <param name="st">ダウンロード状態</param>
         /// <param name="audio"></param>
-        private void setEventDownloadStatus(DownloadStatus.statusValue st, int audio = (int)0)
+        private void setEventDownloadStatus(DownloadStatus.statusValue st, int audio = 0)
         {
             System.Diagnostics.Trace.WriteLine("CALRIVEX.Lib.VIApi.UserVIAPI.setEventDownloadStatus");
             if (null == evDownloadStatus)
@@ -412,7 +412,7 @@ namespace CALRIVEX.Lib.VIApi
                         if (hBmp != IntPtr.Zero)
                         {
                             UA.D3D9.DrawDirectXGraphics(hDC, ref d3dlost, di.pDevice, ref di.pOffScreen,
-                            di.pD3DPresent, hBmp, (int)_PictureFitMode, osd, osd.Length, ref CritDispImage, ref leaveCsFlag);
+                            di.pD3DPresent, hBmp, _PictureFitMode, osd, osd.Length, ref CritDispImage, ref leaveCsFlag);
                         }
                     }
                     finally
@@ -477,16 +477,16 @@ namespace CALRIVEX.Lib.VIApi
         private void CalcKeepRatioPosSize(int imgW, int imgH, int areaW, int areaH,
             out int x, out int y, out int w, out int h)
         {
-            double imgAspect = (double)imgH / (double)imgW;
+            double imgAspect = imgH / (double)imgW;
             w = (int)(areaH / imgAspect);
-            h = (int)areaH;
+            h = areaH;
             if (w > areaW)
             {
-                w = (int)areaW;  //幅を指定
+                w = areaW;  //幅を指定
                 h = (int)(areaW * imgAspect);
             }
-            x = (int)((areaW - w) / 2);
-            y = (int)((areaH - h) / 2);
+            x = (areaW - w) / 2;
+            y = (areaH - h) / 2;
         }
 
         /// <summary>

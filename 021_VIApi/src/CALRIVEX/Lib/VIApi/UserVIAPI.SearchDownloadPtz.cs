@@ -54,7 +54,7 @@ namespace CALRIVEX.Lib.VIApi
 
 			if (StartDT == EndDT)
 			{
-				StartDT = (DateTime)OldestDate;
+				StartDT = OldestDate;
 				EndDT = DateTime.UtcNow;
 			}
 
@@ -144,7 +144,7 @@ namespace CALRIVEX.Lib.VIApi
 			if (String.IsNullOrEmpty(end)) return setEventError(ErrorType.ParameterError, "end time is empty.", null);
 			if (String.IsNullOrEmpty(fileName)) return setEventError(ErrorType.ParameterError, "fileName is empty.", null);
 
-			UInt32[] idx = { (UInt32)CameraID };
+			UInt32[] idx = { CameraID };
 			DateTime startDT = new DateTime();
 			DateTime endDT = new DateTime();
 
