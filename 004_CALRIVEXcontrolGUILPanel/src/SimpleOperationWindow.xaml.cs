@@ -173,6 +173,7 @@ namespace CALRIVEX.control.GUI.LPanel
                         if (info.MonCamInfos == null)
                         {
                             Trace.WriteLine("SimpleOperationWindow Adding new layout(" + e.AreaID + "," + e.MonID + "), but MonDevInfo have no monitor.");
+                            _tasksLayoutUpdate.Remove(tm);
                             return;
                         }
 
@@ -183,6 +184,7 @@ namespace CALRIVEX.control.GUI.LPanel
                             if (string.IsNullOrEmpty(c.SWType) || !int.TryParse(c.SWType, out i) || i != 4)
                             {
                                 Trace.WriteLine("SimpleOperationWindow Adding new layout(" + e.AreaID + "," + e.MonID + "), but SWType is not 4 or Invalid.");
+                                _tasksLayoutUpdate.Remove(tm);
                                 return;
                             }
                         }
