@@ -132,10 +132,10 @@ namespace CALRIVEX.control.GUI.PBPanel {
         /// 設定データの表示
         /// </summary>
         public void ShowLine() {
-            this.Lines.Children.Clear();
-            // The drawing loop runs through the control's Dispatcher, which executes it on the UI
-            // thread before ShowLine returns.
+            // The clearing and the drawing loop run through the control's Dispatcher, which
+            // executes them on the UI thread before ShowLine returns.
             Action act = () => {
+                this.Lines.Children.Clear();
                 for (int ix = 0; ix < DEF_MaxLine; ix++) {
                     this.WriteLine(ix, m_TimeList[ix]);
                 }
