@@ -223,7 +223,7 @@ namespace CALRIVEX.control.GUI.SRPanel
         private long errorCode = 0;
         /// <summary>
         /// Set by Cancel or a forced logout. Every status and error callback checks it first and
-        /// then runs DownloadCancel and CheckDownloadFile. BeforeDownloadSetting and
+        /// then runs CheckDownloadFile and DownloadCancel. BeforeDownloadSetting and
         /// AfterDownloadSetting clear it.
         /// </summary>
         private bool isCancelClick = false;
@@ -801,8 +801,8 @@ namespace CALRIVEX.control.GUI.SRPanel
             {
                 this.PS_API.FtpCancel();
             }
-            // Set for every device type. The next status or error callback then tears down the run
-            // and CheckDownloadFile deletes that segment's files.
+            // Set for every device type. CheckDownloadFile in the next status or error callback
+            // then deletes that segment's files, and the run is torn down.
             isCancelClick = true;               // キャンセルクリック中
             // isDownLoading is set back only when a subscriber exists; AfterDownloadSetting clears
             // it in any case once the cancel is processed.
@@ -888,12 +888,12 @@ namespace CALRIVEX.control.GUI.SRPanel
         /// </summary>
         private void PS_API_OnFtpStatusCB(object sender, OnStatus3Args data)
         {
-            // A pending cancel takes priority over whatever status arrived: the run is reported as
-            // stopped and the partial files of the current segment are deleted.
+            // A pending cancel takes priority over whatever status arrived: the partial files of
+            // the current segment are deleted and the run is reported as stopped.
             if (this.isCancelClick)
             {
-                this.DownloadCancel();
                 this.CheckDownloadFile();
+                this.DownloadCancel();
                 errorCode = 0;
                 return;
             }
@@ -986,8 +986,8 @@ namespace CALRIVEX.control.GUI.SRPanel
             {
                 if (this.isCancelClick)
                 {
-                    this.DownloadCancel();
                     this.CheckDownloadFile();
+                    this.DownloadCancel();
                     errorCode = 0;
                     return;
                 }
@@ -1035,8 +1035,8 @@ namespace CALRIVEX.control.GUI.SRPanel
             {
                 if (this.isCancelClick)
                 {
-                    this.DownloadCancel();
                     this.CheckDownloadFile();
+                    this.DownloadCancel();
                     errorCode = 0;
                     return;
                 }
@@ -1086,8 +1086,8 @@ namespace CALRIVEX.control.GUI.SRPanel
 
             if (this.isCancelClick)
             {
-                this.DownloadCancel();
                 this.CheckDownloadFile();
+                this.DownloadCancel();
                 errorCode = 0;
                 return;
             }
@@ -1144,8 +1144,8 @@ namespace CALRIVEX.control.GUI.SRPanel
 
             if (this.isCancelClick)
             {
-                this.DownloadCancel();
                 this.CheckDownloadFile();
+                this.DownloadCancel();
                 errorCode = 0;
                 return;
             }
@@ -1200,8 +1200,8 @@ namespace CALRIVEX.control.GUI.SRPanel
 
             if (this.isCancelClick)
             {
-                this.DownloadCancel();
                 this.CheckDownloadFile();
+                this.DownloadCancel();
                 errorCode = 0;
                 return;
             }
@@ -3021,7 +3021,8 @@ namespace CALRIVEX.control.GUI.SRPanel
         private void DownloadCancel()
         {
             // Reports the job as stopped and then resets everything; CheckDownloadFile is called
-            // after this by the callbacks to delete the partial files.
+            // before this by the callbacks, while isCancelClick is set, to delete the partial
+            // files.
             this.ShowAllDownloadResult((int)allResult.STOP);
             this.AfterDownloadSetting();
         }

@@ -874,8 +874,8 @@ namespace CALRIVEX.control.GUI.RPanel
             {
                 PS_API.FtpCancel();
             }
-			// The next error or status callback sees this flag, runs DownloadCancel and
-			// CheckDownloadFile, and deletes every file of the interrupted segment.
+			// The next error or status callback sees this flag, runs CheckDownloadFile, which
+			// deletes every file of the interrupted segment, and then DownloadCancel.
 			isCancelClick = true;
 
 			if (onChangeDownloadStatus != null)
@@ -1163,8 +1163,8 @@ namespace CALRIVEX.control.GUI.RPanel
 			// errorCode is cleared so that nothing else acts on it.
 			if (isCancelClick)
 			{
-				DownloadCancel();
 				CheckDownloadFile();
+				DownloadCancel();
                 errorCode = 0;
 				return;
 			}
@@ -1222,8 +1222,8 @@ namespace CALRIVEX.control.GUI.RPanel
 
 			if (isCancelClick)
 			{
-				DownloadCancel();
 				CheckDownloadFile();
+				DownloadCancel();
                 errorCode = 0;
 				return;
 			}
@@ -1269,8 +1269,8 @@ namespace CALRIVEX.control.GUI.RPanel
 
 			if (isCancelClick)
 			{
-				DownloadCancel();
 				CheckDownloadFile();
+				DownloadCancel();
                 errorCode = 0;
 				return;
 			}
@@ -1304,8 +1304,8 @@ namespace CALRIVEX.control.GUI.RPanel
 
 			if (isCancelClick)
 			{
-				DownloadCancel();
 				CheckDownloadFile();
+				DownloadCancel();
 			}
 			else
 			{
@@ -1399,8 +1399,8 @@ namespace CALRIVEX.control.GUI.RPanel
 
 			if (isCancelClick)
 			{
-				DownloadCancel();
 				CheckDownloadFile();
+				DownloadCancel();
 			}
 			else
 			{
@@ -1444,8 +1444,8 @@ namespace CALRIVEX.control.GUI.RPanel
 
 			if (isCancelClick)
 			{
-				DownloadCancel();
 				CheckDownloadFile();
+				DownloadCancel();
 			}
 			else
 			{
