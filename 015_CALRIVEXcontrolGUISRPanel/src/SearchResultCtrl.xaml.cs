@@ -888,6 +888,8 @@ namespace CALRIVEX.control.GUI.SRPanel
         /// </summary>
         private void PS_API_OnFtpStatusCB(object sender, OnStatus3Args data)
         {
+            // A status that arrives after a teardown cleared the queue has no job to act on.
+            if (this.SDownloadList.Count == 0) { return; }
             // A pending cancel takes priority over whatever status arrived: the partial files of
             // the current segment are deleted and the run is reported as stopped.
             if (this.isCancelClick)
@@ -984,6 +986,7 @@ namespace CALRIVEX.control.GUI.SRPanel
             // synchronously on the dispatcher, so all state changes happen on the UI thread.
             if (this.Dispatcher.CheckAccess())
             {
+                if (this.SDownloadList.Count == 0) { return; }
                 if (this.isCancelClick)
                 {
                     this.CheckDownloadFile();
@@ -1033,6 +1036,7 @@ namespace CALRIVEX.control.GUI.SRPanel
             // a cancel, and on status 0 check the files and continue with NextDownload.
             if (this.Dispatcher.CheckAccess())
             {
+                if (this.SDownloadList.Count == 0) { return; }
                 if (this.isCancelClick)
                 {
                     this.CheckDownloadFile();

@@ -1302,6 +1302,11 @@ namespace CALRIVEX.control.GUI.RPanel
             // error callback decides what status 0 does.
             if (onNotifyLogMessage != null) onNotifyLogMessage(this, new RecvArg("[Call][Rpanel]PS_API_OnFtpStatusCB", LogLevel.INFO));
 
+			// A status after AfterDownloadSetting cleared the queue has no camera to act on.
+			if (dl_ArgList.Count == 0)
+			{
+				return;
+			}
 			if (isCancelClick)
 			{
 				CheckDownloadFile();
@@ -1397,6 +1402,10 @@ namespace CALRIVEX.control.GUI.RPanel
 
             if (onNotifyLogMessage != null) onNotifyLogMessage(this, new RecvArg("[Call][Rpanel]ASR500_OnDownloadStatus", LogLevel.INFO));
 
+			if (dl_ArgList.Count == 0)
+			{
+				return;
+			}
 			if (isCancelClick)
 			{
 				CheckDownloadFile();
@@ -1442,6 +1451,10 @@ namespace CALRIVEX.control.GUI.RPanel
 
             if (onNotifyLogMessage != null) onNotifyLogMessage(this, new RecvArg("[Call][Rpanel]VISVR_OnDownloadStatus", LogLevel.INFO));
 
+			if (dl_ArgList.Count == 0)
+			{
+				return;
+			}
 			if (isCancelClick)
 			{
 				CheckDownloadFile();
@@ -2435,7 +2448,7 @@ namespace CALRIVEX.control.GUI.RPanel
 			if (onNotifyLogMessage != null) onNotifyLogMessage(this, new RecvArg("[Call][Rpanel]AfterDownloadSetting", LogLevel.INFO));
 
 			// Clearing the queue means later status callbacks for this session find no camera; the
-			// OnError handlers then return early.
+			// status and error handlers then return early.
 			dl_ArgList.Clear();
 			errorCode = 0;
 
