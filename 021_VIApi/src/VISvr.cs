@@ -1528,7 +1528,7 @@ public class VISvr
                 request.PlaySpeed = 1;
                 VISPlayer.SPCommandRequest_ServerControl serverControl = new VISPlayer.SPCommandRequest_ServerControl();
                 serverControl.StartTime = m_playbackStart;
-                serverControl.KeyOnly = sendPlayRequest;
+                serverControl.KeyOnly = !sendPlayRequest;
                 serverControl.CameraList = this.m_cameras;
                 request.RequestObject = serverControl;
 
