@@ -189,6 +189,21 @@ namespace CALRIVEX.Tests
         }
 
         [Fact]
+        public void HeldLensKeyRepeatsOnlyUntilReleasedWithoutAKeyUpSubscriber()
+        {
+            using (var kb = new Keyboard(false))
+            {
+                var downs = new BlockingCollection<Cu950KeyEventArgs>();
+                kb.Driver.KeyDownEX += (s, e) => downs.Add(e);
+                kb.Send("Ap+", "Z");   // a keyboard answer is the continue tick
+                Assert.Equal(Cu950Function.IrisClose, Next(downs).Code);
+                Assert.Equal(Cu950Function.IrisClose, Next(downs).Code);
+                kb.Send("Ap-", "Z");
+                Assert.False(downs.TryTake(out _, 500));
+            }
+        }
+
+        [Fact]
         public void StartFailsWithPortRepeatErrorWhenThePortIsTaken()
         {
             var other = new TcpListener(IPAddress.Loopback, Port);

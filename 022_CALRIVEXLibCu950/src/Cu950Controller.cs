@@ -1162,12 +1162,12 @@ namespace CALRIVEX.Lib.Cu950
         /// <param name="number">数字キー</param>
         void CallEventKeyUp(Cu950Function code,Int64 number)
         {
+            // Clearing the flag is what stops the repetition.
+            _keydown = false;
             if (KeyUpEX != null)
             {
                 // Key-up uses fresh arguments and leaves the stored key-down arguments in place.
-                // Clearing the flag is what stops the repetition.
                 var wk_controllerEventArgs = new Cu950KeyEventArgs(code,number);
-                _keydown = false;
                 KeyUpEX(this,wk_controllerEventArgs);
             }
         }
