@@ -170,5 +170,14 @@ namespace CALRIVEX.Tests
             Assert.Equal(1, Utils.FillContains(new System.Windows.Rect(new System.Windows.Size(80, 480)), bmp));
             Assert.True(Utils.FillContains(video, Recording("broken.bmp")) < 0);
         }
+
+        [Fact]
+        public void AMessageFileThatIsNotWellFormedIsRefusedAndKept()
+        {
+            string file = Path.Combine(dir, "logMessage.xml");
+            File.WriteAllText(file, "<logmessages><message id=\"1\" level=\"Debug\">1</message>");
+            Assert.False(new LogWriter().setLogMessage(file));
+            Assert.True(File.Exists(file));
+        }
     }
 }

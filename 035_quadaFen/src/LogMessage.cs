@@ -98,8 +98,6 @@ namespace quadaFen
             }
             catch (System.Xml.XmlException)
             {    
-                // A file that is not well-formed XML is deleted before false is returned.
-                File.Delete(fileName);
                 if (result)
                 {
                     result = false;
