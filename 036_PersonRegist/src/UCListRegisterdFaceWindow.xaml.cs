@@ -229,11 +229,11 @@ namespace PersonRegist
                             {
                                 if (beforePerson.rt_alarm_matching_info_id == afterPerson.rt_alarm_matching_info_id)
                                 {
-                                    if ((beforePerson.matchingStatus == "0") != (afterPerson.onSelected == true))
+                                    if ((beforePerson.matchingStatus != "0") && (afterPerson.onSelected == true))
                                     {
                                         afterPerson.matchingStatus = "0";
                                     }
-                                    if ((beforePerson.matchingStatus == "1") != (afterPerson.offSelected == true))
+                                    if ((beforePerson.matchingStatus != "1") && (afterPerson.offSelected == true))
                                     {
                                         afterPerson.matchingStatus = "1";
                                     }
