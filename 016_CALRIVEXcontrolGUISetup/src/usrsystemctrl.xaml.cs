@@ -1357,9 +1357,9 @@ namespace CALRIVEX.control.GUI.Setup
 
                 this.lblDownload.Visibility = Visibility.Visible;
             }
-            catch
+            catch (Exception ex)
             {
-                //何もしない
+                MessageBox.Show(ex.Message, Properties.Resources.msg6214, MessageBoxButton.OK, MessageBoxImage.Exclamation);
             }
         }
         //UI共有リソース DL ここまで
