@@ -204,6 +204,33 @@ namespace CALRIVEX.Tests
         }
 
         [Fact]
+        public void KeyboardThatClosesAndReconnectsGetsTheStartScreenAtOnce()
+        {
+            using (var driver = new Cu950Controller())
+            {
+                Assert.True(OnOwnThread(driver.Start));
+                try
+                {
+                    for (int i = 0; i < 2; i++)
+                    {
+                        using (var client = new TcpClient())
+                        {
+                            client.Connect(IPAddress.Loopback, Port);
+                            var stream = client.GetStream();
+                            stream.ReadTimeout = 3000;
+                            Assert.Equal(0x02, stream.ReadByte());
+                            Assert.Equal('a', stream.ReadByte());
+                        }
+                    }
+                }
+                finally
+                {
+                    OnOwnThread(driver.Stop);
+                }
+            }
+        }
+
+        [Fact]
         public void StartFailsWithPortRepeatErrorWhenThePortIsTaken()
         {
             var other = new TcpListener(IPAddress.Loopback, Port);

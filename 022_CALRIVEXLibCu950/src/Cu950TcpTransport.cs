@@ -261,6 +261,13 @@ namespace CALRIVEX.Lib.Cu950
                     }
                 }
                 // データなし
+                // A socket that polls readable with no bytes waiting has reached the end of the
+                // stream: the peer closed, so the client is dropped and CheckConnection can accept
+                // the next connection.
+                if (_tcp.Client.Poll(0, SelectMode.SelectRead) && _tcp.Available == 0)
+                {
+                    CloseTcpClient();
+                }
                 return String.Empty;
             }
             catch (ObjectDisposedException)
