@@ -2597,10 +2597,10 @@ namespace CALRIVEX.control.GUI.SRPanel
                 Thread.Sleep(100);          // 必要
 
                 // avi が 2KB以下 もしくは、キャンセル時ファイルを削除
-                FileInfo info = new FileInfo(Directory.GetFiles(this.m_da.SavePath, this.m_da.downloadingFileName + ".avi")[0]);
-                // For device type 600 the .avi alone decides: if it is 2048 bytes or less, or a
-                // cancel is pending, every file with that base name is deleted.
-                if (info.Length <= 2048 || this.isCancelClick == true)
+                string[] aviFiles = Directory.GetFiles(this.m_da.SavePath, this.m_da.downloadingFileName + ".avi");
+                // For device type 600 the .avi alone decides: if it is missing or 2048 bytes or
+                // less, or a cancel is pending, every file with that base name is deleted.
+                if (aviFiles.Length == 0 || new FileInfo(aviFiles[0]).Length <= 2048 || this.isCancelClick == true)
                 {
                     foreach (string s in files)
                     {
