@@ -931,9 +931,11 @@ namespace CALRIVEX.control.GUI.SRPanel
                             break;
 
                         // 次のダウンロードへ
+                        // PS_API_OnError has already called NextDownload for these codes.
                         case -5704:
                         case -5227:
-                            break;
+                            errorCode = 0;
+                            return;
 
                         // No data for this segment: the slot is marked NODATA, a modal warning is
                         // shown, and then the run continues with the next segment.
@@ -953,8 +955,8 @@ namespace CALRIVEX.control.GUI.SRPanel
                             this.CheckDownloadFile();
                             break;
                     }
-                    // Every finished transfer goes through NextDownload, which either repeats the
-                    // segment, starts the next one, or closes the job.
+                    // Every other finished transfer goes through NextDownload, which either repeats
+                    // the segment, starts the next one, or closes the job.
                     this.NextDownload();
                     break;
                 // ---- ダウンロード失敗を通知

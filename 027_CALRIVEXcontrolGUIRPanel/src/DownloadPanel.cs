@@ -1349,11 +1349,11 @@ namespace CALRIVEX.control.GUI.RPanel
 					case -5701:
 						DownloadRetry();
 						break;
-					// PS_API_OnError already acted on these codes, so only the NextDownload below
-					// runs here.
+					// PS_API_OnError already acted on these codes and called NextDownload.
 					case -5704:
 					case -5227:
-						break;
+						errorCode = 0;
+						return;
 					// Any other code counts as a normal end: CheckDownloadFile sets result 0 or 1
 					// from the files on disk.
 					default:
@@ -1361,7 +1361,7 @@ namespace CALRIVEX.control.GUI.RPanel
 						CheckDownloadFile();
 						break;
 					}
-					// Always advances (or retries) after status 0, whatever the code.
+					// Advances (or retries) after status 0 for every other code.
 					NextDownload();
 					break;
 				case 1:	// ダウンロード中
