@@ -241,11 +241,11 @@ namespace PersonRegist
                             }
                         }
 
-                        // After削除した分を
+                        // After削除した分を (persons hidden by the narrowing stay)
                         List<PersonData> delAfterList = new List<PersonData>();
-                        foreach (PersonData x in aftList)
+                        foreach (PersonData x in uc_ListNarrowingDown.OrgListRegPersonItems)
                         {
-                            if (!x.isSelected)
+                            if (!x.isSelected || !aftList.Contains(x))
                             {
                                 delAfterList.Add(x);
                             }
