@@ -126,20 +126,27 @@ namespace CALRIVEX.Tests
         }
 
         [Fact]
-        public void OperationLogIsFilteredByTypeOperatorAndClient()
+        public void OperationLogIsFilteredByUnitTypeOperatorAndClient()
         {
             string msg = Id();
             Exec("INSERT INTO topelog (dttm, tzn, dst, asc970_unit, opetype, operator_id, operator_name, controller_id, controller_name, monitor, camera, recorder, param, msg_id, msg_desc) " +
                  "VALUES (@p0, '+9', '0', 1, 4, 11, 'alice', 21, 'ctl21', 1, 2, 3, 'p', 'msg1', @p1)", Local(EventUtc), msg);
             Exec("INSERT INTO topelog (dttm, tzn, dst, asc970_unit, opetype, operator_id, operator_name, controller_id, controller_name, monitor, camera, recorder, param, msg_id, msg_desc) " +
                  "VALUES (@p0, '+9', '0', 1, 4, 12, 'bob', 21, 'ctl21', 1, 2, 3, 'p', 'msg1', @p1)", Local(EventUtc), msg);
+            Exec("INSERT INTO topelog (dttm, tzn, dst, asc970_unit, opetype, operator_id, operator_name, controller_id, controller_name, monitor, camera, recorder, param, msg_id, msg_desc) " +
+                 "VALUES (@p0, '+9', '0', 2, 4, 11, 'alice', 21, 'ctl21', 1, 2, 3, 'p', 'msg1', @p1)", Local(EventUtc), msg);
             using (ClsPostgreSQLAcc db = Connected())
             {
                 ArrayList rows;
                 Assert.Equal(ClsPostgreSQLAcc.E_SUCCESS, db.GetOpeLogData(From, To, 1, new[] { "4" }, new[] { "11" }, new[] { "21" }, out rows));
                 var row = Assert.Single(rows.Cast<OpeLogResult>(), r => r.msgdesc == msg);
                 Assert.Equal("alice", row.opename);
+                Assert.Equal("1", row.unit);
                 Assert.Equal(EventUtc.AddHours(9).ToString("s"), row.dttm);
+
+                // unit 0 is every unit
+                Assert.Equal(ClsPostgreSQLAcc.E_SUCCESS, db.GetOpeLogData(From, To, 0, new[] { "4" }, new[] { "11" }, new[] { "21" }, out rows));
+                Assert.Equal(2, rows.Cast<OpeLogResult>().Count(r => r.msgdesc == msg));
             }
         }
 

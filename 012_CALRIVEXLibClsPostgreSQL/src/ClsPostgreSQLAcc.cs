@@ -917,6 +917,17 @@ namespace CALRIVEX.Lib.ClsPostgreSQL
                 isAddConditions = true;
             }
 
+            // 0 is every unit
+            if (unit_id != 0)
+            {
+                if (isAddConditions)
+                {
+                    conditions += " AND ";
+                }
+                conditions += " asc970_unit = @unit_id";
+                isAddConditions = true;
+            }
+
             // 検索SQL作成
             strcommand = "SELECT "+ selectFrom +" FROM " + tableName + " WHERE "              +
             "((" +
@@ -940,6 +951,7 @@ namespace CALRIVEX.Lib.ClsPostgreSQL
                     // 検索抽出処理実行
                     using (NpgsqlCommand comm = new NpgsqlCommand(strcommand, m_psql))
                     {
+                        comm.Parameters.AddWithValue("unit_id", unit_id);
                         using (NpgsqlDataReader dr = comm.ExecuteReader())
                         {
                             while (dr.Read())
