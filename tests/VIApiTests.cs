@@ -59,6 +59,22 @@ namespace CALRIVEX.Tests
         }
 
         [Fact]
+        public void OpenWithMarkupInThePasswordGetsTheServerInformation()
+        {
+            string data = Path.GetTempFileName();
+            string standard = Path.Combine(Path.GetDirectoryName(typeof(VIServerFixture).Assembly.Location), "viserver.xml");
+            File.WriteAllText(data, File.ReadAllText(standard).Replace("Password=\"vipass\"", "Password=\"vi&lt;b&gt;&amp;pass\""));
+            using (new VIStandInServer(data, VIServerFixture.Port + 1))
+            {
+                LibVIAPILight vi = new LibVIAPILight { IPAddr = "127.0.0.1", Port = (ushort)(VIServerFixture.Port + 1), UserName = "viuser", Password = "vi<b>&pass", HttpTimeout = 5 };
+                Assert.Equal(0, vi.Open());
+                Assert.Equal("Tokyo Standard Time;540;0", vi.GetServerInfo().TimeZone);
+                vi.Close();
+            }
+            File.Delete(data);
+        }
+
+        [Fact]
         public void SearchGivesTheRecordingsInUtcAsCsv()
         {
             LibVIAPILight vi = Connect();

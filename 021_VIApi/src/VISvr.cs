@@ -2370,10 +2370,10 @@ public class VISvr
         " xmlns:a2=\"http://schemas.microsoft.com/clr/nsassem/Elvivex.LIB.VITypes/Elvivex.LIB%2C%20Version%3D4.0.0.0%2C%20Culture%3Dneutral%2C%20PublicKeyToken%3Dnull\">";
         s += cmdcode.ToString() + "</CommandCode><UID id=\"ref-3\">";
         if (!string.IsNullOrEmpty(user))
-            s += user.ToString();
+            s += SecurityElement.Escape(user);
         s += "</UID><PWD>";
         if (!string.IsNullOrEmpty(pass))
-            s += pass.ToString();
+            s += SecurityElement.Escape(pass);
         s += "</PWD>\r\n<CookieID>" + connToken.ToString();
         s += "</CookieID>\r\n";
         s += "<CTKs>0"; 
