@@ -49,7 +49,7 @@ namespace CALRIVEX.Tests
         public void LiveAndPlaybackRequestsReachTheDecodersEventsWithTheirSettings()
         {
             string user = Convert.ToBase64String(Encoding.ASCII.GetBytes("admin"));
-            string password = Convert.ToBase64String(Encoding.ASCII.GetBytes("12345"));
+            string password = Convert.ToBase64String(Encoding.ASCII.GetBytes("12=45"));
             Assert.Equal("HTTP/1.0 200 OK", Request("/cgi-bin/live.cgi?SCREEN=4&PATTERN=0&IP4POS1=127.0.0.5/3&PORT1=8080"
                 + "&VCODEC1=H264&USR1=" + user + "&PASSWD1=" + password + "&MODEL1=DG-ND400&POS2="));
 
@@ -62,7 +62,7 @@ namespace CALRIVEX.Tests
             Assert.Equal(8080, live.PortNo);
             Assert.Equal((int)StreamEnum.H264, live.StreamFormat);
             Assert.Equal("admin", live.USRName);
-            Assert.Equal("12345", live.PassWD);
+            Assert.Equal("12=45", live.PassWD);
             Assert.Equal((int)deviceType.NDRecorder, live.DeviceType);
 
             // each tile's model, URL-encoded as the server sends it, after the tiles' addresses

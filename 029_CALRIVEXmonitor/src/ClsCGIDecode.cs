@@ -1165,7 +1165,7 @@ namespace CALRIVEX.monitor
                         if (decStrAfter != null)
                         {
                             string encStrWk = strWk2.Replace(decStrWk, decStrAfter);
-                            strOutCGI[i] = encStrWk.Split('=');
+                            strOutCGI[i] = encStrWk.Split(new[] { '=' }, 2);
                         }
                         else
                             strOutCGI[i] = strWk2.Split('=');
