@@ -220,6 +220,9 @@ namespace CALRIVEX.Tests
                             stream.ReadTimeout = 3000;
                             Assert.Equal(0x02, stream.ReadByte());
                             Assert.Equal('a', stream.ReadByte());
+                            // the keyboard closes its side and the driver drops it, so no unread byte resets the driver
+                            client.Client.Shutdown(SocketShutdown.Send);
+                            while (stream.ReadByte() != -1) { }
                         }
                     }
                 }
